@@ -981,7 +981,7 @@ namespace RTD
 
                 Int32 uiDestBuffer = Int32.Parse(request.Headers["DestinationBuffer"]);
 
-                string strDestBuffer = string.Format("{0:00}", uiDestBuffer);
+                string strDestBuffer = string.Format("{0:0}", uiDestBuffer);
 
                 byte[] bDestBuffer = System.Text.Encoding.ASCII.GetBytes(strDestBuffer);
 
@@ -993,7 +993,7 @@ namespace RTD
 
                 Int32 uiUpdateMode = Int32.Parse(request.Headers["UpdateMode"]);
 
-                string strUpdateMode = string.Format("{0:00}", uiUpdateMode);
+                string strUpdateMode = string.Format("{0:0}", uiUpdateMode);
 
                 byte[] bUpdateMode = System.Text.Encoding.ASCII.GetBytes(strUpdateMode);
 

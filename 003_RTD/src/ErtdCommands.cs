@@ -38,6 +38,12 @@ namespace RTD
         /// This code sits apart from the contiguous range 0 to 13, so code must not assume the
         /// values are consecutive.
         /// </summary>
-        TabSeparatedData = 101
+        TabSeparatedData = 101,
+        /// <summary>
+        /// The text data commands under the names the data input reads them by.
+        /// </summary>
+        SetTextData = Data,
+        RequestTextData = UnicodeData,
+        SetTextDataExtended = TabSeparatedData
     }
 }

@@ -28,7 +28,7 @@ namespace RTD
 
 
         /// <summary>
-        /// Serialises the request as ASCII text (its ToString form), followed by the body bytes.
+        /// Serialises the request as ASCII text (its ToString form, which holds the body).
         /// Any failure is traced and gives null instead of a stream.
         /// </summary>
         public System.IO.Stream ConvertRequestToStream(XrtdRequest request)
@@ -48,18 +48,6 @@ namespace RTD
 
 
                 stream.Write(bytes, 0, bytes.Length);
-
-                if (request.Body != null)
-
-                {
-
-                    // The body must be a MemoryStream. Any other stream type makes body null, and
-                    // the exception is caught, so the method returns null.
-                    MemoryStream body = request.Body as MemoryStream;
-
-                    body.WriteTo(stream);
-
-                }
 
                 // The stream is returned positioned at its end, not rewound.
                 return stream;

@@ -61,8 +61,8 @@ namespace RTD
                 MemoryStream memStream = (MemoryStream)adapter.ConvertRequestToStream(request);
 
                 // GetBuffer returns the underlying array, which may be longer than the packet
-                // data.
-                port.Write(memStream.GetBuffer());
+                // data, so only Length bytes are written.
+                port.Write(memStream.GetBuffer(), 0, (int)memStream.Length);
 
                 memStream.Close();
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Privifen.Library.Communications.Xrtd;
 using System.IO.Ports;
-using Privifen.Library.Tools.Logging;
 
 namespace Privifen.Library.Communications.Rs232
 {

@@ -5,10 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
-using Privifen.Library.Collections;
-using Privifen.Library.Diagnostics;
 using Privifen.Library.Security;
-using Privifen.Library.Utils;
 using Privifen.Library.Tools;
 
 namespace Privifen.Library.Communications.Xrtd
@@ -157,7 +154,7 @@ namespace Privifen.Library.Communications.Xrtd
 			// The URL and header text is lower-cased and written as UTF-16 before any body bytes,
 			// so case differences in that text do not change the signature.
 			sw.Write(sb.ToString().ToLower());
-			sw.Close();
+			sw.Flush();
 
 			if(hashBody && Body != null)
 				Privifen.Library.Tools.StreamTools.CopyStream (this.Body,ms);
@@ -454,7 +451,9 @@ namespace Privifen.Library.Communications.Xrtd
 					// StreamReader reads ahead into its own buffer, so the position in the base
 					// stream is rebuilt from the characters already consumed. The count is doubled
 					// for UTF-16, where each character is 2 bytes.
-					int charPos = (int)stream.GetType().GetField("charPos",System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.NonPublic).GetValue(stream);
+					// The field is named _charPos in Mono's StreamReader.
+					System.Reflection.FieldInfo charPosField = typeof(StreamReader).GetField("charPos",System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.NonPublic) ?? typeof(StreamReader).GetField("_charPos",System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.NonPublic);
+					int charPos = (int)charPosField.GetValue(stream);
 					stream.BaseStream.Position = charPos*size;
 
 					long available = stream.BaseStream.Length - stream.BaseStream.Position;
@@ -546,23 +545,15 @@ namespace Privifen.Library.Communications.Xrtd
 
 		public void WriteRequest(XrtdRequest request)
 		{
-			// The body goes out as characters decoded with the writer's encoding, which defaults
-			// to ASCII.
+			// ToString holds the body, decoded as ASCII.
 			textWriter.Write(request.ToString());
-			if(request.Body != null)
-			{
-				int bytes = (int)request.Body.Length;
-				if(bytes>0)
-				{
-					byte[] buf = new byte[bytes];
-					request.Body.Read(buf,0,bytes);
-					textWriter.Write(encoding.GetChars(buf,0,bytes));
-				}
-			}
+			textWriter.Flush();
 		}
 
 		public void WriteResponse(XrtdResponse response)
 		{
+			textWriter.Write(response.ToString());
+			textWriter.Flush();
 		}
 
 	}

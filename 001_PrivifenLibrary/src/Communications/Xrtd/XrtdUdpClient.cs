@@ -22,7 +22,7 @@ namespace Privifen.Library.Communications.Xrtd
 			Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
 			// Every constructor applies this same control code, with a zero value, before binding.
 			// Options that are set after Bind would not affect the bind itself.
-			Client.IOControl(unchecked((int)0x9800000C), BitConverter.GetBytes((uint)0), null);
+			DisableConnectionReset();
 			// Port 0 lets the system choose a free local port. LocalEndPoint shows which one was
 			// chosen.
 			Client.Bind(new IPEndPoint(IPAddress.Any, 0));
@@ -34,7 +34,7 @@ namespace Privifen.Library.Communications.Xrtd
 				System.Net.Sockets.SocketType.Dgram,
 				System.Net.Sockets.ProtocolType.Udp);
 			Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
-			Client.IOControl(unchecked((int)0x9800000C), BitConverter.GetBytes((uint)0), null);
+			DisableConnectionReset();
 			Client.Bind(new IPEndPoint(localAddress, 0));
 
 		}
@@ -48,7 +48,7 @@ namespace Privifen.Library.Communications.Xrtd
 			this.Client = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork,
 				System.Net.Sockets.SocketType.Dgram,
 				System.Net.Sockets.ProtocolType.Udp);
-			Client.IOControl(unchecked((int)0x9800000C), BitConverter.GetBytes((uint)0), null);
+			DisableConnectionReset();
 			Client.Bind(new IPEndPoint(IPAddress.Any, port));
 		}
 		public XrtdUdpClient(int port, int rxBuffer, int txBuffer)
@@ -60,7 +60,7 @@ namespace Privifen.Library.Communications.Xrtd
 			Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
 			Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveBuffer, rxBuffer);
 			Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendBuffer, txBuffer);
-			Client.IOControl(unchecked((int)0x9800000C), BitConverter.GetBytes((uint)0), null);
+			DisableConnectionReset();
 			Client.Bind(new IPEndPoint(IPAddress.Any, port));
 		}
 		public XrtdUdpClient(IPAddress localAddress, int port, int rxBuffer, int txBuffer)
@@ -72,8 +72,23 @@ namespace Privifen.Library.Communications.Xrtd
 			Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
 			Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveBuffer, rxBuffer);
 			Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendBuffer, txBuffer);
-			Client.IOControl(unchecked((int)0x9800000C), BitConverter.GetBytes((uint)0), null);
+			DisableConnectionReset();
 			Client.Bind(new IPEndPoint(localAddress, port));
+		}
+
+		/// <summary>
+		/// Sets SIO_UDP_CONNRESET off. The control code exists on Windows only; elsewhere there
+		/// is nothing to turn off.
+		/// </summary>
+		void DisableConnectionReset()
+		{
+			try
+			{
+				Client.IOControl(unchecked((int)0x9800000C), BitConverter.GetBytes((uint)0), null);
+			}
+			catch (SocketException)
+			{
+			}
 		}
 
 		public Socket Socket

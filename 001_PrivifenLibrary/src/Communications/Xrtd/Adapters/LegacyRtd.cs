@@ -2,9 +2,7 @@ using System;
 using System.IO;
 using Privifen.Library.Communications.Xrtd;
 using System.Text;
-using Privifen.Library.Diagnostics;
 using Privifen.Library.Security;
-using Privifen.Library.Utils;
 using Privifen.Library.Tools;
 
 
@@ -489,6 +487,8 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					// column.
 					if(by==EOT)
 						break;
+					// The byte was the first digit of the row.
+					buffer.Position -= 1;
 
 					if(!IsValidERtdLength(17))
 						return;
@@ -550,6 +550,8 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					byte by = reader.ReadByte();
 					if(by==EOT)
 						break;
+					// The byte was the first digit of the row.
+					buffer.Position -= 1;
 
 					if(!IsValidERtdLength(17))
 						return;

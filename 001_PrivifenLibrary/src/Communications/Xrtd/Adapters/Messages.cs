@@ -1,9 +1,6 @@
 using System.IO;
-using Privifen.Library.Collections;
-using Privifen.Library.Diagnostics;
 using Privifen.Library.Security;
 using Privifen.Library.Tools;
-using Privifen.Library.Utils;
 
 
 namespace Privifen.Library.Communications.Xrtd.Adapters

@@ -1,0 +1,86 @@
+using System;
+using System.IO;
+using System.Text;
+using Privifen.Library.Communications.Xrtd;
+using RTD;
+using Xunit;
+
+namespace Privifen.Tests.Rtd
+{
+    public class AgentTests
+    {
+        static XrtdRequest Dimming(string host)
+        {
+            XrtdRequest request = new XrtdRequest();
+            request.Host = host;
+            request.Headers["Command"] = ((int)ErtdCommands.Dimming).ToString();
+            request.Headers["Sign"] = "3";
+            request.Headers["Dimming"] = "80";
+            return request;
+        }
+
+        static byte[] Packet()
+        {
+            return ((MemoryStream)new ErtdAgentAdapter().ConvertRequestToStream(Dimming(null))).ToArray();
+        }
+
+        [Fact]
+        public void FactoryTcpAgentSendsExactlyTheErtdPacket()
+        {
+            int port;
+            Func<byte[]> received = Loopback.ReceiveTcp(out port);
+            string transport = "tcp://127.0.0.1:" + port + "?protocol=rtd";
+
+            XrtdResponse response = XrtdFactory.CreateAgent(transport).DoRequest(Dimming(transport));
+
+            Assert.Equal(XrtdStatus.CodeOk, response.StatusCode);
+            Assert.Equal(Packet(), received());
+        }
+
+        [Fact]
+        public void FactoryUdpAgentSendsExactlyTheErtdPacket()
+        {
+            int port;
+            Func<byte[]> received = Loopback.ReceiveUdp(out port);
+            string transport = "udp://127.0.0.1:" + port + "?protocol=rtd";
+
+            XrtdResponse response = XrtdFactory.CreateAgent(transport).DoRequest(Dimming(transport));
+
+            Assert.Equal(XrtdStatus.CodeOk, response.StatusCode);
+            Assert.Equal(Packet(), received());
+        }
+
+        [Fact]
+        public void FactoryAgentWithoutProtocolOrPeerGivesNoResponse()
+        {
+            int port = Loopback.FreeTcpPort();
+            string transport = "tcp://127.0.0.1:" + port + "?protocol=rtd";
+            Assert.Null(XrtdFactory.CreateAgent(transport).DoRequest(Dimming(transport)));
+            Assert.Null(XrtdFactory.CreateAgent("ftp://127.0.0.1:1"));
+        }
+
+        [Fact]
+        public void EngineRoutesTcpAndUdpHostsToTheLibraryAgents()
+        {
+            using (XrtdEngine engine = new XrtdEngine())
+            {
+                int tcpPort, udpPort;
+                Func<byte[]> tcp = Loopback.ReceiveTcp(out tcpPort);
+                Func<byte[]> udp = Loopback.ReceiveUdp(out udpPort);
+
+                XrtdRequest toTcp = Dimming("tcp://127.0.0.1:" + tcpPort);
+                toTcp.Method = "RTD::DIMMING";
+                Assert.Equal(XrtdStatus.CodeOk, engine.DispatchRequest(null, toTcp).StatusCode);
+                Assert.Equal(toTcp.ToString(), Encoding.ASCII.GetString(tcp()));
+                Assert.Contains("Host: localhost", toTcp.ToString());
+
+                XrtdRequest toUdp = Dimming("udp://127.0.0.1:" + udpPort);
+                toUdp.Method = "RTD::DIMMING";
+                Assert.Equal(XrtdStatus.CodeOk, engine.DispatchRequest(null, toUdp).StatusCode);
+                Assert.Equal(toUdp.ToString(), Encoding.ASCII.GetString(udp()));
+
+                Assert.Equal(XrtdStatus.CodeBadRequest, engine.DispatchRequest(null, Dimming("sign7")).StatusCode);
+            }
+        }
+    }
+}
