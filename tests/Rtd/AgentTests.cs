@@ -24,25 +24,14 @@ namespace Privifen.Tests.Rtd
             return ((MemoryStream)new ErtdAgentAdapter().ConvertRequestToStream(Dimming(null))).ToArray();
         }
 
-        [Fact]
-        public void FactoryTcpAgentSendsExactlyTheErtdPacket()
+        [Theory]
+        [InlineData("tcp")]
+        [InlineData("udp")]
+        public void FactoryAgentSendsExactlyTheErtdPacket(string scheme)
         {
             int port;
-            Func<byte[]> received = Loopback.ReceiveTcp(out port);
-            string transport = "tcp://127.0.0.1:" + port + "?protocol=rtd";
-
-            XrtdResponse response = XrtdFactory.CreateAgent(transport).DoRequest(Dimming(transport));
-
-            Assert.Equal(XrtdStatus.CodeOk, response.StatusCode);
-            Assert.Equal(Packet(), received());
-        }
-
-        [Fact]
-        public void FactoryUdpAgentSendsExactlyTheErtdPacket()
-        {
-            int port;
-            Func<byte[]> received = Loopback.ReceiveUdp(out port);
-            string transport = "udp://127.0.0.1:" + port + "?protocol=rtd";
+            Func<byte[]> received = scheme == "tcp" ? Loopback.ReceiveTcp(out port) : Loopback.ReceiveUdp(out port);
+            string transport = scheme + "://127.0.0.1:" + port + "?protocol=rtd";
 
             XrtdResponse response = XrtdFactory.CreateAgent(transport).DoRequest(Dimming(transport));
 
