@@ -58,7 +58,7 @@ namespace Privifen.Library.Controls.Wizard
 
             // The page list, bars and navigator are created only in this block, and the members
             // below use them without null checks. The parts are added once and then SetZOrder
-            // clears and re-adds them in stacking order. Finishing is subscribed only here.
+            // clears and re-adds them in stacking order.
             if (!this.DesignMode)
             {
                 //Creates a new publically accesable List of the WizardPages called pages
@@ -585,6 +585,9 @@ namespace Privifen.Library.Controls.Wizard
 
                 //subscribe this form to the navigator for onFinished and OnCanceling
                 this.navigator.Canceling += new EventHandler(OnCanceling);
+
+                //subscribe this form to the navigator for OnFinishing
+                this.navigator.Finishing += new EventHandler(OnFinishing);
             }
         }
 

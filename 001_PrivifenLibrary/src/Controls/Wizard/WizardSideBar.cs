@@ -397,12 +397,16 @@ namespace Privifen.Library.Controls.Wizard
 				if(ppTree.Nodes.Count > 0)
 				{
 					TreeNode tn = FindNode(owner.Pages[page]);
-					tn.EnsureVisible();
 					if(lastNode != null)
 					{
 						lastNode.NodeFont = defaultFont;
 					}
-					tn.NodeFont = defaultBoldFont;
+					// A page added after the tree was built has no node, so nothing is marked.
+					if(tn != null)
+					{
+						tn.EnsureVisible();
+						tn.NodeFont = defaultBoldFont;
+					}
 					lastNode = tn;
 				}
 			}

@@ -1,0 +1,43 @@
+using System.Windows.Forms;
+
+namespace Privifen.Library.Controls.Wizard
+{
+    /// <summary>
+    /// One page of a WizardForm. The form places it beside the side bar and under the title bar.
+    /// </summary>
+    public class WizardPage : UserControl
+    {
+        private string indexName = string.Empty;
+        private int index;
+        private string sideBarText = string.Empty;
+        private bool clickable = true;
+
+        /// <summary>Gets or sets the dotted name that places the page in the side bar, such as "2.1"</summary>
+        public string IndexName
+        {
+            get { return this.indexName; }
+            set { this.indexName = value; }
+        }
+
+        /// <summary>Gets or sets the page's number, which WizardForm.FindPage(int) looks up</summary>
+        public int Index
+        {
+            get { return this.index; }
+            set { this.index = value; }
+        }
+
+        /// <summary>Gets or sets the text of the page's side bar entry</summary>
+        public string SideBarText
+        {
+            get { return this.sideBarText; }
+            set { this.sideBarText = value; }
+        }
+
+        /// <summary>Gets or sets whether clicking the page's side bar entry opens it</summary>
+        public bool Clickable
+        {
+            get { return this.clickable; }
+            set { this.clickable = value; }
+        }
+    }
+}
