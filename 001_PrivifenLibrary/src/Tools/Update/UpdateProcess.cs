@@ -163,7 +163,7 @@ namespace Privifen.Library.Tools.Update
 			if (MainAppPath != null && MainAppPath.Length > 0)
 				args.Append(MainAppPath);
 			else
-				args.Append(Process.GetCurrentProcess().MainModule.FileName);
+				args.Append(System.Windows.Forms.Application.ExecutablePath);
 
 			args.Append("\" ");
 

@@ -279,7 +279,7 @@ namespace Privifen.Library.Tools.Update
 				}
 				else
 				{
-					fileName = Process.GetCurrentProcess().MainModule.FileName;
+					fileName = Application.ExecutablePath;
 				}
 
 				FileVersionInfo exeInfo = FileVersionInfo.GetVersionInfo( fileName );

@@ -1,0 +1,68 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Xml.Serialization;
+using Privifen.Library.Security.WebService;
+
+namespace Privifen.Library.Tools.Update.Client
+{
+    /// <summary>
+    /// The update helper program. UpdateProcess starts it with the application's path and a file
+    /// of serialized DownloadResults: it waits for the application to exit, puts the downloaded
+    /// files beside it, and starts it again.
+    /// </summary>
+    internal class UpdateProcessor
+    {
+        private static void Main(string[] args)
+        {
+            CommandLineArgs commandLineArgs = CommandLineArgs.Parse(args);
+
+            DownloadResults downloadResults;
+            using (FileStream fs = File.OpenRead(commandLineArgs.DownloadResultsPath))
+            {
+                XmlSerializer serializer = new XmlSerializer(typeof(DownloadResults));
+                downloadResults = (DownloadResults)serializer.Deserialize(fs);
+            }
+
+            while (IsRunning(commandLineArgs.ClientExecutablePath))
+            {
+                Thread.Sleep(500);
+            }
+
+            string folder = Path.GetDirectoryName(commandLineArgs.ClientExecutablePath);
+            foreach (FileDownloadStatus fileStatus in downloadResults)
+            {
+                File.Copy(fileStatus.LocalPath, Path.Combine(folder, Path.GetFileName(fileStatus.OriginalName)), true);
+            }
+            downloadResults.CleanUp();
+            File.Delete(commandLineArgs.DownloadResultsPath);
+
+            Process.Start(commandLineArgs.ClientExecutablePath);
+        }
+
+        /// <summary>
+        /// Whether a process runs the application. Under Mono every program runs as the runtime,
+        /// so there the processes that have the application's file mapped are looked for.
+        /// </summary>
+        private static bool IsRunning(string path)
+        {
+            if (Environment.OSVersion.Platform != PlatformID.Unix)
+                return Process.GetProcessesByName(Path.GetFileNameWithoutExtension(path)).Length > 0;
+
+            foreach (string process in Directory.GetDirectories("/proc"))
+            {
+                try
+                {
+                    if (File.ReadAllText(Path.Combine(process, "maps")).Contains(path))
+                        return true;
+                }
+                catch (Exception)
+                {
+                    // Not a process, one that has ended, or one that may not be read.
+                }
+            }
+            return false;
+        }
+    }
+}
