@@ -15,7 +15,7 @@ namespace Privifen.Library.Data.Clients
 	{
 		private static string destRoot = Path.Combine(
 			Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-			@"Privifen\VNet4\Content\");
+			"Privifen", "VNet4", "Content");
 		private string[,] sourcDest;
 		private bool disposed = false;
 		/// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Data.OleDb;
-using Privifen.Library.Did;
+using Privifen.Library.Data.Did;
 
 namespace Privifen.Library.Data.Clients {
 	/// <summary>

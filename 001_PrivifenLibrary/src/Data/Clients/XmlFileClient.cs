@@ -4,6 +4,7 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.XPath;
 using System.Xml.Xsl;
@@ -177,8 +178,6 @@ namespace Privifen.Library.Data.Clients
 
       if (command.Parameters.Count > 0)
       {
-        StringBuilder queryWithParameters = new StringBuilder(query);
-
         foreach (Parameter currentParameter in command.Parameters)
         {
           string parameterName;
@@ -192,10 +191,10 @@ namespace Privifen.Library.Data.Clients
             parameterName = currentParameter.ParameterName;
           }
 
-          queryWithParameters.Replace(parameterName, "'" + currentParameter.ToQueryValue().ToString().Replace("'", "''") + "'");
+          // The name must not run on into a longer name, so @id leaves @idx alone.
+          string value = "'" + currentParameter.ToQueryValue().ToString().Replace("'", "''") + "'";
+          query = Regex.Replace(query, Regex.Escape(parameterName) + @"(?!\w)", match => value);
         }
-
-        query = queryWithParameters.ToString();
       }
 
       int indexOfSelect = compare.IndexOf(query, "select ", CompareOptions.IgnoreCase);
@@ -428,14 +427,6 @@ namespace Privifen.Library.Data.Clients
           }
 
           cast.Flush();
-        }
-        catch
-        {
-          if (output != null)
-          {
-            output.Close();
-            output = null;
-          }
         }
         finally
         {

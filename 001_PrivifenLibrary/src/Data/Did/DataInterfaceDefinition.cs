@@ -78,7 +78,7 @@ namespace Privifen.Library.Data.Did
 		/// <summary>
 		/// Subfolder of common application modules to store DIDs in.
 		/// </summary>
-		private const string didSubFolder=@"Privifen\DDS\DID";
+		private static readonly string didSubFolder=Path.Combine("Privifen","DDS","DID");
 		/// <summary>
 		/// The path in which DIDs are stored.
 		/// </summary>
@@ -489,7 +489,7 @@ namespace Privifen.Library.Data.Did
 				// The table name doubles as the query text, and each query gets the same defaults
 				// with a 30 interval.
 				query.QueryText=table.TableName;
-				query.QueryType=0;
+				query.QueryType=(int)DataCommandType.Default;
 				query.QueryInterval=30.0f;
 				query.Dynamic=false;
 				query.ValuesQuery=string.Empty;
@@ -545,7 +545,6 @@ namespace Privifen.Library.Data.Did
 		/// <param name="didName">The name of the DID to load.</param>
 		public void LoadByName(string didName)
 		{
-			// Unlike GetPersistPath, the name is used as given; an extension in it is not removed.
 			Load(GetDidPath(didName));
 		}
 		/// <summary>
@@ -799,6 +798,23 @@ namespace Privifen.Library.Data.Did
 				return new QueryCollection(this.Queries);
 			}
 		}
+
+		/// <summary>
+		/// Get the queries of the Did that are marked Show.
+		/// </summary>
+		QueryCollection IDid.VisibleQueries
+		{
+			get
+			{
+				QueryCollection output=new QueryCollection();
+				foreach(IQuery query in new QueryCollection(this.Queries))
+				{
+					if(query.Show)
+						output.Add(query);
+				}
+				return output;
+			}
+		}
 		#endregion
 
 		/// <summary>
@@ -808,9 +824,8 @@ namespace Privifen.Library.Data.Did
 		/// <returns>The path of the did.</returns>
 		public static string GetDidPath(string didName)
 		{
-			// The extension is always added, so a name that already ends in .did becomes
-			// x.did.did.
-			return Path.Combine(DidFolder,didName) + ".did";
+			// The same rule as GetPersistPath, so "x" and "x.did" name the same file.
+			return GetPersistPath(didName);
 		}
 
 		/// <summary>
