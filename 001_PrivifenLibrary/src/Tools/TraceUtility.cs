@@ -46,8 +46,7 @@ namespace Privifen.Library.Tools
 		/// <param name="e">Error Exception</param>
 		public static void WriteError( Exception e )
 		{
-			// Exception overloads always log with the ERROR prefix, even when called as a warning.
-			WriteException( e, false );
+			WriteException( "ERROR", e, false );
 		}
 
 		/// <summary>
@@ -57,7 +56,7 @@ namespace Privifen.Library.Tools
 		/// <param name="showFullStackTrace">Show full stack trace</param>
 		public static void WriteError( Exception e, bool showFullStackTrace )
 		{
-			WriteException( e, showFullStackTrace );
+			WriteException( "ERROR", e, showFullStackTrace );
 		}
 
 
@@ -97,9 +96,7 @@ namespace Privifen.Library.Tools
 		/// <param name="e">Warning Exception</param>
 		public static void WriteWarning( Exception e )
 		{
-			// Writes an ERROR line, not a WARNING line, because WriteException uses a fixed
-			// prefix.
-			WriteException( e, false );
+			WriteException( "WARNING", e, false );
 		}
 
 		/// <summary>
@@ -109,7 +106,7 @@ namespace Privifen.Library.Tools
 		/// <param name="showFullStackTrace">Show full stack trace</param>
 		public static void WriteWarning( Exception e, bool showFullStackTrace )
 		{
-			WriteException( e, showFullStackTrace );
+			WriteException( "WARNING", e, showFullStackTrace );
 		}
 
 
@@ -184,14 +181,14 @@ namespace Privifen.Library.Tools
 			Write( "INFO: {0}", location );
 		}
 
-		private static void WriteException( Exception e, bool showFullStackTrace )
+		private static void WriteException( string errorType, Exception e, bool showFullStackTrace )
 		{
 			string type = GetShortTypeName( e.GetType() );
 			string location = GetLocation();
 
 			// Only the message and the short type name are logged; inner exceptions are not
 			// written.
-			Write( "ERROR: A {0} occured in {1}{2}\t-> {3}", type, location, Environment.NewLine, e.Message );
+			Write( "{0}: A {1} occured in {2}{3}\t-> {4}", errorType, type, location, Environment.NewLine, e.Message );
 			if( showFullStackTrace )
 			{
 				Write( e.StackTrace );

@@ -87,8 +87,8 @@ namespace Privifen.Library.Tools.Logging
 						throw new IOException("The entry can not be read");
 					}
 					string uploaded=ReadField(reader);
-					// The last field must be followed by a CR LF pair, which matches what
-					// WriteLine produces on Windows; a file saved with bare LF line endings fails
+					// The last field must be followed by a CR LF pair, which is what Logger and
+					// SaveLog write on every platform; a file saved with bare LF line endings fails
 					// to load here.
 					if(Convert.ToChar(reader.Read())!='\r') 
 					{
@@ -244,7 +244,7 @@ namespace Privifen.Library.Tools.Logging
 						{
 							if(entry.LogEntryState!=EntryState.Deleted)
 							{
-								writer.WriteLine(entry.ToString());
+								writer.Write(entry.ToString()+"\r\n");
 								wroteEntries=true;
 							}
 						}

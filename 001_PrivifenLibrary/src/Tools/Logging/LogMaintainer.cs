@@ -82,7 +82,7 @@ namespace Privifen.Library.Tools.Logging
 			//Get all the files in the log file directory.
 			foreach(string filePath in Directory.GetFiles(LoggingCommon.LogLocation))
 			{
-				string[] directories = filePath.Split('\\');
+				string[] directories = filePath.Split(Path.DirectorySeparatorChar);
 				string fileName = directories[directories.Length - 1];
 				//Match the file name to the log file format.
 				if (LoggingCommon.LogFilenameFormat.IsMatch(fileName))

@@ -53,9 +53,10 @@ namespace Privifen.Library.Tools.Logging
         ~Logger()
         {
             // Keeps writing until the buffer is empty so that entries still in memory at
-            // finalization are not lost. PrepareToWrite runs before each WriteLog, in the same
-            // order WriteBufferToLog uses.
-            while (this.buffer.Count != 0)
+            // finalization are not lost, but gives up after RetriesLimit writes so that a log that
+            // cannot be written does not hold finalization forever. PrepareToWrite runs before
+            // each WriteLog, in the same order WriteBufferToLog uses.
+            for (int writes = 0; this.buffer.Count != 0 && writes < LoggingCommon.RetriesLimit; writes++)
             {
                 this.buffer.PrepareToWrite();
                 this.WriteLog();
@@ -379,7 +380,7 @@ namespace Privifen.Library.Tools.Logging
                                 // Convert each log entry to a string, and append the log
                                 foreach (LogEntry entry in entries)
                                 {
-                                    sw.WriteLine(entry.ToString());
+                                    sw.Write(entry.ToString() + "\r\n");
                                 }
 
                                 // Close the file

@@ -3,8 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Configuration;
 using System.IO;
-using Privifen.Library.Data;
-using Privifen.Library.Tools.Reflection;
 using System.Text.RegularExpressions;
 
 namespace Privifen.Library.Tools.Logging
@@ -25,11 +23,10 @@ namespace Privifen.Library.Tools.Logging
         public const string LogFileName = "log.csv";
 
         /// <summary>
-        /// The dots in this pattern are unescaped, so each matches any character, not only a
-        /// literal period. The bracket classes such as [0-10-9] are the union of two ranges, so
-        /// each accepts any single digit.
+        /// The whole name of a rolled log file, such as 2005-06-09_15.52.27.csv. The bracket
+        /// classes such as [0-10-9] are the union of two ranges, so each accepts any single digit.
         /// </summary>
-        public static readonly Regex LogFilenameFormat = new Regex(@"\d\d\d\d-\d[0-10-9]-\d[0-30-9]_\d[0-20-9].\d[0-50-9].\d[0-50-9].csv");
+        public static readonly Regex LogFilenameFormat = new Regex(@"^\d\d\d\d-\d[0-10-9]-\d[0-30-9]_\d[0-20-9]\.\d[0-50-9]\.\d[0-50-9]\.csv$");
 
         #endregion
 
@@ -41,7 +38,7 @@ namespace Privifen.Library.Tools.Logging
         /// </summary>
         private static string logLocation = null;
 
-        private const string defaultLogLocation = @"C:\Documents and Settings\All Users\Application Data\Privifen\Logging\";
+        private static readonly string defaultLogLocation = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Privifen"), "Logging") + Path.DirectorySeparatorChar;
 
         private const string logLocationKey = "LogLocation";
 
@@ -86,9 +83,9 @@ namespace Privifen.Library.Tools.Logging
                 if (!string.IsNullOrEmpty(logLocation))
                 {
                     // Ensure the log location is a path
-                    if (logLocation[logLocation.Length - 1] != '\\')
+                    if (logLocation[logLocation.Length - 1] != Path.DirectorySeparatorChar)
                     {
-                        LoggingCommon.logLocation = logLocation + '\\';
+                        LoggingCommon.logLocation = logLocation + Path.DirectorySeparatorChar;
                     }
                     else
                     {
@@ -1151,18 +1148,16 @@ namespace Privifen.Library.Tools.Logging
         private static AppSettingsSection applicationSettings = null;
 
         /// <summary>
-        /// The configuration is opened for the executable of the current process rather than
-        /// through ConfigurationManager.AppSettings. All loaders share the one section once it has
-        /// been opened.
+        /// The configuration is opened for the running application (the config file of its
+        /// application domain) rather than through ConfigurationManager.AppSettings. All loaders
+        /// share the one section once it has been opened.
         /// </summary>
         private static void LoadAppConfigFile()
         {
             // Load the app config file
             if (applicationSettings == null)
             {
-                Process currentProcess = Process.GetCurrentProcess();
-                string applicationPath = currentProcess.MainModule.FileName;
-                Configuration configs = ConfigurationManager.OpenExeConfiguration(applicationPath);
+                Configuration configs = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
                 applicationSettings = configs.AppSettings;
             }
         }
