@@ -29,7 +29,7 @@ namespace Privifen.Tests.Communications
         }
 
         /// <summary>
-        /// An agent that answers with the request's Text header.
+        /// An agent that answers with the request's Text header and body.
         /// </summary>
         class Echo : IXrtdAgent
         {
@@ -38,6 +38,7 @@ namespace Privifen.Tests.Communications
                 XrtdResponse response = new XrtdResponse();
                 response.SetStatus(XrtdStatus.CodeOk);
                 response.Headers["Shown"] = request.Headers["Text"];
+                response.Body = new System.IO.MemoryStream(((System.IO.MemoryStream)request.Body).ToArray());
                 return response;
             }
         }
@@ -56,10 +57,12 @@ namespace Privifen.Tests.Communications
                 request.Method = "SHOW";
                 request.Host = transport;
                 request.Headers["Text"] = "12345";
+                request.Body = new System.IO.MemoryStream(Encoding.ASCII.GetBytes("BODY"));
                 XrtdResponse response = new XrtdPipeAgent().DoRequest(request);
 
                 Assert.Equal(XrtdStatus.CodeOk, response.StatusCode);
                 Assert.Equal("12345", response.Headers["Shown"]);
+                Assert.Equal("BODY", Encoding.ASCII.GetString(((System.IO.MemoryStream)response.Body).ToArray()));
                 engine.RemoveSource(source);
             }
         }

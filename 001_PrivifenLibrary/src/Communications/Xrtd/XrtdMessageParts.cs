@@ -456,6 +456,9 @@ namespace Privifen.Library.Communications.Xrtd
 					int charPos = (int)charPosField.GetValue(stream);
 					stream.BaseStream.Position = charPos*size;
 
+					// The body was written as text in the reader's encoding, a character for each
+					// byte, so Content-Length counts characters.
+					length *= size;
 					long available = stream.BaseStream.Length - stream.BaseStream.Position;
 					// A body shorter than announced is cut to the bytes left rather than read past
 					// the end.
@@ -464,7 +467,7 @@ namespace Privifen.Library.Communications.Xrtd
 
 					byte[] buf = new byte[length];
 					stream.BaseStream.Read(buf,0,length);
-					message.Body = new MemoryStream(buf);
+					message.Body = new MemoryStream(size==1 ? buf : Encoding.ASCII.GetBytes(encoding.GetString(buf)));
 				}
 				else
 				{
