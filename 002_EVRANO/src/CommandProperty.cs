@@ -798,6 +798,19 @@ namespace EVRANO
         #endregion
     }
 
+    class CommandConverter : ExpandableObjectConverter
+    {
+        public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destType)
+        {
+            if (destType == typeof(string) && value is CommandSetting)
+            {
+                return ((CommandSetting)value).Type.ToString();
+            }
+
+            return base.ConvertTo(context, culture, value, destType);
+        }
+    }
+
     /// <summary>
     /// Represents a TypeConverter that allows us change the object type to SortInfo type
     /// </summary>

@@ -880,7 +880,7 @@ namespace EVRANO
 			{
 				EVRANODataSet.PortRow row = 
 					dsConfiguration.Port.AddPortRow(NextDefaultPortName(),
-					(byte)PortProtocol.None, (byte)PortType.Out, (byte)TransportFormat.Rtd, -1);
+					(byte)PortProtocol.None, (byte)PortType.Tx, (byte)PortDataFormat.ERTD, -1);
 				return new PortSetting(row);
 			}
 			catch (Exception ex)
@@ -1133,17 +1133,17 @@ namespace EVRANO
 
 		/// <summary>
 		/// Returns "rtd" for Rtd, the custom adapter type name for customized ports whose suite is
-		/// of type EVRANO, and an empty string otherwise.
+		/// of type Ascii, and an empty string otherwise.
 		/// </summary>
 		private string GetDataFormatString(EVRANODataSet.PortRow row)
 		{
 			try
 			{
-				if (row.Format == (byte)TransportFormat.Rtd)
+				if (row.Format == (byte)PortDataFormat.ERTD)
 				{
 					return "rtd";
 				}
-				else if (row.Format == (byte)TransportFormat.Customized)
+				else if (row.Format == (byte)PortDataFormat.CUSTOM)
 				{
 					//
 					// Load Suite
@@ -1151,7 +1151,7 @@ namespace EVRANO
 					EVRANODataSet.PackageSuiteRow suiteRow = this.GetPackageSuiteRow(row.SuiteID);
 					if (suiteRow != null)
 					{
-						if (suiteRow.Type == (byte)PackageSuite.EVRANO)
+						if (suiteRow.Type == (byte)PackageType.Ascii)
 						{
 							return @"EVRANO.EvranoCustomAdapter,EVRANO";
 						}
@@ -1449,7 +1449,7 @@ namespace EVRANO
 			try
 			{
 				EVRANODataSet.PackageMapRow packageMapRow =
-					dsConfiguration.PackageMap.AddPackageMapRow(rangeSetting.Row, -1, (byte)PackageState.Active);
+					dsConfiguration.PackageMap.AddPackageMapRow(rangeSetting.Row, -1, (byte)MappingType.Mapping);
 
 				return packageMapRow;
 			}
@@ -1523,14 +1523,14 @@ namespace EVRANO
 		}
 
 		/// <summary>
-		/// Every new suite of type EVRANO comes with one package at index 1.
+		/// Every new suite of type Ascii comes with one package at index 1.
 		/// </summary>
 		internal PackageSuiteSetting AddPackageSuite()
 		{
 			try
 			{
 				EVRANODataSet.PackageSuiteRow packageSuiteRow = 
-					dsConfiguration.PackageSuite.AddPackageSuiteRow(NextDefaultPackageSuiteName(), (byte)PackageSuite.EVRANO);
+					dsConfiguration.PackageSuite.AddPackageSuiteRow(NextDefaultPackageSuiteName(), (byte)PackageType.Ascii);
 
 				dsConfiguration.Package.AddPackageRow(NextDefaultPackagePackageName(), packageSuiteRow, 1, 0);
 

@@ -480,6 +480,26 @@ namespace EVRANO
         }
     }
 
+    /// <summary>
+    /// Shows an array property as its items, each expandable in the grid.
+    /// </summary>
+    class GeneralArrayConverter : ArrayConverter
+    {
+    }
+
+    class HeaderConverter : ExpandableObjectConverter
+    {
+        public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destType)
+        {
+            if (destType == typeof(string) && value is Header)
+            {
+                return ((Header)value).Title;
+            }
+
+            return base.ConvertTo(context, culture, value, destType);
+        }
+    }
+
     class HeaderEditor : UITypeEditor
     {
         public HeaderEditor()

@@ -103,15 +103,11 @@ namespace EVRANO
 		/// Handles incoming data package. This method will serve as asynchronous callback (event) when C# data communication library 
 		/// completes the package reception and is ready to dispatch it in Publisher and/or EVRANO applications.
 		/// </summary>
-		/// <param name="id">packageID PackageMap row ID</param>
-		public void DispatchPackage(object id)
+		/// <param name="packageID">packageID PackageMap row ID</param>
+		public void DispatchPackage(int packageID)
 		{
 			try
 			{
-				// The callback state must be a boxed int; anything else throws here and is
-				// reported as a failed package.
-				int packageID = (int)id;
-
 				// Find all mapping rows that have the same ID
 				EVRANODataSet.PackageMapRow[] packagemaps = Globals.Configuration.GetPackageMapList(packageID);
 				// An ID with no mapping rows is ignored without a notification.
@@ -227,7 +223,7 @@ namespace EVRANO
 				RangeSetting setting = Globals.Configuration.GetRangeSetting(mapRow.DataRangeRow.SheetRow.Name, mapRow.DataRangeRow.Name);
 
 				// Handle MAPPING config according to the package map mode
-				if (mapRow.Type == (int)Enum_PackageMapType.WildFormWildPosition)				// Wild-form, wild-positioned
+				if (mapRow.Type == (int)MappingType.Mapping)				// Wild-form, wild-positioned
 				{
 					// An empty filter means no key was mapped or every key was empty. Without a
 					// key, this mode cannot pick a row, so the package is dropped.
@@ -265,7 +261,7 @@ namespace EVRANO
 					// Notify Excel to change highlight row
 					Globals.MessageDispatcher.DispatchDataInputMessage2Excel(setting, values, currentRowIndex);
 				}
-				else if (mapRow.Type == (int)Enum_PackageMapType.WildFormFixedPosition)			// Wild-form, fixed-positioned
+				else if (mapRow.Type == (int)MappingType.Overwriting)			// Wild-form, fixed-positioned
 				{
 					// Grow row count for EVRANOData if necessary
 					if ((setting.CurrentIndex == 0 && table.Rows.Count == 0) ||									// Insert new row for initializing empty table

@@ -21,7 +21,11 @@ namespace EVRANO
         Grouping = 10003,
         StopAutoSending = 10005,
         RefreshData = 10006,
-        SelectCurrent = 10007
+        SelectCurrent = 10007,
+        /// <summary>
+        /// A new command's type until one is chosen: the Command table's default Type.
+        /// </summary>
+        Single = 1000
     }
 
     /// <summary>
@@ -61,8 +65,6 @@ namespace EVRANO
         All
     }
 
-    public delegate void DispatchPackage(object package);
-
     enum DisplayMode
     {
         Continuous,
@@ -75,8 +77,6 @@ namespace EVRANO
         Mapping,
         Overwriting
     }
-
-    public delegate void MonitorStream(object parameters);
 
     enum OutputType
     {

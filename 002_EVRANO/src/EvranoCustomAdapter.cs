@@ -1,10 +1,7 @@
 using Privifen.Library;
-using Privifen.Library.Collections;
 using Privifen.Library.Communications;
 using Privifen.Library.Communications.Xrtd;
 using Privifen.Library.Communications.Xrtd.Adapters;
-using Privifen.Library.Communications.Xrtd.Messages;
-using Privifen.Library.Communications.Xrtd.Sources;
 using RTD;
 
 namespace EVRANO

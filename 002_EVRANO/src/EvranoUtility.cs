@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Text;
+using EVRANO.General;
 
 using Excel = Microsoft.Office.Interop.Excel;
 

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using EVRANO.General;
 
-namespace EVRANO
+namespace EVRANO.General
 {
   /// <summary>
   /// Column header setting that writes through to its data row when it has one, and otherwise keeps

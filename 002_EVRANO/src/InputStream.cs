@@ -109,7 +109,7 @@ namespace EVRANO
 
       // Raw ports get plain byte events; every other format goes through the XRTD request
       // dispatcher, so exactly one handler is attached per stream.
-      if (_portRow.Format == (int)DestinationType.Raw)
+      if (_portRow.Format == (int)PortDataFormat.CUSTOM)
       {
         _source.ReceiveBytes += ProcessRawData;
       }
@@ -132,7 +132,7 @@ namespace EVRANO
 
 
         // Handlers are only added here; nothing is detached from the previous source first.
-        if (_portRow.Format == (int)DestinationType.Raw)
+        if (_portRow.Format == (int)PortDataFormat.CUSTOM)
         {
           _source.ReceiveBytes += ProcessRawData;
         }
@@ -161,7 +161,7 @@ namespace EVRANO
         if (rows.Length == 0) return null;
 
         //this only goes towards the ertd devices since we use raw with our generic format
-        if (_portRow.Format == (int)DestinationType.Rtd)
+        if (_portRow.Format == (int)PortDataFormat.ERTD)
         {
           int commandValue;
           short offset;

@@ -4,7 +4,7 @@ namespace EVRANO
 	/// Labels of the collection properties shown in the PropertyGrid.
 	/// These labels should be used consistently wherever the collections are displayed.
 	/// </summary>
-	class Label
+	class CollectionLabels
 	{
 		#region Constants
 		/// <summary>Label of the package collection.</summary>

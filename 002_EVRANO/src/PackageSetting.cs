@@ -425,4 +425,17 @@ namespace EVRANO
             return s;
         }
     }
+
+    class FieldArrayConverter : ArrayConverter
+    {
+        public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destType)
+        {
+            if (destType == typeof(string) && value is PackageFieldSetting[])
+            {
+                return CollectionLabels.FieldCollectionLabel;
+            }
+
+            return base.ConvertTo(context, culture, value, destType);
+        }
+    }
 }

@@ -129,4 +129,30 @@ namespace EVRANO
             }
         }
     }
+
+    class PackageSuiteConverter : ExpandableObjectConverter
+    {
+        public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destType)
+        {
+            if (destType == typeof(string) && value is PackageSuiteSetting)
+            {
+                return ((PackageSuiteSetting)value).Name;
+            }
+
+            return base.ConvertTo(context, culture, value, destType);
+        }
+    }
+
+    class PackageArrayConverter : ArrayConverter
+    {
+        public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destType)
+        {
+            if (destType == typeof(string) && value is PackageSetting[])
+            {
+                return CollectionLabels.PackageCollectionLabel;
+            }
+
+            return base.ConvertTo(context, culture, value, destType);
+        }
+    }
 }

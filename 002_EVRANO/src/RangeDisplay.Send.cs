@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using EVRANO.General;
 using Privifen.Library.Communications.Xrtd;
 using RTD;
+using Xrtd = RTD.ErtdCommands;
 
 namespace EVRANO
 {
@@ -156,8 +157,8 @@ namespace EVRANO
                                     request.Headers["Command"] = ((int)Xrtd.EndSchedule).ToString();
                                     request.Headers["Sign"] = command.Row.SignNumber.ToString();
                                     break;
-                                case CommandType.OptionalDisplay:
-                                    request.Headers["Command"] = ((int)Xrtd.OptionalDisplay).ToString();
+                                case CommandType.BlankSign:
+                                    request.Headers["Command"] = ((int)Xrtd.BlankSign).ToString();
                                     request.Headers["Sign"] = command.Row.SignNumber.ToString();
                                     break;
                             }
@@ -235,7 +236,7 @@ namespace EVRANO
         private readonly int UdpPackageSize = 1400;
 
         /// <summary>
-        /// Formats the next page, scroll step or group as ASCII text and wraps it in UpdateBuffer
+        /// Formats the next page, scroll step or group as ASCII text and wraps it in Data
         /// requests for buffer 0.
         /// </summary>
         private List<XrtdRequest> FormatXrtdRequest(RangeSetting rangeSetting, SenderInfo info, out string result)
@@ -281,7 +282,7 @@ namespace EVRANO
                     {
                         XrtdRequest request = new XrtdRequest();
                         request.Host = info.Transport;
-                        request.Headers["Command"] = ((int)Xrtd.UpdateBuffer).ToString();
+                        request.Headers["Command"] = ((int)Xrtd.Data).ToString();
                         request.Headers["DestinationBuffer"] = "0";
                         request.Headers["UpdateMode"] = "1";
                         request.Headers["Offset"] = offset.ToString();
@@ -304,7 +305,7 @@ namespace EVRANO
                     // Other protocols send the whole buffer in one request at offset 0.
                     XrtdRequest request = new XrtdRequest();
                     request.Host = info.Transport;
-                    request.Headers["Command"] = ((int)Xrtd.UpdateBuffer).ToString();
+                    request.Headers["Command"] = ((int)Xrtd.Data).ToString();
                     request.Headers["DestinationBuffer"] = "0";
                     request.Headers["UpdateMode"] = "1";
                     request.Headers["Offset"] = "0";

@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Design;
 
-namespace EVRANO
+namespace EVRANO.General
 {
     /// <summary>
     /// Editing state for one data range: its stored row, its columns, the current and original

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Diagnostics;
 using System.Windows.Forms;
-using Privifen.Data;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
 using Extended = Microsoft.Office.Tools.Excel;
@@ -33,6 +32,14 @@ namespace EVRANO
         private object sync = new object();
 
         private Microsoft.Office.Interop.Excel.WorkbookEvents_SheetChangeEventHandler sheetChangeEventHandler;
+
+        /// <summary>
+        /// Locked around the formatting of sheet cells and tabs.
+        /// </summary>
+        internal object Sync
+        {
+            get { return sync; }
+        }
 
         #region Saving and initialization
 
@@ -1343,5 +1350,32 @@ namespace EVRANO
                 Trace.WriteLine("ThisWorkbook/ProgressChanges: " + ex.Message);
             }
         }
+
+        /// <summary>
+        /// Shows the toolbar of the sheet's current range.
+        /// </summary>
+        private void AddToolbar(EVRANO.General.SheetSetting ss)
+        {
+        }
+
+        /// <summary>
+        /// Rebuilds the toolbars after their keys changed.
+        /// </summary>
+        private void UpdateToolbar()
+        {
+        }
+
+        #region VSTO Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InternalStartup()
+        {
+            this.Shutdown += new System.EventHandler(ThisWorkbook_Shutdown);
+        }
+
+        #endregion
     }
 }

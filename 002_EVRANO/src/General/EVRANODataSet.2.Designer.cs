@@ -8,6 +8,94 @@ namespace EVRANO.General {
         
         public partial class HeaderDataTable : global::System.Data.DataTable, global::System.Collections.IEnumerable {
 
+            private global::System.Data.DataColumn columnName;
+
+            private global::System.Data.DataColumn columnSize;
+
+            private global::System.Data.DataColumn columnID;
+
+            private global::System.Data.DataColumn columnDataRangeID;
+
+            private global::System.Data.DataColumn columnIndex;
+
+            private HeaderRowChangeEventHandler ak;
+
+            private HeaderRowChangeEventHandler al;
+
+            private HeaderRowChangeEventHandler am;
+
+            private HeaderRowChangeEventHandler an;
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public HeaderDataTable() {
+                this.TableName = "Header";
+                this.BeginInit();
+                this.InitClass();
+                this.EndInit();
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn NameColumn {
+                get {
+                    return this.columnName;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn SizeColumn {
+                get {
+                    return this.columnSize;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn IDColumn {
+                get {
+                    return this.columnID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn DataRangeIDColumn {
+                get {
+                    return this.columnDataRangeID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn IndexColumn {
+                get {
+                    return this.columnIndex;
+                }
+            }
+
+            public event HeaderRowChangeEventHandler HeaderRowChanging {
+                [global::System.Diagnostics.DebuggerNonUserCode()]
+                [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+                add {
+                    this.ak += value;
+                }
+                [global::System.Diagnostics.DebuggerNonUserCode()]
+                [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+                remove {
+                    this.ak -= value;
+                }
+            }
+
+            public event HeaderRowChangeEventHandler HeaderRowChanged {
+                [global::System.Diagnostics.DebuggerNonUserCode()]
+                [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+                add {
+                    this.al += value;
+                }
+                [global::System.Diagnostics.DebuggerNonUserCode()]
+                [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+                remove {
+                    this.al -= value;
+                }
+            }
+
+
             public event HeaderRowChangeEventHandler HeaderRowDeleting {
                 [global::System.Diagnostics.DebuggerNonUserCode()]
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -184,6 +272,90 @@ namespace EVRANO.General {
                 type.Attributes.Add(attribute2);
                 type.Particle = sequence;
                 return type;
+            }
+        }
+        
+        /// <summary>
+        ///Represents strongly named DataRow class.
+        ///</summary>
+        public partial class HeaderRow : global::System.Data.DataRow {
+
+            private HeaderDataTable tableHeader;
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            internal HeaderRow(global::System.Data.DataRowBuilder rb) : 
+                    base(rb) {
+                this.tableHeader = ((HeaderDataTable)(this.Table));
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public string Name {
+                get {
+                    try {
+                        return ((string)(this[this.tableHeader.NameColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Name\' in table \'Header\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableHeader.NameColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public short Size {
+                get {
+                    try {
+                        return ((short)(this[this.tableHeader.SizeColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Size\' in table \'Header\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableHeader.SizeColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int ID {
+                get {
+                    return ((int)(this[this.tableHeader.IDColumn]));
+                }
+                set {
+                    this[this.tableHeader.IDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int DataRangeID {
+                get {
+                    try {
+                        return ((int)(this[this.tableHeader.DataRangeIDColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'DataRangeID\' in table \'Header\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableHeader.DataRangeIDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public short Index {
+                get {
+                    try {
+                        return ((short)(this[this.tableHeader.IndexColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Index\' in table \'Header\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableHeader.IndexColumn] = value;
+                }
             }
         }
         
@@ -485,6 +657,105 @@ namespace EVRANO.General {
                 type.Attributes.Add(attribute2);
                 type.Particle = sequence;
                 return type;
+            }
+        }
+        
+        /// <summary>
+        ///Represents strongly named DataRow class.
+        ///</summary>
+        public partial class MappingRow : global::System.Data.DataRow {
+
+            private MappingDataTable tableMapping;
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            internal MappingRow(global::System.Data.DataRowBuilder rb) : 
+                    base(rb) {
+                this.tableMapping = ((MappingDataTable)(this.Table));
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int ID {
+                get {
+                    try {
+                        return ((int)(this[this.tableMapping.IDColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'ID\' in table \'Mapping\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableMapping.IDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int PackageMapID {
+                get {
+                    try {
+                        return ((int)(this[this.tableMapping.PackageMapIDColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'PackageMapID\' in table \'Mapping\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableMapping.PackageMapIDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int PackageFieldID {
+                get {
+                    try {
+                        return ((int)(this[this.tableMapping.PackageFieldIDColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'PackageFieldID\' in table \'Mapping\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableMapping.PackageFieldIDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int HeaderID {
+                get {
+                    try {
+                        return ((int)(this[this.tableMapping.HeaderIDColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'HeaderID\' in table \'Mapping\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableMapping.HeaderIDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public bool Key {
+                get {
+                    try {
+                        return ((bool)(this[this.tableMapping.KeyColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Key\' in table \'Mapping\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableMapping.KeyColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public HeaderRow HeaderRow {
+                get {
+                    return ((HeaderRow)(this.GetParentRow(this.Table.ParentRelations["Header_Mapping"])));
+                }
+                set {
+                    this.SetParentRow(value, this.Table.ParentRelations["Header_Mapping"]);
+                }
             }
         }
         

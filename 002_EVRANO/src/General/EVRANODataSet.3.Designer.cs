@@ -8,6 +8,14 @@ namespace EVRANO.General {
         ///</summary>
         public partial class SheetRow : global::System.Data.DataRow {
 
+            private SheetDataTable tableSheet;
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            internal SheetRow(global::System.Data.DataRowBuilder rb) : 
+                    base(rb) {
+                this.tableSheet = ((SheetDataTable)(this.Table));
+            }
+
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public int ID {
                 get {
@@ -61,6 +69,94 @@ namespace EVRANO.General {
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public DataRangeRow[] GetDataRangeRows() {
                 return ((DataRangeRow[])(this.GetChildRows(this.Table.ChildRelations["Sheet_DataRange"])));
+            }
+        }
+        
+        /// <summary>
+        ///Represents the strongly named DataTable class.
+        ///</summary>
+        public partial class PackageMapDataTable : global::System.Data.DataTable {
+
+            private global::System.Data.DataColumn columnID;
+
+            private global::System.Data.DataColumn columnDataRangeID;
+
+            private global::System.Data.DataColumn columnPackageID;
+
+            private global::System.Data.DataColumn columnType;
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public PackageMapDataTable() {
+                this.TableName = "PackageMap";
+                this.BeginInit();
+                this.InitClass();
+                this.EndInit();
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn IDColumn {
+                get {
+                    return this.columnID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn DataRangeIDColumn {
+                get {
+                    return this.columnDataRangeID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn PackageIDColumn {
+                get {
+                    return this.columnPackageID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn TypeColumn {
+                get {
+                    return this.columnType;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public PackageMapRow AddPackageMapRow(DataRangeRow parentDataRangeRowByDataRange_DataMap, int PackageID, byte Type) {
+                PackageMapRow rowPackageMapRow = ((PackageMapRow)(this.NewRow()));
+                rowPackageMapRow.ItemArray = new object[] {
+                        null,
+                        parentDataRangeRowByDataRange_DataMap[0],
+                        PackageID,
+                        Type};
+                this.Rows.Add(rowPackageMapRow);
+                return rowPackageMapRow;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            private void InitClass() {
+                this.columnID = new global::System.Data.DataColumn("ID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnID);
+                this.columnDataRangeID = new global::System.Data.DataColumn("DataRangeID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnDataRangeID);
+                this.columnPackageID = new global::System.Data.DataColumn("PackageID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnPackageID);
+                this.columnType = new global::System.Data.DataColumn("Type", typeof(byte), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnType);
+                this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
+                            this.columnID}, false));
+                this.columnID.AutoIncrement = true;
+                this.columnID.Unique = true;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
+                return new PackageMapRow(builder);
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            protected override global::System.Type GetRowType() {
+                return typeof(PackageMapRow);
             }
         }
         
@@ -191,6 +287,108 @@ namespace EVRANO.General {
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public MappingRow[] GetMappingRows() {
                 return ((MappingRow[])(this.GetChildRows(this.Table.ChildRelations["PackageMap_Mapping"])));
+            }
+        }
+        
+        /// <summary>
+        ///Represents the strongly named DataTable class.
+        ///</summary>
+        public partial class KeyDataTable : global::System.Data.DataTable {
+
+            private global::System.Data.DataColumn columnID;
+
+            private global::System.Data.DataColumn columnName;
+
+            private global::System.Data.DataColumn columnIndex;
+
+            private global::System.Data.DataColumn columnDataRangeID;
+
+            private global::System.Data.DataColumn columnHotKey;
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public KeyDataTable() {
+                this.TableName = "Key";
+                this.BeginInit();
+                this.InitClass();
+                this.EndInit();
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn IDColumn {
+                get {
+                    return this.columnID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn NameColumn {
+                get {
+                    return this.columnName;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn IndexColumn {
+                get {
+                    return this.columnIndex;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn DataRangeIDColumn {
+                get {
+                    return this.columnDataRangeID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn HotKeyColumn {
+                get {
+                    return this.columnHotKey;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public KeyRow AddKeyRow(string Name, short Index, DataRangeRow parentDataRangeRowByDataRange_Key, int HotKey) {
+                KeyRow rowKeyRow = ((KeyRow)(this.NewRow()));
+                rowKeyRow.ItemArray = new object[] {
+                        null,
+                        Name,
+                        Index,
+                        parentDataRangeRowByDataRange_Key[0],
+                        HotKey};
+                this.Rows.Add(rowKeyRow);
+                return rowKeyRow;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            private void InitClass() {
+                this.columnID = new global::System.Data.DataColumn("ID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnID);
+                this.columnName = new global::System.Data.DataColumn("Name", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnName);
+                this.columnIndex = new global::System.Data.DataColumn("Index", typeof(short), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnIndex);
+                this.columnDataRangeID = new global::System.Data.DataColumn("DataRangeID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnDataRangeID);
+                this.columnHotKey = new global::System.Data.DataColumn("HotKey", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnHotKey);
+                this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
+                            this.columnID}, false));
+                this.columnID.AutoIncrement = true;
+                this.columnID.AllowDBNull = false;
+                this.columnID.Unique = true;
+                this.columnIndex.AllowDBNull = false;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
+                return new KeyRow(builder);
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            protected override global::System.Type GetRowType() {
+                return typeof(KeyRow);
             }
         }
         

@@ -10,7 +10,6 @@ namespace EVRANO.General {
         /// <summary>
         ///Row event argument class
         ///</summary>
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
         public partial class TcpPortRowChangeEvent : global::System.EventArgs {
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -1,7 +1,284 @@
 namespace EVRANO.General {
     public partial class EVRANODataSet : global::System.Data.DataSet {
+        private TcpPortDataTable tableTcpPort;
+        
+        private UdpPortDataTable tableUdpPort;
+        
+        private SerialPortDataTable tableSerialPort;
+        
+        private DataRangeDataTable tableDataRange;
+        
+        private PortDataTable tablePort;
+        
+        private PackageDataTable tablePackage;
+        
+        private PackageFieldDataTable tablePackageField;
+        
+        private PackageSuiteDataTable tablePackageSuite;
+        
+        private HeaderDataTable tableHeader;
+        
+        private MappingDataTable tableMapping;
+        
+        private SheetDataTable tableSheet;
+        
+        private PackageMapDataTable tablePackageMap;
+        
+        private KeyDataTable tableKey;
+        
+        private CommandDataTable tableCommand;
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public EVRANODataSet() {
+            this.BeginInit();
+            this.InitClass();
+            this.EndInit();
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public TcpPortDataTable TcpPort {
+            get {
+                return this.tableTcpPort;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public UdpPortDataTable UdpPort {
+            get {
+                return this.tableUdpPort;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public SerialPortDataTable SerialPort {
+            get {
+                return this.tableSerialPort;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public DataRangeDataTable DataRange {
+            get {
+                return this.tableDataRange;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public PortDataTable Port {
+            get {
+                return this.tablePort;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public PackageDataTable Package {
+            get {
+                return this.tablePackage;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public PackageFieldDataTable PackageField {
+            get {
+                return this.tablePackageField;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public PackageSuiteDataTable PackageSuite {
+            get {
+                return this.tablePackageSuite;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public HeaderDataTable Header {
+            get {
+                return this.tableHeader;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public MappingDataTable Mapping {
+            get {
+                return this.tableMapping;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public SheetDataTable Sheet {
+            get {
+                return this.tableSheet;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public PackageMapDataTable PackageMap {
+            get {
+                return this.tablePackageMap;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public KeyDataTable Key {
+            get {
+                return this.tableKey;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        public CommandDataTable Command {
+            get {
+                return this.tableCommand;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        protected override global::System.Xml.Schema.XmlSchema GetSchemaSerializable() {
+            global::System.IO.MemoryStream stream = new global::System.IO.MemoryStream();
+            this.WriteXmlSchema(new global::System.Xml.XmlTextWriter(stream, null));
+            stream.Position = 0;
+            return global::System.Xml.Schema.XmlSchema.Read(new global::System.Xml.XmlTextReader(stream), null);
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCode()]
+        private void InitClass() {
+            this.DataSetName = "EVRANODataSet";
+            this.Namespace = "http://tempuri.org/EVRANODataSet.xsd";
+            this.tableTcpPort = new TcpPortDataTable();
+            base.Tables.Add(this.tableTcpPort);
+            this.tableUdpPort = new UdpPortDataTable();
+            base.Tables.Add(this.tableUdpPort);
+            this.tableSerialPort = new SerialPortDataTable();
+            base.Tables.Add(this.tableSerialPort);
+            this.tableDataRange = new DataRangeDataTable();
+            base.Tables.Add(this.tableDataRange);
+            this.tablePort = new PortDataTable();
+            base.Tables.Add(this.tablePort);
+            this.tablePackage = new PackageDataTable();
+            base.Tables.Add(this.tablePackage);
+            this.tablePackageField = new PackageFieldDataTable();
+            base.Tables.Add(this.tablePackageField);
+            this.tablePackageSuite = new PackageSuiteDataTable();
+            base.Tables.Add(this.tablePackageSuite);
+            this.tableHeader = new HeaderDataTable();
+            base.Tables.Add(this.tableHeader);
+            this.tableMapping = new MappingDataTable();
+            base.Tables.Add(this.tableMapping);
+            this.tableSheet = new SheetDataTable();
+            base.Tables.Add(this.tableSheet);
+            this.tablePackageMap = new PackageMapDataTable();
+            base.Tables.Add(this.tablePackageMap);
+            this.tableKey = new KeyDataTable();
+            base.Tables.Add(this.tableKey);
+            this.tableCommand = new CommandDataTable();
+            base.Tables.Add(this.tableCommand);
+            // Each relation also adds a foreign-key constraint, so deleting a row deletes its
+            // child rows. Columns that hold -1 for "none" (Port.SuiteID, DataRange.PortID,
+            // Command.PortID and HeaderID1-3, Mapping.PackageFieldID, PackageMap.PackageID) are
+            // in no relation.
+            this.Relations.Add("Port_SerialPort", this.tablePort.IDColumn, this.tableSerialPort.PortIDColumn);
+            this.Relations.Add("Port_TcpPort", this.tablePort.IDColumn, this.tableTcpPort.PortIDColumn);
+            this.Relations.Add("Port_UdpPort", this.tablePort.IDColumn, this.tableUdpPort.PortIDColumn);
+            this.Relations.Add("Sheet_DataRange", this.tableSheet.IDColumn, this.tableDataRange.SheetIDColumn);
+            this.Relations.Add("DataRange_Column", this.tableDataRange.IDColumn, this.tableHeader.DataRangeIDColumn);
+            this.Relations.Add("DataRange_DataMap", this.tableDataRange.IDColumn, this.tablePackageMap.DataRangeIDColumn);
+            this.Relations.Add("DataRange_Key", this.tableDataRange.IDColumn, this.tableKey.DataRangeIDColumn);
+            this.Relations.Add("Key_Command", this.tableKey.IDColumn, this.tableCommand.KeyIDColumn);
+            this.Relations.Add("PackageMap_Mapping", this.tablePackageMap.IDColumn, this.tableMapping.PackageMapIDColumn);
+            this.Relations.Add("Header_Mapping", this.tableHeader.IDColumn, this.tableMapping.HeaderIDColumn);
+            this.Relations.Add("PackageSuite_Package", this.tablePackageSuite.IDColumn, this.tablePackage.SuiteIDColumn);
+            this.Relations.Add("Package_PackageField", this.tablePackage.IDColumn, this.tablePackageField.PackageIDColumn);
+        }
+        
         public partial class UdpPortDataTable : global::System.Data.DataTable, global::System.Collections.IEnumerable {
             
+            private global::System.Data.DataColumn columnPortID;
+
+            private global::System.Data.DataColumn columnPort;
+
+            private global::System.Data.DataColumn columnAddress;
+
+            private UdpPortRowChangeEventHandler p;
+
+            private UdpPortRowChangeEventHandler q;
+
+            private UdpPortRowChangeEventHandler r;
+
+            private UdpPortRowChangeEventHandler t;
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public UdpPortDataTable() {
+                this.TableName = "UdpPort";
+                this.BeginInit();
+                this.InitClass();
+                this.EndInit();
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn PortIDColumn {
+                get {
+                    return this.columnPortID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn PortColumn {
+                get {
+                    return this.columnPort;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn AddressColumn {
+                get {
+                    return this.columnAddress;
+                }
+            }
+
+            public event UdpPortRowChangeEventHandler UdpPortRowChanging
+            {
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+                add
+                {
+                    this.p = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Combine(this.p, value)));
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+                remove
+                {
+                    this.p = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Remove(this.p, value)));
+                }
+            }
+
+            public event UdpPortRowChangeEventHandler UdpPortRowChanged
+            {
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+                add
+                {
+                    this.q = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Combine(this.q, value)));
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+                remove
+                {
+                    this.q = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Remove(this.q, value)));
+                }
+            }
+
+            public event UdpPortRowChangeEventHandler UdpPortRowDeleting
+            {
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+                add
+                {
+                    this.r = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Combine(this.r, value)));
+                }
+                [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
+                remove
+                {
+                    this.r = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Remove(this.r, value)));
+                }
+            }
+
+
             public event UdpPortRowChangeEventHandler UdpPortRowDeleted
             {
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -737,6 +1014,697 @@ namespace EVRANO.General {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             public void RemovePortRow(PortRow row) {
                 this.Rows.Remove(row);
+            }
+        }
+        
+        /// <summary>
+        ///Represents strongly named DataRow class.
+        ///</summary>
+        public partial class PortRow : global::System.Data.DataRow {
+
+            private PortDataTable tablePort;
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            internal PortRow(global::System.Data.DataRowBuilder rb) : 
+                    base(rb) {
+                this.tablePort = ((PortDataTable)(this.Table));
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int ID {
+                get {
+                    return ((int)(this[this.tablePort.IDColumn]));
+                }
+                set {
+                    this[this.tablePort.IDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public string Name {
+                get {
+                    try {
+                        return ((string)(this[this.tablePort.NameColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Name\' in table \'Port\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePort.NameColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public byte Protocol {
+                get {
+                    try {
+                        return ((byte)(this[this.tablePort.ProtocolColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Protocol\' in table \'Port\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePort.ProtocolColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public byte Type {
+                get {
+                    try {
+                        return ((byte)(this[this.tablePort.TypeColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Type\' in table \'Port\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePort.TypeColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public byte Format {
+                get {
+                    try {
+                        return ((byte)(this[this.tablePort.FormatColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Format\' in table \'Port\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePort.FormatColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int SuiteID {
+                get {
+                    try {
+                        return ((int)(this[this.tablePort.SuiteIDColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'SuiteID\' in table \'Port\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePort.SuiteIDColumn] = value;
+                }
+            }
+        }
+
+        /// <summary>
+        ///Represents the strongly named DataTable class.
+        ///</summary>
+        public partial class PackageSuiteDataTable : global::System.Data.DataTable {
+
+            private global::System.Data.DataColumn columnID;
+
+            private global::System.Data.DataColumn columnName;
+
+            private global::System.Data.DataColumn columnType;
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public PackageSuiteDataTable() {
+                this.TableName = "PackageSuite";
+                this.BeginInit();
+                this.InitClass();
+                this.EndInit();
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn IDColumn {
+                get {
+                    return this.columnID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn NameColumn {
+                get {
+                    return this.columnName;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn TypeColumn {
+                get {
+                    return this.columnType;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public PackageSuiteRow AddPackageSuiteRow(string Name, byte Type) {
+                PackageSuiteRow rowPackageSuiteRow = ((PackageSuiteRow)(this.NewRow()));
+                rowPackageSuiteRow.ItemArray = new object[] {
+                        null,
+                        Name,
+                        Type};
+                this.Rows.Add(rowPackageSuiteRow);
+                return rowPackageSuiteRow;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            private void InitClass() {
+                this.columnID = new global::System.Data.DataColumn("ID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnID);
+                this.columnName = new global::System.Data.DataColumn("Name", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnName);
+                this.columnType = new global::System.Data.DataColumn("Type", typeof(byte), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnType);
+                this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
+                            this.columnID}, false));
+                this.columnID.AutoIncrement = true;
+                this.columnID.AllowDBNull = false;
+                this.columnID.Unique = true;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
+                return new PackageSuiteRow(builder);
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            protected override global::System.Type GetRowType() {
+                return typeof(PackageSuiteRow);
+            }
+        }
+
+        /// <summary>
+        ///Represents strongly named DataRow class.
+        ///</summary>
+        public partial class PackageSuiteRow : global::System.Data.DataRow {
+
+            private PackageSuiteDataTable tablePackageSuite;
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            internal PackageSuiteRow(global::System.Data.DataRowBuilder rb) : 
+                    base(rb) {
+                this.tablePackageSuite = ((PackageSuiteDataTable)(this.Table));
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int ID {
+                get {
+                    return ((int)(this[this.tablePackageSuite.IDColumn]));
+                }
+                set {
+                    this[this.tablePackageSuite.IDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public string Name {
+                get {
+                    try {
+                        return ((string)(this[this.tablePackageSuite.NameColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Name\' in table \'PackageSuite\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackageSuite.NameColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public byte Type {
+                get {
+                    try {
+                        return ((byte)(this[this.tablePackageSuite.TypeColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Type\' in table \'PackageSuite\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackageSuite.TypeColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public PackageRow[] GetPackageRows() {
+                return ((PackageRow[])(this.GetChildRows(this.Table.ChildRelations["PackageSuite_Package"])));
+            }
+        }
+
+        /// <summary>
+        ///Represents the strongly named DataTable class.
+        ///</summary>
+        public partial class PackageDataTable : global::System.Data.DataTable {
+
+            private global::System.Data.DataColumn columnID;
+
+            private global::System.Data.DataColumn columnName;
+
+            private global::System.Data.DataColumn columnSuiteID;
+
+            private global::System.Data.DataColumn columnIndex;
+
+            private global::System.Data.DataColumn columnLength;
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public PackageDataTable() {
+                this.TableName = "Package";
+                this.BeginInit();
+                this.InitClass();
+                this.EndInit();
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn IDColumn {
+                get {
+                    return this.columnID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn NameColumn {
+                get {
+                    return this.columnName;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn SuiteIDColumn {
+                get {
+                    return this.columnSuiteID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn IndexColumn {
+                get {
+                    return this.columnIndex;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn LengthColumn {
+                get {
+                    return this.columnLength;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public PackageRow AddPackageRow(string Name, PackageSuiteRow parentPackageSuiteRowByPackageSuite_Package, short Index, short Length) {
+                PackageRow rowPackageRow = ((PackageRow)(this.NewRow()));
+                rowPackageRow.ItemArray = new object[] {
+                        null,
+                        Name,
+                        parentPackageSuiteRowByPackageSuite_Package[0],
+                        Index,
+                        Length};
+                this.Rows.Add(rowPackageRow);
+                return rowPackageRow;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            private void InitClass() {
+                this.columnID = new global::System.Data.DataColumn("ID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnID);
+                this.columnName = new global::System.Data.DataColumn("Name", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnName);
+                this.columnSuiteID = new global::System.Data.DataColumn("SuiteID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnSuiteID);
+                this.columnIndex = new global::System.Data.DataColumn("Index", typeof(short), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnIndex);
+                this.columnLength = new global::System.Data.DataColumn("Length", typeof(short), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnLength);
+                this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
+                            this.columnID}, false));
+                this.columnID.AutoIncrement = true;
+                this.columnID.AllowDBNull = false;
+                this.columnID.Unique = true;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
+                return new PackageRow(builder);
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            protected override global::System.Type GetRowType() {
+                return typeof(PackageRow);
+            }
+        }
+
+        /// <summary>
+        ///Represents strongly named DataRow class.
+        ///</summary>
+        public partial class PackageRow : global::System.Data.DataRow {
+
+            private PackageDataTable tablePackage;
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            internal PackageRow(global::System.Data.DataRowBuilder rb) : 
+                    base(rb) {
+                this.tablePackage = ((PackageDataTable)(this.Table));
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int ID {
+                get {
+                    return ((int)(this[this.tablePackage.IDColumn]));
+                }
+                set {
+                    this[this.tablePackage.IDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public string Name {
+                get {
+                    try {
+                        return ((string)(this[this.tablePackage.NameColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Name\' in table \'Package\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackage.NameColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int SuiteID {
+                get {
+                    try {
+                        return ((int)(this[this.tablePackage.SuiteIDColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'SuiteID\' in table \'Package\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackage.SuiteIDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public short Index {
+                get {
+                    try {
+                        return ((short)(this[this.tablePackage.IndexColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Index\' in table \'Package\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackage.IndexColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public short Length {
+                get {
+                    try {
+                        return ((short)(this[this.tablePackage.LengthColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Length\' in table \'Package\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackage.LengthColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public PackageFieldRow[] GetPackageFieldRows() {
+                return ((PackageFieldRow[])(this.GetChildRows(this.Table.ChildRelations["Package_PackageField"])));
+            }
+        }
+
+        /// <summary>
+        ///Represents the strongly named DataTable class.
+        ///</summary>
+        public partial class PackageFieldDataTable : global::System.Data.DataTable {
+
+            private global::System.Data.DataColumn columnID;
+
+            private global::System.Data.DataColumn columnIndex;
+
+            private global::System.Data.DataColumn columnPackageID;
+
+            private global::System.Data.DataColumn columnMask;
+
+            private global::System.Data.DataColumn columnName;
+
+            private global::System.Data.DataColumn columnLength;
+
+            private global::System.Data.DataColumn columnOffset;
+
+            private global::System.Data.DataColumn columnValue;
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public PackageFieldDataTable() {
+                this.TableName = "PackageField";
+                this.BeginInit();
+                this.InitClass();
+                this.EndInit();
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn IDColumn {
+                get {
+                    return this.columnID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn IndexColumn {
+                get {
+                    return this.columnIndex;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn PackageIDColumn {
+                get {
+                    return this.columnPackageID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn MaskColumn {
+                get {
+                    return this.columnMask;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn NameColumn {
+                get {
+                    return this.columnName;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn LengthColumn {
+                get {
+                    return this.columnLength;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn OffsetColumn {
+                get {
+                    return this.columnOffset;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public global::System.Data.DataColumn ValueColumn {
+                get {
+                    return this.columnValue;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public PackageFieldRow AddPackageFieldRow(short Index, PackageRow parentPackageRowByPackage_PackageField, string Mask, string Name, short Length, short Offset, string Value) {
+                PackageFieldRow rowPackageFieldRow = ((PackageFieldRow)(this.NewRow()));
+                rowPackageFieldRow.ItemArray = new object[] {
+                        null,
+                        Index,
+                        parentPackageRowByPackage_PackageField[0],
+                        Mask,
+                        Name,
+                        Length,
+                        Offset,
+                        Value};
+                this.Rows.Add(rowPackageFieldRow);
+                return rowPackageFieldRow;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            private void InitClass() {
+                this.columnID = new global::System.Data.DataColumn("ID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnID);
+                this.columnIndex = new global::System.Data.DataColumn("Index", typeof(short), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnIndex);
+                this.columnPackageID = new global::System.Data.DataColumn("PackageID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnPackageID);
+                this.columnMask = new global::System.Data.DataColumn("Mask", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnMask);
+                this.columnName = new global::System.Data.DataColumn("Name", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnName);
+                this.columnLength = new global::System.Data.DataColumn("Length", typeof(short), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnLength);
+                this.columnOffset = new global::System.Data.DataColumn("Offset", typeof(short), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnOffset);
+                this.columnValue = new global::System.Data.DataColumn("Value", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnValue);
+                this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
+                            this.columnID}, false));
+                this.columnID.AutoIncrement = true;
+                this.columnID.AllowDBNull = false;
+                this.columnID.Unique = true;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
+                return new PackageFieldRow(builder);
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            protected override global::System.Type GetRowType() {
+                return typeof(PackageFieldRow);
+            }
+        }
+
+        /// <summary>
+        ///Represents strongly named DataRow class.
+        ///</summary>
+        public partial class PackageFieldRow : global::System.Data.DataRow {
+
+            private PackageFieldDataTable tablePackageField;
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            internal PackageFieldRow(global::System.Data.DataRowBuilder rb) : 
+                    base(rb) {
+                this.tablePackageField = ((PackageFieldDataTable)(this.Table));
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int ID {
+                get {
+                    return ((int)(this[this.tablePackageField.IDColumn]));
+                }
+                set {
+                    this[this.tablePackageField.IDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public short Index {
+                get {
+                    try {
+                        return ((short)(this[this.tablePackageField.IndexColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Index\' in table \'PackageField\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackageField.IndexColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public int PackageID {
+                get {
+                    try {
+                        return ((int)(this[this.tablePackageField.PackageIDColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'PackageID\' in table \'PackageField\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackageField.PackageIDColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public string Mask {
+                get {
+                    try {
+                        return ((string)(this[this.tablePackageField.MaskColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Mask\' in table \'PackageField\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackageField.MaskColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public string Name {
+                get {
+                    try {
+                        return ((string)(this[this.tablePackageField.NameColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Name\' in table \'PackageField\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackageField.NameColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public short Length {
+                get {
+                    try {
+                        return ((short)(this[this.tablePackageField.LengthColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Length\' in table \'PackageField\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackageField.LengthColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public short Offset {
+                get {
+                    try {
+                        return ((short)(this[this.tablePackageField.OffsetColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Offset\' in table \'PackageField\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackageField.OffsetColumn] = value;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCode()]
+            public string Value {
+                get {
+                    try {
+                        return ((string)(this[this.tablePackageField.ValueColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'Value\' in table \'PackageField\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tablePackageField.ValueColumn] = value;
+                }
             }
         }
     }

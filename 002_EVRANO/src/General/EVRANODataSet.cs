@@ -11,6 +11,256 @@ namespace EVRANO.General {
         ///</summary>
         public partial class CommandDataTable : global::System.Data.DataTable, global::System.Collections.IEnumerable {
 
+            private global::System.Data.DataColumn columnID;
+
+            private global::System.Data.DataColumn columnKeyID;
+
+            private global::System.Data.DataColumn columnIndex;
+
+            private global::System.Data.DataColumn columnPortID;
+
+            private global::System.Data.DataColumn columnType;
+
+            private global::System.Data.DataColumn columnHeaderID1;
+
+            private global::System.Data.DataColumn columnSort1;
+
+            private global::System.Data.DataColumn columnHeaderID2;
+
+            private global::System.Data.DataColumn columnSort2;
+
+            private global::System.Data.DataColumn columnHeaderID3;
+
+            private global::System.Data.DataColumn columnSort3;
+
+            private global::System.Data.DataColumn columnRecordCount;
+
+            private global::System.Data.DataColumn columnHoldingTime;
+
+            private global::System.Data.DataColumn columnSignNumber;
+
+            private global::System.Data.DataColumn columnSignDimming;
+
+            private global::System.Data.DataColumn columnDisplayMode;
+
+            private global::System.Data.DataColumn columnDisplayTimes;
+
+            private global::System.Data.DataColumn columnDeleteSequence;
+
+            private global::System.Data.DataColumn columnSourceDrive;
+
+            private global::System.Data.DataColumn columnSourceLibrary;
+
+            private global::System.Data.DataColumn columnSourceSequence;
+
+            private global::System.Data.DataColumn columnSourceFrame;
+
+            private global::System.Data.DataColumn columnDestinationDrive;
+
+            private global::System.Data.DataColumn columnDestinationLibrary;
+
+            private global::System.Data.DataColumn columnDestinationSequence;
+
+            private global::System.Data.DataColumn columnDestinationFrame;
+
+            private CommandRowChangeEventHandler bf;
+
+            private CommandRowChangeEventHandler bg;
+
+            private CommandRowChangeEventHandler bh;
+
+            private CommandRowChangeEventHandler bi;
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public CommandDataTable() {
+                this.TableName = "Command";
+                this.BeginInit();
+                this.InitClass();
+                this.EndInit();
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn IDColumn {
+                get {
+                    return this.columnID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn KeyIDColumn {
+                get {
+                    return this.columnKeyID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn IndexColumn {
+                get {
+                    return this.columnIndex;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn PortIDColumn {
+                get {
+                    return this.columnPortID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn TypeColumn {
+                get {
+                    return this.columnType;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn HeaderID1Column {
+                get {
+                    return this.columnHeaderID1;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn Sort1Column {
+                get {
+                    return this.columnSort1;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn HeaderID2Column {
+                get {
+                    return this.columnHeaderID2;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn Sort2Column {
+                get {
+                    return this.columnSort2;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn HeaderID3Column {
+                get {
+                    return this.columnHeaderID3;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn Sort3Column {
+                get {
+                    return this.columnSort3;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn RecordCountColumn {
+                get {
+                    return this.columnRecordCount;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn HoldingTimeColumn {
+                get {
+                    return this.columnHoldingTime;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn SignNumberColumn {
+                get {
+                    return this.columnSignNumber;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn SignDimmingColumn {
+                get {
+                    return this.columnSignDimming;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn DisplayModeColumn {
+                get {
+                    return this.columnDisplayMode;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn DisplayTimesColumn {
+                get {
+                    return this.columnDisplayTimes;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn DeleteSequenceColumn {
+                get {
+                    return this.columnDeleteSequence;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn SourceDriveColumn {
+                get {
+                    return this.columnSourceDrive;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn SourceLibraryColumn {
+                get {
+                    return this.columnSourceLibrary;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn SourceSequenceColumn {
+                get {
+                    return this.columnSourceSequence;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn SourceFrameColumn {
+                get {
+                    return this.columnSourceFrame;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn DestinationDriveColumn {
+                get {
+                    return this.columnDestinationDrive;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn DestinationLibraryColumn {
+                get {
+                    return this.columnDestinationLibrary;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn DestinationSequenceColumn {
+                get {
+                    return this.columnDestinationSequence;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn DestinationFrameColumn {
+                get {
+                    return this.columnDestinationFrame;
+                }
+            }
+
             /// <summary>
             /// The accessors are synchronized, so subscribing and unsubscribing from several
             /// threads cannot lose a handler; raising the event is not covered by that lock.
@@ -378,6 +628,86 @@ namespace EVRANO.General {
         }
         
         /// <summary>
+        ///Represents the strongly named DataTable class.
+        ///</summary>
+        public partial class TcpPortDataTable : global::System.Data.DataTable {
+
+            private global::System.Data.DataColumn columnPortID;
+
+            private global::System.Data.DataColumn columnAddress;
+
+            private global::System.Data.DataColumn columnPort;
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public TcpPortDataTable() {
+                this.TableName = "TcpPort";
+                this.BeginInit();
+                this.InitClass();
+                this.EndInit();
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn PortIDColumn {
+                get {
+                    return this.columnPortID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn AddressColumn {
+                get {
+                    return this.columnAddress;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn PortColumn {
+                get {
+                    return this.columnPort;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public void AddTcpPortRow(TcpPortRow row) {
+                this.Rows.Add(row);
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public TcpPortRow NewTcpPortRow() {
+                return ((TcpPortRow)(this.NewRow()));
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public void RemoveTcpPortRow(TcpPortRow row) {
+                this.Rows.Remove(row);
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            private void InitClass() {
+                this.columnPortID = new global::System.Data.DataColumn("PortID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnPortID);
+                this.columnAddress = new global::System.Data.DataColumn("Address", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnAddress);
+                this.columnPort = new global::System.Data.DataColumn("Port", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnPort);
+                this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
+                            this.columnPortID}, true));
+                this.columnPortID.AllowDBNull = false;
+                this.columnPortID.Unique = true;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
+                return new TcpPortRow(builder);
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            protected override global::System.Type GetRowType() {
+                return typeof(TcpPortRow);
+            }
+        }
+        
+        /// <summary>
         ///Represents strongly named DataRow class.
         ///</summary>
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
@@ -661,6 +991,192 @@ namespace EVRANO.General {
         }
         
         /// <summary>
+        ///Represents the strongly named DataTable class.
+        ///</summary>
+        public partial class DataRangeDataTable : global::System.Data.DataTable {
+
+            private global::System.Data.DataColumn columnID;
+
+            private global::System.Data.DataColumn columnName;
+
+            private global::System.Data.DataColumn columnHeaderCount;
+
+            private global::System.Data.DataColumn columnHeaderColor;
+
+            private global::System.Data.DataColumn columnPortID;
+
+            private global::System.Data.DataColumn columnRecordsToShow;
+
+            private global::System.Data.DataColumn columnHoldTime;
+
+            private global::System.Data.DataColumn columnType;
+
+            private global::System.Data.DataColumn columnSheetID;
+
+            private global::System.Data.DataColumn columnRowIndex;
+
+            private global::System.Data.DataColumn columnHeaderIndex;
+
+            private global::System.Data.DataColumn columnItemCount;
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public DataRangeDataTable() {
+                this.TableName = "DataRange";
+                this.BeginInit();
+                this.InitClass();
+                this.EndInit();
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn IDColumn {
+                get {
+                    return this.columnID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn NameColumn {
+                get {
+                    return this.columnName;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn HeaderCountColumn {
+                get {
+                    return this.columnHeaderCount;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn HeaderColorColumn {
+                get {
+                    return this.columnHeaderColor;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn PortIDColumn {
+                get {
+                    return this.columnPortID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn RecordsToShowColumn {
+                get {
+                    return this.columnRecordsToShow;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn HoldTimeColumn {
+                get {
+                    return this.columnHoldTime;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn TypeColumn {
+                get {
+                    return this.columnType;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn SheetIDColumn {
+                get {
+                    return this.columnSheetID;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn RowIndexColumn {
+                get {
+                    return this.columnRowIndex;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn HeaderIndexColumn {
+                get {
+                    return this.columnHeaderIndex;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public global::System.Data.DataColumn ItemCountColumn {
+                get {
+                    return this.columnItemCount;
+                }
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public DataRangeRow AddDataRangeRow(string Name, short HeaderCount, int HeaderColor, int PortID, short RecordsToShow, short HoldTime, byte Type, SheetRow parentSheetRowBySheet_DataRange, short RowIndex, short HeaderIndex, short ItemCount) {
+                DataRangeRow rowDataRangeRow = ((DataRangeRow)(this.NewRow()));
+                rowDataRangeRow.ItemArray = new object[] {
+                        null,
+                        Name,
+                        HeaderCount,
+                        HeaderColor,
+                        PortID,
+                        RecordsToShow,
+                        HoldTime,
+                        Type,
+                        parentSheetRowBySheet_DataRange[0],
+                        RowIndex,
+                        HeaderIndex,
+                        ItemCount};
+                this.Rows.Add(rowDataRangeRow);
+                return rowDataRangeRow;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            private void InitClass() {
+                this.columnID = new global::System.Data.DataColumn("ID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnID);
+                this.columnName = new global::System.Data.DataColumn("Name", typeof(string), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnName);
+                this.columnHeaderCount = new global::System.Data.DataColumn("HeaderCount", typeof(short), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnHeaderCount);
+                this.columnHeaderColor = new global::System.Data.DataColumn("HeaderColor", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnHeaderColor);
+                this.columnPortID = new global::System.Data.DataColumn("PortID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnPortID);
+                this.columnRecordsToShow = new global::System.Data.DataColumn("RecordsToShow", typeof(short), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnRecordsToShow);
+                this.columnHoldTime = new global::System.Data.DataColumn("HoldTime", typeof(short), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnHoldTime);
+                this.columnType = new global::System.Data.DataColumn("Type", typeof(byte), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnType);
+                this.columnSheetID = new global::System.Data.DataColumn("SheetID", typeof(int), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnSheetID);
+                this.columnRowIndex = new global::System.Data.DataColumn("RowIndex", typeof(short), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnRowIndex);
+                this.columnHeaderIndex = new global::System.Data.DataColumn("HeaderIndex", typeof(short), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnHeaderIndex);
+                this.columnItemCount = new global::System.Data.DataColumn("ItemCount", typeof(short), null, global::System.Data.MappingType.Element);
+                base.Columns.Add(this.columnItemCount);
+                this.Constraints.Add(new global::System.Data.UniqueConstraint("Constraint1", new global::System.Data.DataColumn[] {
+                            this.columnID}, true));
+                this.columnID.AutoIncrement = true;
+                this.columnID.AllowDBNull = false;
+                this.columnID.Unique = true;
+                this.columnName.AllowDBNull = false;
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
+                return new DataRangeRow(builder);
+            }
+
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            protected override global::System.Type GetRowType() {
+                return typeof(DataRangeRow);
+            }
+        }
+        
+        /// <summary>
         ///Represents strongly named DataRow class.
         ///</summary>
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Data.Design.TypedDataSetGenerator", "2.0.0.0")]
@@ -893,6 +1409,16 @@ namespace EVRANO.General {
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public void SetPortIDNull() {
                 this[this.tableDataRange.PortIDColumn] = global::System.Convert.DBNull;
+            }
+            
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public KeyRow[] GetKeyRows() {
+                return ((KeyRow[])(this.GetChildRows(this.Table.ChildRelations["DataRange_Key"])));
+            }
+            
+            [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            public PackageMapRow[] GetPackageMapRows() {
+                return ((PackageMapRow[])(this.GetChildRows(this.Table.ChildRelations["DataRange_DataMap"])));
             }
         }
     }

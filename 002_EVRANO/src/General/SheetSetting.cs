@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using EVRANO.Design;
 using System.Drawing.Design;
 
 namespace EVRANO.General

@@ -1,0 +1,42 @@
+using System.ComponentModel;
+using EVRANO.General;
+
+namespace EVRANO
+{
+    /// <summary>
+    /// Property-grid wrapper over one key row: a function button on the toolbar of its range's
+    /// sheet, and the script of commands the button runs.
+    /// </summary>
+    internal class KeySetting
+    {
+        private EVRANODataSet.KeyRow _row;
+        private Script script;
+
+        public KeySetting(EVRANODataSet.KeyRow row)
+        {
+            _row = row;
+            script = new Script(this);
+        }
+
+        [Browsable(false)]
+        public EVRANODataSet.KeyRow Row
+        {
+            get { return _row; }
+        }
+
+        [Category("General")]
+        [Description("The caption of the button on the worksheet's toolbar.")]
+        public string Name
+        {
+            get { return _row.Name; }
+            set { _row.Name = value; }
+        }
+
+        [Category("General")]
+        [Description("The commands the button runs, in order, when it is clicked.")]
+        public Script Script
+        {
+            get { return script; }
+        }
+    }
+}
