@@ -173,10 +173,10 @@ namespace EVRANO.General {
             base.Tables.Add(this.tableKey);
             this.tableCommand = new CommandDataTable();
             base.Tables.Add(this.tableCommand);
-            // Each relation also adds a foreign-key constraint, so deleting a row deletes its
-            // child rows. Columns that hold -1 for "none" (Port.SuiteID, DataRange.PortID,
-            // Command.PortID and HeaderID1-3, Mapping.PackageFieldID, PackageMap.PackageID) are
-            // in no relation.
+            // Each relation also adds a foreign-key constraint: deleting a row deletes its child
+            // rows, and accepting or rejecting a row's changes does the same to its children.
+            // Columns that hold -1 for "none" (Port.SuiteID, DataRange.PortID, Command.PortID and
+            // HeaderID1-3, Mapping.PackageFieldID, PackageMap.PackageID) are in no relation.
             this.Relations.Add("Port_SerialPort", this.tablePort.IDColumn, this.tableSerialPort.PortIDColumn);
             this.Relations.Add("Port_TcpPort", this.tablePort.IDColumn, this.tableTcpPort.PortIDColumn);
             this.Relations.Add("Port_UdpPort", this.tablePort.IDColumn, this.tableUdpPort.PortIDColumn);
@@ -189,6 +189,9 @@ namespace EVRANO.General {
             this.Relations.Add("Header_Mapping", this.tableHeader.IDColumn, this.tableMapping.HeaderIDColumn);
             this.Relations.Add("PackageSuite_Package", this.tablePackageSuite.IDColumn, this.tablePackage.SuiteIDColumn);
             this.Relations.Add("Package_PackageField", this.tablePackage.IDColumn, this.tablePackageField.PackageIDColumn);
+            foreach (global::System.Data.DataRelation relation in this.Relations) {
+                relation.ChildKeyConstraint.AcceptRejectRule = global::System.Data.AcceptRejectRule.Cascade;
+            }
         }
         
         public partial class UdpPortDataTable : global::System.Data.DataTable, global::System.Collections.IEnumerable {
