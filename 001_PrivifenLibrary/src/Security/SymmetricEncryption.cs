@@ -37,16 +37,6 @@ namespace Privifen.Library.Security
         byte[] symmetricIV;
 
         /// <summary>
-        /// The encryptor created from the key and IV
-        /// </summary>
-        ICryptoTransform encryptor;
-
-        /// <summary>
-        /// The decryptor created from the key and IV
-        /// </summary>
-        ICryptoTransform decryptor;
-
-        /// <summary>
         /// Flag indicating whether or not this object has been disposed
         /// </summary>
         bool disposed;
@@ -128,16 +118,7 @@ namespace Privifen.Library.Security
             {
                 if (disposing)
                 {
-                    if (encryptor != null)
-                    {
-                        encryptor.Dispose();
-                        encryptor = null;
-                    }
-                    if (decryptor != null)
-                    {
-                        decryptor.Dispose();
-                        decryptor = null;
-                    }
+                    symmetricProvider.Clear();
                 }
             }
             this.disposed = true;
@@ -150,6 +131,7 @@ namespace Privifen.Library.Security
         {
             symmetricProvider.GenerateKey();
             symmetricProvider.GenerateIV();
+            SetKeyInfo(symmetricProvider.Key, symmetricProvider.IV);
         }
 
         /// <summary>
@@ -184,18 +166,6 @@ namespace Privifen.Library.Security
         {
             this.symmetricKey = symmetricKey;
             this.symmetricIV = symmetricIV;
-
-            // Destroy any existing key, then update with the new one
-            if (encryptor != null)
-            {
-                encryptor.Dispose();
-            }
-            encryptor = symmetricProvider.CreateEncryptor(this.symmetricKey, this.symmetricIV);
-            if (decryptor != null)
-            {
-                decryptor.Dispose();
-            }
-            decryptor = symmetricProvider.CreateDecryptor(this.symmetricKey, this.symmetricIV);
         }
 
         /// <summary>
@@ -226,8 +196,9 @@ namespace Privifen.Library.Security
             MemoryStream memoryStream = new MemoryStream();
 
 			// The cryptostream encrypts the data as it is output to the crypto management stream, 
-			// which then outputs to the memory stream
-			CryptoStream cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write);
+			// which then outputs to the memory stream.  The transform is made per message, since a
+			// finished one need not start the next message afresh (Mono's do not).
+			CryptoStream cryptoStream = new CryptoStream(memoryStream, symmetricProvider.CreateEncryptor(symmetricKey, symmetricIV), CryptoStreamMode.Write);
 			cryptoStream.Write(rawData, 0, rawData.Length);
 			cryptoStream.FlushFinalBlock();
 			cryptoStream.Close();
@@ -248,7 +219,7 @@ namespace Privifen.Library.Security
 
             // The cryptostream decrypts the data as it is output to the crypto management stream, 
             // which then outputs to the memory stream
-            CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Write);
+            CryptoStream cryptoStream = new CryptoStream(memoryStream, symmetricProvider.CreateDecryptor(symmetricKey, symmetricIV), CryptoStreamMode.Write);
             cryptoStream.Write(encryptedData, 0, encryptedData.Length);
 			cryptoStream.FlushFinalBlock();
 

@@ -440,7 +440,7 @@ namespace Privifen.Library.Security.WebService
 
                         cmd.ExecuteNonQuery();
 
-                        cmd.CommandText = "uspConfigGetSecureClientInfo";
+                        cmd.CommandText = "uspConfigDeleteSecureClientInfo";
 
                         cmd.ExecuteNonQuery();
                     }

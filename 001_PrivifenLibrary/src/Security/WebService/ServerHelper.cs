@@ -173,7 +173,7 @@ namespace Privifen.Library.Security.WebService
    CreateClientProvider();
 
    // if the session already exist
-   if(this.sessionName != null && this.sessionName.Length > 1 && !startSession)
+   if(this.sessionName != null && this.sessionName.Length > 0 && !startSession)
    {
     EventLogUtility.WriteEntry("LoadClientSessionInfo", EventLogEntryType.Information);
 
@@ -252,6 +252,10 @@ namespace Privifen.Library.Security.WebService
   /// <returns></returns>
   public string GetServerPublicKeyInfo()
   {
+   // a new instance has not loaded the server key yet
+   if(serverProvider == null)
+    CreateServerProvider();
+
    // return the server public key
    return serverProvider.ToXmlString(false);
   }		// End GetServerPublicKeyInfo
