@@ -1,5 +1,7 @@
+using System.Collections;
 using System.IO;
 using System.Linq;
+using EVRANO;
 using Privifen.Library.Data.Did;
 using Xunit;
 
@@ -8,32 +10,26 @@ namespace Privifen.Tests.Data
     public class InputTemplateFileTests
     {
         [Fact]
-        public void LoadsTheFieldsOfAnItfInTheFormEvranoWrites()
+        public void LoadsTheFieldsOfAnItfThatEvranoWrites()
         {
-            // Two columns, Name (10) and Time (5), with one data row, as EvranoUtility.CreateItfFile
-            // writes them: the headers, the current row, then the data rows.
+            // A new sheet's range (six columns of 25) written by EVRANO's ITF writer: the headers,
+            // the current row, then four data rows, each field after the one before.
+            Globals.Messages2Excel = new Queue();
+            Globals.MessageDispatcher = new MessageDispatcher();
+            Globals.DataInput = new DataInput();
+            Globals.DisplayManager = new Display();
+            Globals.Configuration = new Configuration();
+            Globals.Configuration.SetCurrentSheet("Sheet1");
             string path = Path.GetTempFileName();
-            using (StreamWriter itf = new StreamWriter(path))
-            {
-                itf.WriteLine("[TEMPLATE]");
-                itf.WriteLine("DESCRIPTION=EVRANO");
-                itf.WriteLine("NUMFIELDS=6");
-                string[] names = { "Header1:Name", "Header2:Time", "CurRow-Col1:Name", "CurRow-Col2:Time", "Row1-Col1:Name", "Row1-Col2:Time" };
-                for (int i = 0; i < names.Length; i++)
-                {
-                    itf.WriteLine("[FIELD" + (i + 1) + "]");
-                    itf.WriteLine("NAME=" + names[i]);
-                    itf.WriteLine("LENGTH=" + (i % 2 == 0 ? 10 : 5));
-                    itf.WriteLine("JUSTIFY=L");
-                    itf.WriteLine("SAMPLE_TEXT=");
-                }
-            }
+            EvranoUtility.CreateItfFile(Globals.Configuration.CurrentSheet.CurrentRange, path);
 
             using (InputTemplateFile template = new InputTemplateFile(path))
             {
-                Assert.Equal(
-                    new[] { "Header1:Name 0 10", "Header2:Time 10 5", "CurRow-Col1:Name 15 10", "CurRow-Col2:Time 25 5", "Row1-Col1:Name 30 10", "Row1-Col2:Time 40 5" },
-                    template.Cast<InputTemplateItem>().Select(item => item.Name + " " + item.Offset + " " + item.Length));
+                InputTemplateItem[] items = template.Cast<InputTemplateItem>().ToArray();
+                Assert.Equal(36, items.Length);
+                Assert.Equal("Header1:", items[0].Name);
+                Assert.Equal(25, items[0].Length);
+                Assert.Equal(25 * 35, items[35].Offset);
             }
             File.Delete(path);
         }
