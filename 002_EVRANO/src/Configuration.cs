@@ -754,7 +754,7 @@ namespace EVRANO
 							Trace.WriteLine("Error");
 							return;
 						}
-						dsConfiguration.SerialPort.RemoveSerialPortRow(serial[0]);
+						serial[0].Delete();
 					}
 					else if (rows[0].Protocol == 2 /*Tcp*/)
 					{
@@ -766,7 +766,7 @@ namespace EVRANO
 							Trace.WriteLine("Error");
 							return;
 						}
-						dsConfiguration.TcpPort.RemoveTcpPortRow(tcp[0]);
+						tcp[0].Delete();
 					}
 					else if (rows[0].Protocol == 3 /*Udp*/)
 					{
@@ -778,17 +778,17 @@ namespace EVRANO
 							Trace.WriteLine("Error");
 							return;
 						}
-						dsConfiguration.UdpPort.RemoveUdpPortRow(udp[0]);
+						udp[0].Delete();
 					}
 
 					//
 					// Update General Informtion
 					//
 					rows[0].Name = ps.Name;
-					// Format and SuiteID are not copied on this branch, unlike the normal update
-					// below.
 					rows[0].Protocol = (byte)ps.Protocol;
 					rows[0].Type = (byte)ps.Type;
+					rows[0].Format = (byte)ps.Format;
+					rows[0].SuiteID = ps.SuiteID;
 
 					//
 					// Add New Concrete Port Setting
@@ -1072,8 +1072,8 @@ namespace EVRANO
 					sb.Append("?baud=");
 					sb.Append(serialRow[0].BaudRate);
 					sb.Append("&databits=");
-					// Any DataBits value other than the resource's seven-bit text is written as 8.
-					if (serialRow[0].DataBits == Properties.Resources.DataBits7)
+					// The grid offers "7 Bits" and "8 Bits"; any other value is written as 8.
+					if (serialRow[0].DataBits.StartsWith(Properties.Resources.DataBits7))
 					{
 						sb.Append("7");
 					}

@@ -130,6 +130,8 @@ namespace EVRANO
             source = engine.AddSource(transport);
             inputStream.Update(portRow, source);
           }
+          // The port's suite may have changed with or without its transport.
+          inputStream.SuiteRow = suiteRow;
         }
         else
         {

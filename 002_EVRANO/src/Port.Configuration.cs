@@ -247,6 +247,7 @@ namespace EVRANO
         public UdpPortSettings( EVRANODataSet.UdpPortRow udpPortRow, EVRANODataSet.PortRow portRow )
             : base( portRow )
         {
+            address = udpPortRow.Address;
             port = udpPortRow.Port;
         }   
 
@@ -419,8 +420,8 @@ namespace EVRANO
                 // Typed entries outside the offered list are accepted and added to it. For
                 // example, typing "17005" adds 17005 between 17004 and 18000 after the sort.
                 if ( value.GetType() == typeof( string ) ) {
-                    // A non-numeric or out-of-range string makes int.Parse throw; the catch below
-                    // turns that into a null result with only a trace message.
+                    // A non-numeric or out-of-range string makes int.Parse throw; the grid gets the
+                    // exception, rejects the text and keeps the old value.
                     int i = int.Parse( (string) value );
                     if ( !values.Contains( i ) ) {
                         values.Add( i );
@@ -431,8 +432,8 @@ namespace EVRANO
                 return base.ConvertFrom( context, culture, value );
             } catch ( Exception e ) {
                 System.Diagnostics.Trace.WriteLine("PortConverter/ConvertFrom: " + e.Message);
+                throw;
             }
-            return null;
         }
     }
 
@@ -488,8 +489,8 @@ namespace EVRANO
             try {
                 if ( value.GetType() == typeof( string ) ) {
                     // Any integer the user types is accepted as a baud rate, even one not in the
-                    // standard list, and is then offered in the drop-down. Non-numeric text
-                    // returns null through the catch.
+                    // standard list, and is then offered in the drop-down. Non-numeric text is
+                    // rejected by the grid through the exception.
                     int i = int.Parse( (string) value );
                     if ( !values.Contains( i ) ) {
                         values.Add( i );
@@ -500,8 +501,8 @@ namespace EVRANO
                 return base.ConvertFrom( context, culture, value );
             } catch ( Exception e ) {
                 System.Diagnostics.Trace.WriteLine("BaudRateConverter/ConvertFrom: " + e.Message);
+                throw;
             }
-            return null;
         }
     }
 
