@@ -509,9 +509,11 @@ namespace EVRANO
 		}
 
 		/// <summary>
-		/// Synchronizes cached data and in-excel data.
+		/// Synchronizes cached data and in-excel data. Work items run one at a time, so edits
+		/// handled in one tick do not write the same table at once.
 		/// </summary>
 		/// <param name="state">Object containg parameters for this method</param>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		public void UpdateData(object state)
 		{
 			try
@@ -608,10 +610,11 @@ namespace EVRANO
 		}
 
 		/// <summary>
-		/// Retrieves data table from document.
+		/// Retrieves data table from document, creating it once when threads ask at the same time.
 		/// </summary>
 		/// <param name="setting">Range setting</param>
 		/// <returns>Cooresponding table for the setting</returns>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		internal DataTable GetTable(RangeSetting setting)
 		{
 			try
@@ -623,8 +626,9 @@ namespace EVRANO
 				{
 					table = dsData.Tables[settingID];
 
-					// Handler table structure change caused by newly inserted headers
-					for (int i = table.Columns.Count; i <= setting.Columns.Length * 2; ++i)
+					// Handler table structure change caused by newly inserted headers, a column
+					// pair at a time
+					for (int i = table.Columns.Count; i <= setting.Columns.Length * 2; i += 2)
 					{
 						string num = (i / 2 + 1).ToString();
 						table.Columns.Add("a" + num, typeof(string));

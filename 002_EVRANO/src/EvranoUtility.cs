@@ -34,15 +34,15 @@ namespace EVRANO
 			}
 			else if (2 == label.Length)
 			{
-				// Columns beyond "IV" are rejected, so two-letter labels always give 27 to 230.
+				// Columns beyond "IV" are rejected, so two-letter labels always give 27 to 256.
 				if (label[0] > 'I' || (label[0] == 'I' && label[1] > 'V'))
 				{
 					// error excel ranges
 					return -1;
 				}
-				// Two letters map as first*26 + second, so "AA" is 1*26 + 1 = 27 and "IV" is 8*26
-				// + 22 = 230, the largest value accepted here.
-				return (label[0] - 'A') * 26 + (label[1] - 'A' + 1);
+				// Two letters map as first*26 + second, so "AA" is 1*26 + 1 = 27 and "IV" is 9*26
+				// + 22 = 256, the largest value accepted here.
+				return (label[0] - 'A' + 1) * 26 + (label[1] - 'A' + 1);
 			}
 			else
 			{

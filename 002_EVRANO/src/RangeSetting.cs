@@ -11,6 +11,7 @@ namespace EVRANO.General
     /// Editing state for one data range: its stored row, its columns, the current and original
     /// location, and the page highlight indexes.
     /// </summary>
+    [TypeConverter(typeof(ExpandableObjectConverter))]
     class RangeSetting
     {
         private const short DefaultColumnCount = 6;

@@ -206,8 +206,8 @@ namespace EVRANO
             try
             {
                 // Events are off while the current sheet and toolbar are rebuilt, so sheet edits
-                // made during this are not handled again. An exception before the last line leaves
-                // them off.
+                // made during this are not handled again. The finally turns them on again in every
+                // case.
                 Globals.ThisWorkbook.Application.EnableEvents = false;
                 ValidateSheets();
 
@@ -217,23 +217,23 @@ namespace EVRANO
                 EVRANO.General.SheetSetting ss = Globals.Configuration.CurrentSheet;
                 Globals.TaskPane.CooperateHeaderChange();
 
-                // ss.ID is read before the null check below, so a sheet without a setting throws
-                // here and is caught.
-                if (!sheets.Contains(ss.ID))
-                {
-                    sheets.Add(ss.ID, worksheet);
-                }
-
                 if (ss != null)
                 {
+                    if (!sheets.Contains(ss.ID))
+                    {
+                        sheets.Add(ss.ID, worksheet);
+                    }
                     Globals.TaskPane.CooperateWithSheetChange(ss);
                     AddToolbar(ss);
                 }
-                Globals.ThisWorkbook.Application.EnableEvents = true;
             }
             catch (Exception ex)
             {
                 Trace.WriteLine("ThisWorkbook/ThisWorkbook_SheetActivate: " + ex.Message);
+            }
+            finally
+            {
+                Globals.ThisWorkbook.Application.EnableEvents = true;
             }
         }
 
@@ -287,8 +287,15 @@ namespace EVRANO
                             }
                             catch
                             {
-                                CommandBar bar = this.Application.CommandBars[ss.Name];
-                                if (bar != null) bar.Delete();
+                                try
+                                {
+                                    // A sheet that never showed its toolbar has no bar to delete.
+                                    CommandBar bar = this.Application.CommandBars[ss.Name];
+                                    if (bar != null) bar.Delete();
+                                }
+                                catch
+                                {
+                                }
                                 removedSheetSettingKeys.Add(de.Key);
                                 sheets.Remove(ss.ID);
                                 buttons.Remove(ss.ID);
@@ -491,11 +498,12 @@ namespace EVRANO
                     List<string> subcells = new List<string>(range.ColumCount);
                     RetrieveCellTexts(worksheet, setting, range,
                          range.RowIndex, ref subcells);
-                    range.Cells = subcells;
 
-                    //Asynchronously update the title cache
+                    //Asynchronously update the title cache, with a range of its own, since range
+                    //moves on to the data rows below
                     System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(
-                        Globals.Document.UpdateTitle), new object[] { setting, range });
+                        Globals.Document.UpdateTitle), new object[] { setting, new UpdateRange(
+                        range.RowIndex, range.ColumIndex, 1, range.ColumCount, subcells) });
 
                     //Move to row of data
                     range.RowIndex++;
@@ -1352,17 +1360,118 @@ namespace EVRANO
         }
 
         /// <summary>
-        /// Shows the toolbar of the sheet's current range.
+        /// Shows the toolbar of the sheet, named after it, and hides the one shown before. A new
+        /// toolbar gets a button for each key of the sheet's current range, which holds the key
+        /// ID in its Tag.
         /// </summary>
         private void AddToolbar(EVRANO.General.SheetSetting ss)
         {
+            try
+            {
+                if (currentBar != null)
+                {
+                    currentBar.Visible = false;
+                }
+                CommandBar bar;
+                try
+                {
+                    bar = this.Application.CommandBars[ss.Name];
+                }
+                catch
+                {
+                    bar = this.Application.CommandBars.Add(ss.Name, MsoBarPosition.msoBarTop, false, true);
+                    // The buttons are kept, so their Click handlers stay connected.
+                    ArrayList list = new ArrayList();
+                    List<KeySetting> keys = Globals.Configuration.GetKeyList(ss.CurrentRange);
+                    foreach (KeySetting key in keys ?? new List<KeySetting>())
+                    {
+                        CommandBarButton button = (CommandBarButton)bar.Controls.Add(
+                            MsoControlType.msoControlButton, missing, missing, missing, true);
+                        button.Style = MsoButtonStyle.msoButtonCaption;
+                        button.Caption = key.Name;
+                        button.Tag = key.Row.ID.ToString();
+                        button.Click += new _CommandBarButtonEvents_ClickEventHandler(ToolbarButton_Click);
+                        list.Add(button);
+                    }
+                    buttons[ss.ID] = list;
+                }
+                bar.Visible = true;
+                currentBar = bar;
+            }
+            catch (Exception ex)
+            {
+                DisplayStatusMessage("Failed to show the toolbar!");
+                Trace.WriteLine("ThisWorkbook/AddToolbar: " + ex.Message);
+            }
         }
 
         /// <summary>
-        /// Rebuilds the toolbars after their keys changed.
+        /// Rebuilds the toolbars after their keys changed: the bars are deleted, and the current
+        /// sheet's is made again.
         /// </summary>
         private void UpdateToolbar()
         {
+            foreach (EVRANO.General.SheetSetting ss in Globals.Configuration.SheetSettings.Values)
+            {
+                try
+                {
+                    this.Application.CommandBars[ss.Name].Delete();
+                }
+                catch
+                {
+                }
+            }
+            buttons.Clear();
+            currentBar = null;
+            if (Globals.Configuration.CurrentSheet != null)
+            {
+                AddToolbar(Globals.Configuration.CurrentSheet);
+            }
+        }
+
+        /// <summary>
+        /// Starts EVRANO: the message queues, then the managers in the order they use each other,
+        /// the actions pane and the workbook events; then the sheets are read and the timer
+        /// handles the messages queued meanwhile.
+        /// </summary>
+        private void ThisWorkbook_Startup(object sender, System.EventArgs e)
+        {
+            try
+            {
+                Globals.Messages2Excel = new Queue();
+                Globals.Messages2MessagerCenter = Queue.Synchronized(new Queue());
+                Globals.UpdateEvent = new System.Threading.EventWaitHandle(false, System.Threading.EventResetMode.ManualReset);
+                Globals.MessageDispatcher = new MessageDispatcher();
+                Globals.DataInput = new DataInput();
+                Globals.DisplayManager = new Display();
+                Globals.Document = new Document();
+                Globals.Document.Initialize();
+                Globals.Configuration = new Configuration();
+                Globals.Configuration.Initialize(this.Path);
+
+                Globals.TaskPane = new TaskPane();
+                this.ActionsPane.Controls.Add(paneHeader);
+                this.ActionsPane.Controls.Add(Globals.TaskPane);
+
+                sheetChangeEventHandler = new WorkbookEvents_SheetChangeEventHandler(ThisWorkbook_SheetChange);
+                this.SheetChange += sheetChangeEventHandler;
+                this.SheetActivate += new WorkbookEvents_SheetActivateEventHandler(ThisWorkbook_SheetActivate);
+                this.NewSheet += new WorkbookEvents_NewSheetEventHandler(ThisWorkbook_NewSheet);
+                this.SheetCalculate += new WorkbookEvents_SheetCalculateEventHandler(ThisWorkbook_SheetCalculate);
+                this.SheetSelectionChange += new WorkbookEvents_SheetSelectionChangeEventHandler(ThisWorkbook_SheetSelectionChange);
+                this.BeforeSave += new WorkbookEvents_BeforeSaveEventHandler(ThisWorkbook_BeforeSave);
+
+                FinishingStartup();
+
+                // Started last: a tick drops the messages of sheets FinishingStartup has not yet
+                // mapped.
+                timer.Tick += new EventHandler(ProgressChanges);
+                timer.Start();
+            }
+            catch (Exception ex)
+            {
+                Trace.WriteLine("ThisWorkbook/ThisWorkbook_Startup: " + ex.Message);
+            }
         }
 
         #region VSTO Designer generated code
@@ -1373,6 +1482,7 @@ namespace EVRANO
         /// </summary>
         private void InternalStartup()
         {
+            this.Startup += new System.EventHandler(ThisWorkbook_Startup);
             this.Shutdown += new System.EventHandler(ThisWorkbook_Shutdown);
         }
 

@@ -1,14 +1,21 @@
 // Stand-in for Microsoft.Office.Interop.Excel, Excel's object model: only the types and members
 // that EVRANO calls, over a workbook whose sheets and cells are kept in memory. It is not Excel:
-// nothing is calculated, and a cell holds what was written to it.
+// a cell holds what was written to it, and a formula ("=" first) knows only numbers, cells of
+// its own sheet, + - * / and brackets.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace Microsoft.Office.Interop.Excel
 {
     public delegate void WorkbookEvents_SheetChangeEventHandler(object Sh, Range Target);
+    public delegate void WorkbookEvents_SheetActivateEventHandler(object Sh);
+    public delegate void WorkbookEvents_NewSheetEventHandler(object Sh);
+    public delegate void WorkbookEvents_SheetCalculateEventHandler(object Sh);
+    public delegate void WorkbookEvents_SheetSelectionChangeEventHandler(object Sh, Range Target);
+    public delegate void WorkbookEvents_BeforeSaveEventHandler(bool SaveAsUI, ref bool Cancel);
 
     /// <summary>
     /// Excel itself: the switch for its events, the status bar, the sheets of the open workbook and
@@ -60,7 +67,14 @@ namespace Microsoft.Office.Interop.Excel
         internal string Path;
         internal bool Saved = true;
         internal Worksheet ActiveSheet;
+        // The customization's actions pane, which the host docks beside the sheet.
+        internal System.Windows.Forms.Control ActionsPane;
         internal event WorkbookEvents_SheetChangeEventHandler SheetChange;
+        internal event WorkbookEvents_SheetActivateEventHandler SheetActivate;
+        internal event WorkbookEvents_NewSheetEventHandler NewSheet;
+        internal event WorkbookEvents_SheetCalculateEventHandler SheetCalculate;
+        internal event WorkbookEvents_SheetSelectionChangeEventHandler SheetSelectionChange;
+        internal event WorkbookEvents_BeforeSaveEventHandler BeforeSave;
 
         internal Workbook(Application application, string path)
         {
@@ -71,23 +85,81 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// A value was written: the workbook is no longer saved, and SheetChange is raised, as
-        /// Excel does, only while events are on.
+        /// A value was written: the workbook is no longer saved, SheetChange is raised, and a
+        /// sheet with formulas is recalculated and raises SheetCalculate. As in Excel, events are
+        /// raised only while they are on.
         /// </summary>
         internal void OnSheetChange(Worksheet sheet, Range target)
         {
             Saved = false;
+            bool calculated = sheet.Calculate();
             WorkbookEvents_SheetChangeEventHandler handler = SheetChange;
             if (Application.EnableEvents && (handler != null))
             {
                 handler(sheet, target);
             }
+            if (calculated)
+            {
+                OnSheetCalculate(sheet);
+            }
+        }
+
+        internal void OnSheetCalculate(Worksheet sheet)
+        {
+            WorkbookEvents_SheetCalculateEventHandler handler = SheetCalculate;
+            if (Application.EnableEvents && (handler != null))
+            {
+                handler(sheet);
+            }
+        }
+
+        internal void OnSheetActivate(Worksheet sheet)
+        {
+            ActiveSheet = sheet;
+            WorkbookEvents_SheetActivateEventHandler handler = SheetActivate;
+            if (Application.EnableEvents && (handler != null))
+            {
+                handler(sheet);
+            }
+        }
+
+        internal void OnNewSheet(Worksheet sheet)
+        {
+            Saved = false;
+            WorkbookEvents_NewSheetEventHandler handler = NewSheet;
+            if (Application.EnableEvents && (handler != null))
+            {
+                handler(sheet);
+            }
+        }
+
+        internal void OnSheetSelectionChange(Worksheet sheet, Range target)
+        {
+            WorkbookEvents_SheetSelectionChangeEventHandler handler = SheetSelectionChange;
+            if (Application.EnableEvents && (handler != null))
+            {
+                handler(sheet, target);
+            }
+        }
+
+        /// <summary>
+        /// Returns true when a handler cancelled the save.
+        /// </summary>
+        internal bool OnBeforeSave()
+        {
+            bool cancel = false;
+            WorkbookEvents_BeforeSaveEventHandler handler = BeforeSave;
+            if (Application.EnableEvents && (handler != null))
+            {
+                handler(false, ref cancel);
+            }
+            return cancel;
         }
     }
 
     public class Sheets
     {
-        private readonly List<Worksheet> items = new List<Worksheet>();
+        internal readonly List<Worksheet> Items = new List<Worksheet>();
         private readonly Workbook workbook;
 
         internal Sheets(Workbook workbook)
@@ -97,7 +169,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public int Count
         {
-            get { return items.Count; }
+            get { return Items.Count; }
         }
 
         /// <summary>
@@ -109,16 +181,16 @@ namespace Microsoft.Office.Interop.Excel
             get
             {
                 string name = index as string;
-                foreach (Worksheet sheet in items)
+                foreach (Worksheet sheet in Items)
                 {
                     if ((name != null) && string.Equals(sheet.Name, name, StringComparison.OrdinalIgnoreCase))
                     {
                         return sheet;
                     }
                 }
-                if ((name == null) && (Convert.ToInt32(index) >= 1) && (Convert.ToInt32(index) <= items.Count))
+                if ((name == null) && (Convert.ToInt32(index) >= 1) && (Convert.ToInt32(index) <= Items.Count))
                 {
-                    return items[Convert.ToInt32(index) - 1];
+                    return Items[Convert.ToInt32(index) - 1];
                 }
                 throw new COMException("Invalid index.", unchecked((int)0x8002000B));
             }
@@ -127,7 +199,7 @@ namespace Microsoft.Office.Interop.Excel
         internal Worksheet Add(string name)
         {
             Worksheet sheet = new Worksheet(workbook, name);
-            items.Add(sheet);
+            Items.Add(sheet);
             if (workbook.ActiveSheet == null)
             {
                 workbook.ActiveSheet = sheet;
@@ -198,7 +270,7 @@ namespace Microsoft.Office.Interop.Excel
             return new Range(this, top, left, bottom - top + 1, right - left + 1, RangeView.Cells);
         }
 
-        private Range ToRange(object cell)
+        internal Range ToRange(object cell)
         {
             Range range = cell as Range;
             if (range != null)
@@ -231,15 +303,135 @@ namespace Microsoft.Office.Interop.Excel
             }
             return cell;
         }
+
+        /// <summary>
+        /// Every cell that was written or formatted, keyed by row and column.
+        /// </summary>
+        internal IEnumerable<KeyValuePair<long, Cell>> UsedCells
+        {
+            get { return cells; }
+        }
+
+        /// <summary>
+        /// Gives every formula cell its result, "#VALUE!" where it cannot be had; true when the
+        /// sheet holds a formula.
+        /// </summary>
+        internal bool Calculate()
+        {
+            bool any = false;
+            foreach (Cell cell in cells.Values)
+            {
+                if (cell.Formula != null)
+                {
+                    any = true;
+                    try
+                    {
+                        cell.Value = Evaluate(cell, 0);
+                    }
+                    catch (Exception)
+                    {
+                        cell.Value = "#VALUE!";
+                    }
+                }
+            }
+            return any;
+        }
+
+        private double Evaluate(Cell cell, int depth)
+        {
+            if (cell == null)
+            {
+                return 0;
+            }
+            if (cell.Formula == null)
+            {
+                string text = Convert.ToString(cell.Value, CultureInfo.InvariantCulture);
+                return text.Length == 0 ? 0 : double.Parse(text, CultureInfo.InvariantCulture);
+            }
+            if (depth > 100)
+            {
+                throw new InvalidOperationException("circular reference");
+            }
+            string formula = cell.Formula.Substring(1).Replace(" ", "").ToUpperInvariant();
+            int i = 0;
+            double value = Sum(formula, ref i, depth);
+            if (i != formula.Length)
+            {
+                throw new FormatException(formula);
+            }
+            return value;
+        }
+
+        private double Sum(string formula, ref int i, int depth)
+        {
+            double value = Product(formula, ref i, depth);
+            while ((i < formula.Length) && ((formula[i] == '+') || (formula[i] == '-')))
+            {
+                value = formula[i++] == '+' ? value + Product(formula, ref i, depth) : value - Product(formula, ref i, depth);
+            }
+            return value;
+        }
+
+        private double Product(string formula, ref int i, int depth)
+        {
+            double value = Factor(formula, ref i, depth);
+            while ((i < formula.Length) && ((formula[i] == '*') || (formula[i] == '/')))
+            {
+                value = formula[i++] == '*' ? value * Factor(formula, ref i, depth) : value / Factor(formula, ref i, depth);
+            }
+            return value;
+        }
+
+        private double Factor(string formula, ref int i, int depth)
+        {
+            if ((i < formula.Length) && (formula[i] == '-'))
+            {
+                i++;
+                return -Factor(formula, ref i, depth);
+            }
+            if ((i < formula.Length) && (formula[i] == '('))
+            {
+                i++;
+                double value = Sum(formula, ref i, depth);
+                if ((i >= formula.Length) || (formula[i++] != ')'))
+                {
+                    throw new FormatException(formula);
+                }
+                return value;
+            }
+            int start = i;
+            while ((i < formula.Length) && (char.IsLetterOrDigit(formula[i]) || (formula[i] == '.')))
+            {
+                i++;
+            }
+            string token = formula.Substring(start, i - start);
+            if ((token.Length > 0) && char.IsLetter(token[0]))
+            {
+                Range reference = ToRange(token);
+                return Evaluate(GetCell(reference.Row, reference.Column, false), depth + 1);
+            }
+            return double.Parse(token, CultureInfo.InvariantCulture);
+        }
     }
 
     /// <summary>
-    /// What a cell holds: its value and its format.
+    /// What a cell holds: its value (a formula's result), its formula and its format.
     /// </summary>
     internal class Cell
     {
         internal object Value;
+        internal string Formula;
         internal CellFormat Format = new CellFormat();
+
+        /// <summary>
+        /// Text starting with "=" is a formula, whose value the next calculation gives.
+        /// </summary>
+        internal void Write(object value)
+        {
+            string text = value as string;
+            Formula = ((text != null) && (text.Length > 1) && (text[0] == '=')) ? text : null;
+            Value = Formula == null ? value : null;
+        }
     }
 
     /// <summary>
@@ -365,15 +557,25 @@ namespace Microsoft.Office.Interop.Excel
             }
             set
             {
-                for (int r = row; r < row + RowCount; r++)
-                {
-                    for (int c = column; c < column + ColumnCount; c++)
-                    {
-                        sheet.GetCell(r, c, true).Value = value;
-                    }
-                }
-                sheet.Workbook.OnSheetChange(sheet, Cells);
+                Write(new object[] { value });
             }
+        }
+
+        /// <summary>
+        /// Writes the values into the cells row by row, starting over when they run out, and
+        /// raises SheetChange once for the range, as a paste does.
+        /// </summary>
+        internal void Write(IList<object> values)
+        {
+            int i = 0;
+            for (int r = row; r < row + RowCount; r++)
+            {
+                for (int c = column; c < column + ColumnCount; c++)
+                {
+                    sheet.GetCell(r, c, true).Write(values[i++ % values.Count]);
+                }
+            }
+            sheet.Workbook.OnSheetChange(sheet, Cells);
         }
 
         /// <summary>
@@ -385,11 +587,15 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// Nothing is calculated here, so a cell's formula is the text of its constant.
+        /// The top-left cell's formula, or the text of its constant.
         /// </summary>
         public object Formula
         {
-            get { return Text; }
+            get
+            {
+                Cell cell = sheet.GetCell(row, column, false);
+                return ((cell != null) && (cell.Formula != null)) ? cell.Formula : Text;
+            }
         }
 
         public Interior Interior

@@ -29,6 +29,41 @@ namespace Microsoft.Office.Tools.Excel
             remove { native.SheetChange -= value; }
         }
 
+        public event Native.WorkbookEvents_SheetActivateEventHandler SheetActivate
+        {
+            add { native.SheetActivate += value; }
+            remove { native.SheetActivate -= value; }
+        }
+
+        public event Native.WorkbookEvents_NewSheetEventHandler NewSheet
+        {
+            add { native.NewSheet += value; }
+            remove { native.NewSheet -= value; }
+        }
+
+        public event Native.WorkbookEvents_SheetCalculateEventHandler SheetCalculate
+        {
+            add { native.SheetCalculate += value; }
+            remove { native.SheetCalculate -= value; }
+        }
+
+        public event Native.WorkbookEvents_SheetSelectionChangeEventHandler SheetSelectionChange
+        {
+            add { native.SheetSelectionChange += value; }
+            remove { native.SheetSelectionChange -= value; }
+        }
+
+        public event Native.WorkbookEvents_BeforeSaveEventHandler BeforeSave
+        {
+            add { native.BeforeSave += value; }
+            remove { native.BeforeSave -= value; }
+        }
+
+        internal Native.Workbook Native
+        {
+            get { return native; }
+        }
+
         public Native.Application Application
         {
             get { return native.Application; }
