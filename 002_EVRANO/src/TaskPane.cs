@@ -7,18 +7,43 @@ namespace EVRANO
 {
     /// <summary>
     /// The pane under the header in the actions pane: the current sheet's settings and its
-    /// ranges in a property grid. Its methods may be called from any thread.
+    /// ranges in a property grid, and below them the traffic the ports received and sent. Its
+    /// methods may be called from any thread.
     /// </summary>
     internal class TaskPane : UserControl
     {
         private PropertyGrid propertyGrid = new PropertyGrid();
+        private ListView traffic = new ListView();
 
         public TaskPane()
         {
             propertyGrid.Dock = DockStyle.Fill;
             propertyGrid.Name = "Settings";
+            traffic.Dock = DockStyle.Bottom;
+            traffic.Name = "Traffic";
+            traffic.View = View.Details;
+            traffic.Columns.Add("Port");
+            traffic.Columns.Add("Time");
+            traffic.Columns.Add("Data");
             Controls.Add(propertyGrid);
+            Controls.Add(traffic);
             Name = "TaskPane";
+            DataInput.MonitorStream += new MonitorStream(Monitor);
+            Globals.DisplayManager.MonitorStream += new MonitorStream(Monitor);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            DataInput.MonitorStream -= new MonitorStream(Monitor);
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Lists what a port received or sent.
+        /// </summary>
+        private void Monitor(string transport, DateTime time, string log)
+        {
+            OnUiThread(delegate { traffic.Items.Add(new ListViewItem(new string[] { transport, time.ToString("T"), log })); });
         }
 
         /// <summary>
