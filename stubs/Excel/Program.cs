@@ -210,6 +210,12 @@ namespace Microsoft.Office.Interop.Excel
         private readonly StatusStrip status = new StatusStrip();
         private readonly ToolStripStatusLabel statusText = new ToolStripStatusLabel();
         private readonly System.Windows.Forms.Timer refresh = new System.Windows.Forms.Timer();
+
+        /// <summary>
+        /// Set by the close command. A window whose dialog is just closing ignores Close, so
+        /// the refresh timer closes it again until it has closed.
+        /// </summary>
+        private bool closing;
         private IStartup customization;
         private string shownBars = "";
         private string shownTabs = "";
@@ -288,7 +294,14 @@ namespace Microsoft.Office.Interop.Excel
             MainMenuStrip = menu;
 
             refresh.Interval = 200;
-            refresh.Tick += delegate { ShowWorkbook(); };
+            refresh.Tick += delegate
+            {
+                if (closing)
+                {
+                    Close();
+                }
+                ShowWorkbook();
+            };
         }
 
         /// <summary>
@@ -558,6 +571,7 @@ namespace Microsoft.Office.Interop.Excel
                         {
                             form.Close();
                         }
+                        closing = true;
                         break;
                     default:
                         output.WriteLine("error: unknown command " + name);

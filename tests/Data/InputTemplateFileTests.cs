@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Privifen.Tests.Data
 {
+    [Collection("EVRANO Globals")]
     public class InputTemplateFileTests
     {
         [Fact]

@@ -14,6 +14,7 @@ namespace Privifen.Tests.Evrano
     /// The configuration beside the workbook: a new sheet's default range, the transports of the
     /// ports, and the file written at close and read back at start.
     /// </summary>
+    [Collection("EVRANO Globals")]
     public class ConfigurationTests : IDisposable
     {
         readonly string folder = Path.Combine(Path.GetTempPath(), "evrano-" + Guid.NewGuid().ToString("N"));

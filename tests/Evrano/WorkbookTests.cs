@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Data;
+using System.Text;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -22,7 +24,10 @@ namespace Privifen.Tests.Evrano
     {
         const int SkyBlue = 0xEBCE87, Navy = 0x800000, White = 0xFFFFFF, Red = 0xFF, LightGray = 0xD3D3D3;
 
-        readonly string folder = Path.Combine(Path.GetTempPath(), "evrano-" + Guid.NewGuid().ToString("N"));
+        /// <summary>
+        /// The workbook folder; a session process is given the folder of the test that starts it.
+        /// </summary>
+        readonly string folder = Environment.GetEnvironmentVariable(FolderVariable) ?? Path.Combine(Path.GetTempPath(), "evrano-" + Guid.NewGuid().ToString("N"));
 
         public void Dispose()
         {
@@ -33,16 +38,73 @@ namespace Privifen.Tests.Evrano
         }
 
         /// <summary>
-        /// Runs a test body in an application domain of its own, as Excel runs a customization, so
-        /// its Globals are its own. The domain is left to the process's end, as Mono may wait
-        /// forever to unload one.
+        /// Set in the process that runs one session: which of the test's sessions it runs, and
+        /// the test's workbook folder.
+        /// </summary>
+        const string SessionVariable = "PRIVIFEN_TEST_SESSION", FolderVariable = "PRIVIFEN_TEST_FOLDER";
+
+        /// <summary>
+        /// The sessions the test has run so far.
+        /// </summary>
+        int sessions;
+
+        /// <summary>
+        /// Runs a test body in a session of its own, as each Excel session is a process of its
+        /// own: xunit's console runner runs the test method again in a new process, on the same
+        /// folder, which passes over the sessions before this one and runs the body in an
+        /// application domain of its own, as Excel runs a customization, and then ends with the
+        /// body's result. Nothing an earlier session left running (EVRANO's loops and
+        /// listeners, the windows) reaches it, and nothing it leaves running outlives it.
         /// </summary>
         void Run(CrossAppDomainDelegate body)
         {
-            AppDomain domain = AppDomain.CreateDomain("Excel", null, AppDomain.CurrentDomain.SetupInformation);
-            domain.SetData("folder", folder);
-            domain.SetData("body", body);
-            domain.DoCallBack(RunBody);
+            string session = (++sessions).ToString();
+            if (Environment.GetEnvironmentVariable(SessionVariable) != null)
+            {
+                if (Environment.GetEnvironmentVariable(SessionVariable) != session)
+                {
+                    return;
+                }
+                try
+                {
+                    AppDomainSetup setup = new AppDomainSetup();
+                    setup.ApplicationBase = Path.GetDirectoryName(typeof(WorkbookTests).Assembly.Location);
+                    AppDomain domain = AppDomain.CreateDomain("Excel", null, setup);
+                    domain.SetData("folder", folder);
+                    domain.SetData("body", body);
+                    domain.DoCallBack(RunBody);
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine(ex);
+                    Environment.Exit(1);
+                }
+                Environment.Exit(0);
+            }
+
+            MethodBase test = new StackTrace().GetFrames().Select(frame => frame.GetMethod()).First(method => method.IsDefined(typeof(FactAttribute), true));
+            string tests = typeof(WorkbookTests).Assembly.Location;
+            ProcessStartInfo start = new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\" -method \"{2}.{3}\" -appdomains denied -noshadow -nologo",
+                Path.Combine(Path.GetDirectoryName(tests), "runner", "xunit.console.exe"), tests, test.DeclaringType.FullName, test.Name));
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            start.EnvironmentVariables[SessionVariable] = session;
+            start.EnvironmentVariables[FolderVariable] = folder;
+            using (Process process = Process.Start(start))
+            {
+                StringBuilder output = new StringBuilder();
+                process.OutputDataReceived += (sender, line) => { lock (output) output.AppendLine(line.Data); };
+                process.BeginOutputReadLine();
+                if (!process.WaitForExit(300000))
+                {
+                    process.Kill();
+                }
+                process.WaitForExit();
+                lock (output)
+                {
+                    Assert.True(process.ExitCode == 0, output.ToString());
+                }
+            }
         }
 
         /// <summary>
