@@ -255,11 +255,6 @@ namespace EVRANO
     {
         private VenusInfo source;
         private VenusInfo destination;
-        /// <summary>
-        /// Unlike the other settings, this flag lives only in this object and is not read from the
-        /// row.
-        /// </summary>
-        private bool deleteExisting;
 
         public CaptureRtdSetting(EVRANODataSet.CommandRow row)
             : base(row)
@@ -286,8 +281,15 @@ namespace EVRANO
         [Description("Deletion flag")]
         public bool DeleteExisting
         {
-            get { return deleteExisting; }
-            set { deleteExisting = value; }
+            get
+            {
+                if (_row != null) return _row.DeleteSequence;
+                return false;
+            }
+            set
+            {
+                if (_row != null) _row.DeleteSequence = value;
+            }
         }
     }
 

@@ -404,8 +404,7 @@ namespace EVRANO
 		}
 
 		/// <summary>
-		/// The array is sized for all ports but only output ports (Type 1) are written, so trailing
-		/// entries stay null when input ports exist.
+		/// The output ports (Type 1) only, in table order.
 		/// </summary>
 		public string[] FormatPortArray()
 		{
@@ -416,17 +415,16 @@ namespace EVRANO
 				//
 				dsConfiguration.Command.NewCommandRow();
 
-				string[] ports = new string[dsConfiguration.Port.Rows.Count];
-				int i = 0;
+				List<string> ports = new List<string>();
 				foreach (EVRANODataSet.PortRow row in dsConfiguration.Port.Rows)
 				{
 					// Output port only
 					if (row.Type == 1)
 					{
-						ports[i++] = FormatPortDisplayString(row);
+						ports.Add(FormatPortDisplayString(row));
 					}
 				}
-				return ports;
+				return ports.ToArray();
 			}
 			catch (Exception ex)
 			{

@@ -339,6 +339,7 @@ namespace EVRANO
                     if (Globals.Configuration.RemoveKey((KeySetting)this.listViewKeys.Items[index].Tag))
                     {
                         this.listViewKeys.Items.RemoveAt(index);
+                        settings.RemoveAt(index);
                         propertyGridKey.SelectedObject = null;
                         // After RemoveAt, the same index points at the following item. Removing
                         // the last item leaves nothing selected.
@@ -431,8 +432,8 @@ namespace EVRANO
             {
                 foreach (RangeSetting rangeSetting in sheetSetting.Ranges)
                 {
-                    // The sheet's current range is left out of the import choices.
-                    if (Globals.Configuration.CurrentSheet.CurrentRange.ID!=rangeSetting.ID)
+                    // The range being edited is left out of the import choices.
+                    if (Globals.CurrentKeyEditingRange.ID!=rangeSetting.ID)
                         strArray.Add(sheetSetting.Name + " - " + rangeSetting.Name);
                 }
             }

@@ -1,4 +1,6 @@
 using System.ComponentModel;
+using System.Drawing.Design;
+using System.Windows.Forms;
 using EVRANO.General;
 
 namespace EVRANO
@@ -33,7 +35,17 @@ namespace EVRANO
         }
 
         [Category("General")]
+        [Description("The keystroke kept for the button.")]
+        [Editor(typeof(HotKeyEditor), typeof(UITypeEditor))]
+        public Keys HotKey
+        {
+            get { return (Keys)_row.HotKey; }
+            set { _row.HotKey = (int)value; }
+        }
+
+        [Category("General")]
         [Description("The commands the button runs, in order, when it is clicked.")]
+        [Editor(typeof(ScriptEditor), typeof(UITypeEditor))]
         public Script Script
         {
             get { return script; }

@@ -124,9 +124,9 @@ namespace EVRANO
                                     request.Headers["Sign"] = command.Row.SignNumber.ToString();
                                     request.Headers["DisplayMode"] = command.Row.DisplayMode.ToString();
                                     request.Headers["NumberOfTimes"] = command.Row.DisplayTimes.ToString();
-                                    request.Headers["SourceDrive"] = command.Row.SourceDrive.ToString();
-                                    request.Headers["SourceLibrary"] = command.Row.SourceLibrary;
-                                    request.Headers["SourceSequence"] = command.Row.SourceSequence;
+                                    request.Headers["Drive"] = command.Row.SourceDrive.ToString();
+                                    request.Headers["Library"] = command.Row.SourceLibrary;
+                                    request.Headers["Sequence"] = command.Row.SourceSequence;
                                     break;
                                 case CommandType.SelectFrame:
                                     request.Headers["Command"] = ((int)Xrtd.SelectFrame).ToString();
@@ -149,9 +149,9 @@ namespace EVRANO
                                 case CommandType.StartSchedule:
                                     request.Headers["Command"] = ((int)Xrtd.StartSchedule).ToString();
                                     request.Headers["Sign"] = command.Row.SignNumber.ToString();
-                                    request.Headers["SourceDrive"] = command.Row.SourceDrive.ToString();
-                                    request.Headers["SourceLibrary"] = command.Row.SourceLibrary.ToString();
-                                    request.Headers["SourceSequence"] = command.Row.SourceSequence.ToString();
+                                    request.Headers["Drive"] = command.Row.SourceDrive.ToString();
+                                    request.Headers["Library"] = command.Row.SourceLibrary.ToString();
+                                    request.Headers["Schedule"] = command.Row.SourceSequence.ToString();
                                     break;
                                 case CommandType.EndSchedule:
                                     request.Headers["Command"] = ((int)Xrtd.EndSchedule).ToString();

@@ -92,8 +92,8 @@ namespace EVRANO
                             {
                                 SenderInfo info = (SenderInfo)de.Value;
                                 // With HoldingTime 3, a sender goes out at ticks 0, 3, 6 and so
-                                // on; a HoldingTime of 0 throws and is traced.
-                                if (info != null && ticker % info.HoldingTime == 0)
+                                // on; a HoldingTime below 1 sends on every tick.
+                                if (info != null && ticker % Math.Max(info.HoldingTime, 1) == 0)
                                 {
                                     Globals.MessageDispatcher.DispatchUpdateIndicatorMessage2Excel(rangeSetting, TransmissionState.Transmitting);
                                     OutputData(rangeSetting, info);

@@ -184,9 +184,12 @@ namespace EVRANO
         private void buttonCmdCancel_Click(object sender, EventArgs e)
         {
             // Script.Commands is still the list loaded at open, because only OK replaces it. This
-            // undoes edits to those rows.
+            // undoes edits to those rows; the rows added since are rejected too, which drops them.
             if (Script.Commands != null)
                 foreach (CommandSetting setting in Script.Commands)
+                    setting.Row.RejectChanges();
+            foreach (CommandSetting setting in settings)
+                if (setting.Row.RowState == System.Data.DataRowState.Added)
                     setting.Row.RejectChanges();
 
             Close();
