@@ -16,13 +16,16 @@ namespace EVRANO
 
         public ValuePicker(string[] values)
         {
+            this.listBoxValues.Name = "listBoxValues";
             this.listBoxValues.Location = new Point(12, 12);
             this.listBoxValues.Size = new Size(268, 160);
             this.listBoxValues.Items.AddRange(values);
             this.listBoxValues.DoubleClick += new EventHandler(this.buttonOk_Click);
+            this.buttonOk.Name = "buttonOk";
             this.buttonOk.Location = new Point(124, 180);
             this.buttonOk.Text = "Ok";
             this.buttonOk.Click += new EventHandler(this.buttonOk_Click);
+            this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.Location = new Point(205, 180);
             this.buttonCancel.Text = "Cancel";
             this.buttonCancel.DialogResult = DialogResult.Cancel;

@@ -39,6 +39,10 @@ namespace Privifen.Tests.Evrano
         /// </summary>
         void Run(CrossAppDomainDelegate body)
         {
+            // The loops each host leaves on the process's thread pool (a range display's sender,
+            // the header's ticker) stay with their domain; enough pool threads keep later hosts'
+            // work items from waiting behind them.
+            ThreadPool.SetMinThreads(200, 200);
             AppDomain domain = AppDomain.CreateDomain("Excel", null, AppDomain.CurrentDomain.SetupInformation);
             domain.SetData("folder", folder);
             domain.SetData("body", body);
