@@ -412,6 +412,42 @@ namespace Privifen.Tests.Evrano
         }
 
         [Fact]
+        public void HoldingTimeOfZeroFromTheFileSendsEverySecond()
+        {
+            Run(() =>
+            {
+                TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
+                tcp.Start();
+                try
+                {
+                    // The grid refuses 0, but a configuration file can hold it.
+                    Configure((config, range) =>
+                    {
+                        PortSetting port = NewPort(config, PortProtocol.Tcp, settings =>
+                        {
+                            ((TcpPortSettings)settings).Address = "127.0.0.1";
+                            ((TcpPortSettings)settings).Port = ((IPEndPoint)tcp.LocalEndpoint).Port;
+                        });
+                        EVRANODataSet.CommandRow command = config.AddCommandRow(config.AddKeyRow(range));
+                        command.Type = (short)CommandType.Paging;
+                        command.PortID = port.ID;
+                        command[config.dsConfiguration.Command.HoldingTimeColumn] = (short)0;
+                    });
+                    Open(excel =>
+                    {
+                        Until(() => Bar(excel) == "bar Sheet1\tKey 1", "the button");
+                        excel.Type("click Key 1");
+                        Assert.Equal(Accepted(tcp), Accepted(tcp));
+                    });
+                }
+                finally
+                {
+                    tcp.Stop();
+                }
+            });
+        }
+
+        [Fact]
         public void SignCommandKeysSendTheirPackets()
         {
             Run(() =>
