@@ -58,7 +58,7 @@ namespace EVRANO
 
         public override Type PropertyType
         {
-            get { return typeof(System.IO.FileInfo); }
+            get { return typeof(string); }
         }
 
         public override bool IsReadOnly

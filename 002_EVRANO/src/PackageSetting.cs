@@ -143,11 +143,23 @@ namespace EVRANO
         {
             get { return fields; }
             // Renumbers the fields 1, 2, 3... in array order, overwriting their previous Index.
-            // Each field without a row gets a new row under this package. value must not be null,
+            // Each field without a row gets a new row under this package, and each field no
+            // longer in the array has its row deleted. value must not be null,
             // since the loop enumerates it.
             set 
             {
                 short index = 1;
+                // Fields left out of the new array lose their rows.
+                if (fields != null)
+                {
+                    foreach (var f in fields)
+                    {
+                        if (f != null && f.Row != null && Array.IndexOf(value, f) < 0)
+                        {
+                            f.Row.Delete();
+                        }
+                    }
+                }
                 fields = value;
                 foreach (var f in fields)
                 {
