@@ -17,6 +17,7 @@ namespace EVRANO
         {
             propertyGrid.Dock = DockStyle.Fill;
             propertyGrid.Name = "Settings";
+            propertyGrid.PropertyValueChanged += new PropertyValueChangedEventHandler(propertyGrid_PropertyValueChanged);
             Controls.Add(propertyGrid);
             Name = "TaskPane";
         }
@@ -43,6 +44,29 @@ namespace EVRANO
         public void CooperatePortChange()
         {
             OnUiThread(delegate { propertyGrid.Refresh(); });
+        }
+
+        /// <summary>
+        /// A range's setting changed: a changed column title is written to the title row, the
+        /// title row is highlighted where it now is, and the title and data are read again.
+        /// </summary>
+        private void propertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
+        {
+            RangeSetting range = null;
+            for (GridItem item = e.ChangedItem; (item != null) && (range == null); item = item.Parent)
+            {
+                if (item.Value is Header)
+                {
+                    Globals.MessageDispatcher.DispatchHeaderMessage2Excel((Header)item.Value);
+                }
+                range = item.Value as RangeSetting;
+            }
+            if (range != null)
+            {
+                Globals.MessageDispatcher.DispatchHighlightTitleRangeMessage2Excel(range);
+                Globals.MessageDispatcher.DispatchRefreshTitleMessage2Excel(range, new UpdateRange(range, true));
+                Globals.MessageDispatcher.DispatchRefreshDataMessage2Excel(range, new UpdateRange(range, false));
+            }
         }
 
         private void OnUiThread(MethodInvoker action)

@@ -18,7 +18,7 @@ namespace Privifen.Tests.Evrano
     /// EVRANO's worksheet jobs, each run from the start of the Excel stand-in on a workbook folder
     /// and driven by typed commands.
     /// </summary>
-    public class WorkbookTests : IDisposable
+    public partial class WorkbookTests : IDisposable
     {
         const int SkyBlue = 0xEBCE87, Navy = 0x800000, White = 0xFFFFFF, Red = 0xFF, LightGray = 0xD3D3D3;
 

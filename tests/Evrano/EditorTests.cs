@@ -1,0 +1,308 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using EVRANO;
+using EVRANO.General;
+using Xunit;
+
+namespace Privifen.Tests.Evrano
+{
+    /// <summary>
+    /// The editors of the task pane and its header: package suites, ITF files, input mappings and
+    /// a range's columns and settings, driven in their windows as a user does.
+    /// </summary>
+    public partial class WorkbookTests
+    {
+        const int Orange = 0x00A5FF;
+
+        static void Ui(Excel excel, Action action)
+        {
+            excel.Ui(() => { action(); return 0; });
+        }
+
+        /// <summary>
+        /// The open form of a type, once it shows.
+        /// </summary>
+        static T Form<T>(Excel excel) where T : Form
+        {
+            T form = null;
+            Until(() => (form = excel.Ui(() => Application.OpenForms.OfType<T>().FirstOrDefault())) != null, typeof(T).Name);
+            return form;
+        }
+
+        static T Control<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        static void Click(Excel excel, Control parent, string button)
+        {
+            Ui(excel, () => Control<Button>(parent, button).PerformClick());
+        }
+
+        /// <summary>
+        /// The grid item of a property path, each step a label; categories are looked through.
+        /// </summary>
+        static GridItem Item(PropertyGrid grid, params string[] path)
+        {
+            GridItem item = grid.SelectedGridItem;
+            while (item.Parent != null)
+            {
+                item = item.Parent;
+            }
+            foreach (string label in path)
+            {
+                item = Find(item, label);
+                Assert.True(item != null, "no grid item " + label);
+            }
+            return item;
+        }
+
+        static GridItem Find(GridItem parent, string label)
+        {
+            foreach (GridItem child in parent.GridItems)
+            {
+                GridItem found = child.GridItemType == GridItemType.Category ? Find(child, label) : child.Label == label ? child : null;
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Enters a value in the grid as typing it does, which raises PropertyValueChanged.
+        /// </summary>
+        static void Set(Excel excel, PropertyGrid grid, object value, params string[] path)
+        {
+            Ui(excel, () =>
+            {
+                GridItem item = Item(grid, path);
+                object[] args = { value, null };
+                Assert.True((bool)item.GetType().GetMethod("SetValue", new[] { typeof(object), typeof(string).MakeByRefType() }).Invoke(item, args),
+                    "setting " + string.Join("/", path) + ": " + args[1]);
+            });
+        }
+
+        /// <summary>
+        /// Opens the modal editor of a grid item, as its button does, and returns while it shows.
+        /// </summary>
+        static void Edit(Excel excel, PropertyGrid grid, params string[] path)
+        {
+            Ui(excel, () =>
+            {
+                GridItem item = Item(grid, path);
+                IWindowsFormsEditorService service = All(grid).OfType<IWindowsFormsEditorService>().First();
+                grid.BeginInvoke((MethodInvoker)delegate { item.GetType().GetMethod("EditValue").Invoke(item, new object[] { service }); });
+            });
+        }
+
+        static IEnumerable<Control> All(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                yield return control;
+                foreach (Control child in All(control))
+                {
+                    yield return child;
+                }
+            }
+        }
+
+        static PropertyGrid TaskPaneGrid()
+        {
+            return All(Globals.TaskPane).OfType<PropertyGrid>().Single();
+        }
+
+        static PackageFieldSetting Field(string name, string mask)
+        {
+            PackageFieldSetting field = new PackageFieldSetting();
+            field.Name = name;
+            field.Mask = mask;
+            return field;
+        }
+
+        static string[] Fields(EVRANODataSet.PackageRow package)
+        {
+            return package.GetPackageFieldRows().OrderBy(f => f.Index).Select(f => f.Name + ":" + f.Length).ToArray();
+        }
+
+        [Fact]
+        public void SuiteMadeInThePackageDialogIsBackAfterReopening()
+        {
+            Run(() => Excel.Open(excel =>
+            {
+                excel.Type("menu toolStripMenuItemPackage");
+                RtdPackage dialog = Form<RtdPackage>(excel);
+                Click(excel, dialog, "buttonSuiteAdd");
+                TreeView tree = Control<TreeView>(dialog, "treeViewSuites");
+                PropertyGrid grid = Control<PropertyGrid>(dialog, "propertyGridPackage");
+                Ui(excel, () => tree.SelectedNode = tree.Nodes[0].Nodes[0]);
+                Set(excel, grid, new[] { Field("Start", "@"), Field("Key", "??"), Field("Name", "*****") }, "Fields");
+                Set(excel, grid, "Scores", "Name");
+                Click(excel, dialog, "buttonOk");
+            }));
+
+            Run(() => Excel.Open(excel =>
+            {
+                EVRANODataSet.PackageSuiteRow suite = Globals.Configuration.GetPackageSuiteRow("New Suite 1");
+                EVRANODataSet.PackageRow package = suite.GetPackageRows().Single();
+                Assert.Equal("Scores", package.Name);
+                Assert.Equal(new[] { "Start:1", "Key:2", "Name:5" }, Fields(package));
+
+                // An ITF file of the range, written by the ITF dialog, imported into a new
+                // suite's package.
+                excel.Type("set B5:D5 Name|Score|Team");
+                RangeSetting range = Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange;
+                Until(() => range.Columns[2].Title == "Team", "the titles");
+                Set(excel, TaskPaneGrid(), (short)8, "Ranges", "[0]", "Columns", "[1]", "Size");
+                string itf = Path.Combine((string)AppDomain.CurrentDomain.GetData("folder"), "range.itf");
+                excel.Type("menu toolStripMenuItemItf");
+                Itf itfDialog = Form<Itf>(excel);
+                Ui(excel, () => Control<TextBox>(itfDialog, "textBoxFile").Text = itf);
+                Click(excel, itfDialog, "buttonOk");
+                Assert.True(File.Exists(itf));
+
+                excel.Type("menu toolStripMenuItemPackage");
+                RtdPackage dialog = Form<RtdPackage>(excel);
+                Click(excel, dialog, "buttonSuiteAdd");
+                TreeView tree = Control<TreeView>(dialog, "treeViewSuites");
+                PropertyGrid grid = Control<PropertyGrid>(dialog, "propertyGridPackage");
+                Ui(excel, () => tree.SelectedNode = tree.Nodes[1].Nodes[0]);
+                Set(excel, grid, itf, "Import");
+                Click(excel, dialog, "buttonOk");
+                EVRANODataSet.PackageRow imported = Globals.Configuration.GetPackageSuiteRow("New Suite 2").GetPackageRows().Single();
+                Assert.Equal("EVRANO", imported.Name);
+                string[] fields = Fields(imported);
+                // Titles, the current row and four data rows, six columns each.
+                Assert.Equal(6 * 6, fields.Length);
+                Assert.Equal(range.Columns.Select((c, i) => "Header" + (i + 1) + ":" + c.Title + ":" + c.Size), fields.Take(6));
+                Assert.Equal("Header2:Score:8", fields[1]);
+            }));
+        }
+
+        [Fact]
+        public void ColumnsEditorAddsRenamesRemovesAndMovesColumns()
+        {
+            Run(() => Excel.Open(excel =>
+            {
+                RangeSetting range = Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange;
+                excel.Type("set B5:D5 Name|Score|Team");
+                excel.Type("set B6:I6 Ann|3|Red||||7|8");
+                Until(() => Cached(range, 0, 3) == "Red", "the data");
+
+                // Two new columns at once on a range that holds data, and a renamed one.
+                Edit(excel, TaskPaneGrid(), "Ranges", "[0]", "Columns");
+                HeaderConfig dialog = Form<HeaderConfig>(excel);
+                ListView list = Control<ListView>(dialog, "listViewColumns");
+                PropertyGrid grid = Control<PropertyGrid>(dialog, "propertyGridColumn");
+                Click(excel, dialog, "buttonAdd");
+                Set(excel, grid, "Bonus", "Title");
+                Click(excel, dialog, "buttonAdd");
+                Ui(excel, () => list.Items[1].Selected = true);
+                Set(excel, grid, "Points", "Title");
+                Click(excel, dialog, "buttonOk");
+                Until(() => range.Columns.Length == 8, "the new columns");
+                Until(() => Cached(range, 0, 8) == "8", "the data of the new columns");
+                Assert.Equal("7", Cached(range, 0, 7));
+                Assert.Equal(new[] { "Name", "Points", "Team", "", "", "", "Bonus", "" }, range.Columns.Select(c => c.Title));
+                string[] title = excel.Print("B5:J5", 9);
+                Assert.Equal("C5\tPoints\tinterior=" + SkyBlue + "\tfont=0", title[1]);
+                Assert.Equal("H5\tBonus\tinterior=" + SkyBlue + "\tfont=0", title[6]);
+                Assert.Equal("I5\t\tinterior=" + SkyBlue + "\tfont=0", title[7]);
+                Assert.Equal("J5\t\tinterior=" + White + "\tfont=0", title[8]);
+
+                // A column removed and one moved up: their rows follow.
+                Edit(excel, TaskPaneGrid(), "Ranges", "[0]", "Columns");
+                dialog = Form<HeaderConfig>(excel);
+                list = Control<ListView>(dialog, "listViewColumns");
+                Ui(excel, () => list.Items[2].Selected = true);
+                Click(excel, dialog, "buttonRemove");
+                Ui(excel, () => list.Items[5].Selected = true);
+                Click(excel, dialog, "buttonUp");
+                Click(excel, dialog, "buttonOk");
+                Until(() => range.Columns.Length == 7, "the removed column");
+                Assert.Equal(new[] { "Name:1", "Points:2", ":3", ":4", "Bonus:5", ":6", ":7" },
+                    range.Columns.Select(c => c.Title + ":" + c.Index));
+                Assert.Equal(7, range.Row.GetChildRows("DataRange_Column").Length);
+            }));
+        }
+
+        [Fact]
+        public void RangeSettingsInTheTaskPaneReachTheSheet()
+        {
+            Run(() => Excel.Open(excel =>
+            {
+                RangeSetting range = Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange;
+                excel.Type("set B6:B9 a|b|c|d");
+                Until(() => Cached(range, 3, 1) == "d", "the data");
+                PropertyGrid grid = TaskPaneGrid();
+
+                Set(excel, grid, System.Drawing.Color.Orange, "Ranges", "[0]", "HighlightColor");
+                Until(() => excel.Print("G5", 1)[0].Contains("interior=" + Orange), "the new highlight");
+                Assert.All(excel.Print("B5:G5", 6), cell => Assert.Contains("interior=" + Orange + "\t", cell));
+
+                Set(excel, grid, (short)2, "Ranges", "[0]", "RowCount");
+                Until(() => Globals.Document.GetTable(range).Rows.Count == 2, "two rows in the cache");
+
+                Set(excel, grid, (short)7, "Ranges", "[0]", "DataRangeLocation", "RowIndex");
+                Until(() => excel.Print("B7", 1)[0].Contains("interior=" + Orange), "the moved title row");
+                Assert.All(excel.Print("B5:G5", 6), cell => Assert.Contains("interior=" + White + "\t", cell));
+                Until(() => Cached(range, 0, 1) == "c", "the data under the moved title row");
+                Assert.Equal("d", Cached(range, 1, 1));
+            }));
+        }
+
+        [Fact]
+        public void CancelledEditorsChangeNothing()
+        {
+            Run(() => Excel.Open(excel =>
+            {
+                RangeSetting range = Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange;
+                excel.Type("set B5:D5 Name|Score|Team");
+                Until(() => range.Columns[2].Title == "Team", "the titles");
+                EVRANODataSet config = Globals.Configuration.dsConfiguration;
+                string before = config.GetXml();
+
+                excel.Type("menu toolStripMenuItemPackage");
+                RtdPackage packages = Form<RtdPackage>(excel);
+                Click(excel, packages, "buttonSuiteAdd");
+                Set(excel, Control<PropertyGrid>(packages, "propertyGridPackage"), "Scores", "Name");
+                Click(excel, packages, "buttonCancel");
+
+                Edit(excel, TaskPaneGrid(), "Ranges", "[0]", "InputMapping");
+                MappingConfig mapping = Form<MappingConfig>(excel);
+                Click(excel, mapping, "buttonAdd");
+                Click(excel, mapping, "buttonCancel");
+                Until(() => excel.Ui(() => !Application.OpenForms.OfType<MappingConfig>().Any()), "the closed mapping dialog");
+
+                Edit(excel, TaskPaneGrid(), "Ranges", "[0]", "Columns");
+                HeaderConfig columns = Form<HeaderConfig>(excel);
+                ListView list = Control<ListView>(columns, "listViewColumns");
+                Click(excel, columns, "buttonAdd");
+                Ui(excel, () => list.Items[1].Selected = true);
+                Set(excel, Control<PropertyGrid>(columns, "propertyGridColumn"), "Points", "Title");
+                Ui(excel, () => list.Items[0].Selected = true);
+                Click(excel, columns, "buttonRemove");
+                Click(excel, columns, "buttonCancel");
+                Until(() => excel.Ui(() => !Application.OpenForms.OfType<HeaderConfig>().Any()), "the closed columns dialog");
+
+                string itf = Path.Combine((string)AppDomain.CurrentDomain.GetData("folder"), "range.itf");
+                excel.Type("menu toolStripMenuItemItf");
+                Itf itfDialog = Form<Itf>(excel);
+                Ui(excel, () => Control<TextBox>(itfDialog, "textBoxFile").Text = itf);
+                Click(excel, itfDialog, "buttonCancel");
+
+                Assert.Equal(before, excel.Ui(() => config.GetXml()));
+                Assert.Empty(range.InputMapping.Maps);
+                Assert.Equal(new[] { "Name", "Score", "Team", "", "", "" }, range.Columns.Select(c => c.Title));
+                Assert.Equal("C5\tScore\tinterior=" + SkyBlue + "\tfont=0", excel.Print("C5", 1)[0]);
+                Assert.False(File.Exists(itf));
+            }));
+        }
+    }
+}
