@@ -15,9 +15,9 @@ namespace EVRANO
 
         public TaskPane()
         {
+            propertyGrid.PropertyValueChanged += new PropertyValueChangedEventHandler(propertyGrid_PropertyValueChanged);
             propertyGrid.Dock = DockStyle.Fill;
             propertyGrid.Name = "Settings";
-            propertyGrid.PropertyValueChanged += new PropertyValueChangedEventHandler(propertyGrid_PropertyValueChanged);
             Controls.Add(propertyGrid);
             Name = "TaskPane";
         }
