@@ -1,7 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using EVRANO;
@@ -38,11 +38,6 @@ namespace Privifen.Tests.Evrano
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        static void Click(Excel excel, Control parent, string button)
-        {
-            Ui(excel, () => Control<Button>(parent, button).PerformClick());
-        }
-
         /// <summary>
         /// The grid item of a property path, each step a label; categories are looked through.
         /// </summary>
@@ -75,7 +70,8 @@ namespace Privifen.Tests.Evrano
         }
 
         /// <summary>
-        /// Enters a value in the grid as typing it does, which raises PropertyValueChanged.
+        /// Sets a value through the grid's entry, as an edit in the grid does, which raises
+        /// PropertyValueChanged.
         /// </summary>
         static void Set(Excel excel, PropertyGrid grid, object value, params string[] path)
         {
@@ -101,18 +97,6 @@ namespace Privifen.Tests.Evrano
             });
         }
 
-        static IEnumerable<Control> All(Control parent)
-        {
-            foreach (Control control in parent.Controls)
-            {
-                yield return control;
-                foreach (Control child in All(control))
-                {
-                    yield return child;
-                }
-            }
-        }
-
         static PropertyGrid TaskPaneGrid()
         {
             return All(Globals.TaskPane).OfType<PropertyGrid>().Single();
@@ -134,7 +118,7 @@ namespace Privifen.Tests.Evrano
         [Fact]
         public void SuiteMadeInThePackageDialogIsBackAfterReopening()
         {
-            Run(() => Excel.Open(excel =>
+            Run(() => Open(excel =>
             {
                 excel.Type("menu toolStripMenuItemPackage");
                 RtdPackage dialog = Form<RtdPackage>(excel);
@@ -147,7 +131,7 @@ namespace Privifen.Tests.Evrano
                 Click(excel, dialog, "buttonOk");
             }));
 
-            Run(() => Excel.Open(excel =>
+            Run(() => Open(excel =>
             {
                 EVRANODataSet.PackageSuiteRow suite = Globals.Configuration.GetPackageSuiteRow("New Suite 1");
                 EVRANODataSet.PackageRow package = suite.GetPackageRows().Single();
@@ -186,9 +170,54 @@ namespace Privifen.Tests.Evrano
         }
 
         [Fact]
+        public void MappedPackagesFromTheRxPortFindTheirRowsByKey()
+        {
+            Run(() => Open(excel =>
+            {
+                RangeSetting range = Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange;
+                excel.Type("set B5:C5 Key|Name");
+                excel.Type("set B6:C6 BO|Old");
+                excel.Type("set B7:C7 AN|Older");
+                Until(() => Cached(range, 1, 2) == "Older", "the data");
+
+                excel.Type("menu toolStripMenuItemPackage");
+                RtdPackage packages = Form<RtdPackage>(excel);
+                Click(excel, packages, "buttonSuiteAdd");
+                TreeView tree = Control<TreeView>(packages, "treeViewSuites");
+                Ui(excel, () => tree.SelectedNode = tree.Nodes[0].Nodes[0]);
+                Set(excel, Control<PropertyGrid>(packages, "propertyGridPackage"),
+                    new[] { Field("Start", "@"), Field("Key", "??"), Field("Name", "*****") }, "Fields");
+                Click(excel, packages, "buttonOk");
+
+                // The package's key goes to the first column, its name to the second.
+                Edit(excel, TaskPaneGrid(), "Ranges", "[0]", "InputMapping");
+                MappingConfig mapping = Form<MappingConfig>(excel);
+                PropertyGrid grid = Control<PropertyGrid>(mapping, "propertyGridMap");
+                Click(excel, mapping, "buttonAdd");
+                Set(excel, grid, "Package 1", "Package");
+                Set(excel, grid, "Key", "Mappings", "[0]", "Field");
+                Set(excel, grid, true, "Mappings", "[0]", "Key");
+                Set(excel, grid, "Name", "Mappings", "[1]", "Field");
+                Click(excel, mapping, "buttonOk");
+
+                int udp = Loopback.FreeUdpPort();
+                Port ports = OpenPortDialog(excel);
+                AddPort(excel, ports, "Protocol=Udp", "Type=Rx", "Format=CUSTOM", "Suite=New Suite 1", "Port=" + udp);
+                Click(excel, ports, "buttonPortOk");
+
+                Loopback.SendUdp(udp, Encoding.ASCII.GetBytes("@ANAlpha"));
+                Until(() => Cells(excel, "B7:C7") == "AN|Alpha", "the package in the row of its key");
+                Loopback.SendUdp(udp, Encoding.ASCII.GetBytes("@BOBravo"));
+                Until(() => Cells(excel, "B6:C6") == "BO|Bravo", "the other key's row");
+                Assert.Equal(new[] { "BO", "Bravo", "AN", "Alpha" }, new[] { Cached(range, 0, 1), Cached(range, 0, 2), Cached(range, 1, 1), Cached(range, 1, 2) });
+                Assert.Equal(2, Globals.Document.GetTable(range).Rows.Count);
+            }));
+        }
+
+        [Fact]
         public void ColumnsEditorAddsRenamesRemovesAndMovesColumns()
         {
-            Run(() => Excel.Open(excel =>
+            Run(() => Open(excel =>
             {
                 RangeSetting range = Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange;
                 excel.Type("set B5:D5 Name|Score|Team");
@@ -235,7 +264,7 @@ namespace Privifen.Tests.Evrano
         [Fact]
         public void RangeSettingsInTheTaskPaneReachTheSheet()
         {
-            Run(() => Excel.Open(excel =>
+            Run(() => Open(excel =>
             {
                 RangeSetting range = Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange;
                 excel.Type("set B6:B9 a|b|c|d");
@@ -260,7 +289,7 @@ namespace Privifen.Tests.Evrano
         [Fact]
         public void CancelledEditorsChangeNothing()
         {
-            Run(() => Excel.Open(excel =>
+            Run(() => Open(excel =>
             {
                 RangeSetting range = Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange;
                 excel.Type("set B5:D5 Name|Score|Team");
