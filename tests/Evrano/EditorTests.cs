@@ -158,7 +158,11 @@ namespace Privifen.Tests.Evrano
                 PropertyGrid grid = Control<PropertyGrid>(dialog, "propertyGridPackage");
                 Ui(excel, () => tree.SelectedNode = tree.Nodes[1].Nodes[0]);
                 Set(excel, grid, itf, "Import");
+                // The first package loses its last field.
+                Ui(excel, () => tree.SelectedNode = tree.Nodes[0].Nodes[0]);
+                Set(excel, grid, excel.Ui(() => ((PackageSetting)tree.SelectedNode.Tag).Fields.Take(2).ToArray()), "Fields");
                 Click(excel, dialog, "buttonOk");
+                Assert.Equal(new[] { "Start:1", "Key:2" }, Fields(package));
                 EVRANODataSet.PackageRow imported = Globals.Configuration.GetPackageSuiteRow("New Suite 2").GetPackageRows().Single();
                 Assert.Equal("EVRANO", imported.Name);
                 string[] fields = Fields(imported);
