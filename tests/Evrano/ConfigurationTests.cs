@@ -45,7 +45,7 @@ namespace Privifen.Tests.Evrano
         /// A port set up as the port dialog does it: a new port, its protocol, then the settings of
         /// that protocol.
         /// </summary>
-        static PortSetting AddPort(Configuration config, PortProtocol protocol, Action<PortSetting> set)
+        internal static PortSetting AddPort(Configuration config, PortProtocol protocol, Action<PortSetting> set)
         {
             PortSetting port = config.AddPort();
             port.Protocol = protocol;

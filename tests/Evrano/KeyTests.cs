@@ -33,20 +33,20 @@ namespace Privifen.Tests.Evrano
         {
             Configure((config, range) =>
             {
-                NewPort(config, PortProtocol.Udp, port => port.Type = PortType.Rx);
-                NewPort(config, PortProtocol.Tcp, port =>
+                ConfigurationTests.AddPort(config, PortProtocol.Udp, port => port.Type = PortType.Rx);
+                ConfigurationTests.AddPort(config, PortProtocol.Tcp, port =>
                 {
                     port.Name = "TCP";
                     ((TcpPortSettings)port).Address = "127.0.0.1";
                     ((TcpPortSettings)port).Port = tcp;
                 });
-                NewPort(config, PortProtocol.Udp, port =>
+                ConfigurationTests.AddPort(config, PortProtocol.Udp, port =>
                 {
                     port.Name = "UDP";
                     ((UdpPortSettings)port).Address = "127.0.0.1";
                     ((UdpPortSettings)port).Port = udp;
                 });
-                NewPort(config, PortProtocol.Serial, port =>
+                ConfigurationTests.AddPort(config, PortProtocol.Serial, port =>
                 {
                     port.Name = "Serial";
                     ((SerialPortSettings)port).Port = "COM3";
@@ -423,7 +423,7 @@ namespace Privifen.Tests.Evrano
                     // The grid refuses 0, but a configuration file can hold it.
                     Configure((config, range) =>
                     {
-                        PortSetting port = NewPort(config, PortProtocol.Tcp, settings =>
+                        PortSetting port = ConfigurationTests.AddPort(config, PortProtocol.Tcp, settings =>
                         {
                             ((TcpPortSettings)settings).Address = "127.0.0.1";
                             ((TcpPortSettings)settings).Port = ((IPEndPoint)tcp.LocalEndpoint).Port;

@@ -206,7 +206,7 @@ namespace Privifen.Tests.Evrano
                 Configure((config, range) =>
                 {
                     AddInputPort(config, PortProtocol.Tcp, PortDataFormat.ERTD, AddSuite(config, range, 3, MappingType.Mapping), tcp);
-                    PortSetting output = NewPort(config, PortProtocol.Udp, port =>
+                    PortSetting output = ConfigurationTests.AddPort(config, PortProtocol.Udp, port =>
                     {
                         ((UdpPortSettings)port).Address = "127.0.0.1";
                         ((UdpPortSettings)port).Port = udp;
@@ -313,20 +313,9 @@ namespace Privifen.Tests.Evrano
             return suite;
         }
 
-        static PortSetting NewPort(Configuration config, PortProtocol protocol, Action<PortSetting> set)
-        {
-            PortSetting port = config.AddPort();
-            port.Protocol = protocol;
-            config.UpdatePort(port);
-            PortSetting settings = (PortSetting)config.GeneratePortObj(port.ID);
-            set(settings);
-            config.UpdatePort(settings);
-            return settings;
-        }
-
         static void AddInputPort(Configuration config, PortProtocol protocol, PortDataFormat format, PackageSuiteSetting suite, int number)
         {
-            NewPort(config, protocol, port =>
+            ConfigurationTests.AddPort(config, protocol, port =>
             {
                 port.Type = PortType.Rx;
                 port.Format = format;
