@@ -180,8 +180,7 @@ namespace Privifen.Tests.Evrano
             {
                 RangeSetting range = Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange;
                 excel.Type("set B5:C5 Key|Name");
-                excel.Type("set B6:C6 BO|Old");
-                excel.Type("set B7:C7 AN|Older");
+                TypeRows(excel, range, "set B6:C6 BO|Old", "set B7:C7 AN|Older");
                 Until(() => Cached(range, 1, 2) == "Older", "the data");
 
                 excel.Type("menu toolStripMenuItemPackage");

@@ -306,10 +306,7 @@ namespace Privifen.Tests.Evrano
         static void TypeThreeRows(Excel excel)
         {
             excel.Type("set B5:C5 Name|Score");
-            excel.Type("set B6:C6 Ann|3");
-            excel.Type("set B7:C7 Bob|4");
-            excel.Type("set B8:C8 Cy|5");
-            Until(() => Cached(Range("Sheet1"), 2, 1) == "Cy", "the data");
+            TypeRows(excel, Range("Sheet1"), "set B6:C6 Ann|3", "set B7:C7 Bob|4", "set B8:C8 Cy|5");
         }
 
         [Fact]

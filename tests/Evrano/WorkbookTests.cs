@@ -228,6 +228,19 @@ namespace Privifen.Tests.Evrano
             }
         }
 
+        /// <summary>
+        /// Types data rows one after another, each once the row before it is in the data cache:
+        /// as in Excel, an edit below the row after the cached data is not taken in.
+        /// </summary>
+        static void TypeRows(Excel excel, RangeSetting range, params string[] rows)
+        {
+            for (int row = 0; row < rows.Length; row++)
+            {
+                excel.Type(rows[row]);
+                Until(() => Cached(range, row, 1) != null, "data row " + (row + 1));
+            }
+        }
+
         static RangeSetting Range(string sheet)
         {
             SheetSetting setting = Globals.Configuration.GetSheetSetting(sheet);
@@ -323,8 +336,7 @@ namespace Privifen.Tests.Evrano
             {
                 RangeSetting range = Range("Sheet1");
                 excel.Type("set B5:D5 Name|Score|Double");
-                excel.Type("set B6:D6 Ann|3|=C6*2");
-                excel.Type("set B7:C7 Bob|4");
+                TypeRows(excel, range, "set B6:D6 Ann|3|=C6*2", "set B7:C7 Bob|4");
                 Until(() => range.Columns[2].Title == "Double", "the titles");
                 Assert.Equal(new[] { "Name", "Score", "Double", "", "", "" }, range.Columns.Select(c => c.Title));
                 Until(() => Cached(range, 1, 1) == "Bob", "the data");
