@@ -31,6 +31,9 @@ namespace EVRANO
             Name = "TaskPane";
             DataInput.MonitorStream += new MonitorStream(Monitor);
             Globals.DisplayManager.MonitorStream += new MonitorStream(Monitor);
+            // The handle is made on the thread that creates the pane, so calls from other threads
+            // go to it even before the pane is shown.
+            CreateHandle();
         }
 
         protected override void Dispose(bool disposing)
