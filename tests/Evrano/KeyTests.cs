@@ -55,6 +55,25 @@ namespace Privifen.Tests.Evrano
         }
 
         /// <summary>
+        /// Opens the host with the output ports, the TCP one sending to a listener the steps read,
+        /// and closes the dialogs the steps left open.
+        /// </summary>
+        static void OpenWithTcpOutput(Action<Excel, TcpListener> steps)
+        {
+            TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
+            tcp.Start();
+            try
+            {
+                OutputPorts(((IPEndPoint)tcp.LocalEndpoint).Port, Loopback.FreeUdpPort());
+                Open(ClosingDialogs(excel => steps(excel, tcp)));
+            }
+            finally
+            {
+                tcp.Stop();
+            }
+        }
+
+        /// <summary>
         /// The steps, after which the dialogs a failed step left open are closed, so the window
         /// can close and the failure is reported.
         /// </summary>
@@ -447,95 +466,69 @@ namespace Privifen.Tests.Evrano
         [Fact]
         public void SignCommandKeysSendTheirPackets()
         {
-            Run(() =>
+            Run(() => OpenWithTcpOutput((excel, tcp) =>
             {
-                TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
-                tcp.Start();
-                try
-                {
-                    OutputPorts(((IPEndPoint)tcp.LocalEndpoint).Port, Loopback.FreeUdpPort());
-                    Open(ClosingDialogs(excel =>
-                    {
-                        AddKeys(excel,
-                            new[] { "Dim", "SignDimming Port=TCP SignNumber=3 Dimming=PhotoCellDetect" },
-                            new[] { "Sequence", "StartSequence Port=TCP SignNumber=4 Mode=SingleStep Times=2 Sequence/Drive=D Sequence/Library=LIB Sequence/Sequence=SEQ" },
-                            new[] { "Frame", "SelectFrame Port=TCP SignNumber=5 FrameNumber=12" },
-                            new[] { "Capture", "CaptureRtd Port=TCP SignNumber=6 Source/Drive=E Source/Library=SL Source/Sequence=SS Source/Frame=7 "
-                                + "Destination/Drive=F Destination/Library=DL Destination/Sequence=DS Destination/Frame=8 DeleteExisting=True" },
-                            new[] { "Schedule", "StartSchedule Port=TCP SignNumber=7 Schedule/Drive=G Schedule/Library=SCL Schedule/Sequence=SCH" },
-                            new[] { "End", "EndSchedule Port=TCP SignNumber=8" },
-                            new[] { "Blank", "BlankSign Port=TCP SignNumber=9" });
+                AddKeys(excel,
+                    new[] { "Dim", "SignDimming Port=TCP SignNumber=3 Dimming=PhotoCellDetect" },
+                    new[] { "Sequence", "StartSequence Port=TCP SignNumber=4 Mode=SingleStep Times=2 Sequence/Drive=D Sequence/Library=LIB Sequence/Sequence=SEQ" },
+                    new[] { "Frame", "SelectFrame Port=TCP SignNumber=5 FrameNumber=12" },
+                    new[] { "Capture", "CaptureRtd Port=TCP SignNumber=6 Source/Drive=E Source/Library=SL Source/Sequence=SS Source/Frame=7 "
+                        + "Destination/Drive=F Destination/Library=DL Destination/Sequence=DS Destination/Frame=8 DeleteExisting=True" },
+                    new[] { "Schedule", "StartSchedule Port=TCP SignNumber=7 Schedule/Drive=G Schedule/Library=SCL Schedule/Sequence=SCH" },
+                    new[] { "End", "EndSchedule Port=TCP SignNumber=8" },
+                    new[] { "Blank", "BlankSign Port=TCP SignNumber=9" });
 
-                        excel.Type("click Dim");
-                        Assert.Equal(Packet(null, "Command=1", "Sign=3", "Dimming=2"), Accepted(tcp));
-                        excel.Type("click Sequence");
-                        Assert.Equal(Packet(null, "Command=2", "Sign=4", "DisplayMode=1", "NumberOfTimes=2", "Drive=D", "Library=LIB", "Sequence=SEQ"), Accepted(tcp));
-                        excel.Type("click Frame");
-                        Assert.Equal(Packet(null, "Command=3", "Sign=5", "Frame=12"), Accepted(tcp));
-                        excel.Type("click Capture");
-                        Assert.Equal(Packet(null, "Command=5", "Sign=6", "SourceDrive=E", "SourceLibrary=SL", "SourceSequence=SS", "SourceFrame=7",
-                            "DestinationDrive=F", "DestinationLibrary=DL", "DestinationSequence=DS", "DestinationFrame=8", "DeleteExisting=1"), Accepted(tcp));
-                        excel.Type("click Schedule");
-                        Assert.Equal(Packet(null, "Command=6", "Sign=7", "Drive=G", "Library=SCL", "Schedule=SCH"), Accepted(tcp));
-                        excel.Type("click End");
-                        Assert.Equal(Packet(null, "Command=7", "Sign=8"), Accepted(tcp));
-                        excel.Type("click Blank");
-                        Assert.Equal(Packet(null, "Command=0", "Sign=9"), Accepted(tcp));
-                    }));
-                }
-                finally
-                {
-                    tcp.Stop();
-                }
-            });
+                excel.Type("click Dim");
+                Assert.Equal(Packet(null, "Command=1", "Sign=3", "Dimming=2"), Accepted(tcp));
+                excel.Type("click Sequence");
+                Assert.Equal(Packet(null, "Command=2", "Sign=4", "DisplayMode=1", "NumberOfTimes=2", "Drive=D", "Library=LIB", "Sequence=SEQ"), Accepted(tcp));
+                excel.Type("click Frame");
+                Assert.Equal(Packet(null, "Command=3", "Sign=5", "Frame=12"), Accepted(tcp));
+                excel.Type("click Capture");
+                Assert.Equal(Packet(null, "Command=5", "Sign=6", "SourceDrive=E", "SourceLibrary=SL", "SourceSequence=SS", "SourceFrame=7",
+                    "DestinationDrive=F", "DestinationLibrary=DL", "DestinationSequence=DS", "DestinationFrame=8", "DeleteExisting=1"), Accepted(tcp));
+                excel.Type("click Schedule");
+                Assert.Equal(Packet(null, "Command=6", "Sign=7", "Drive=G", "Library=SCL", "Schedule=SCH"), Accepted(tcp));
+                excel.Type("click End");
+                Assert.Equal(Packet(null, "Command=7", "Sign=8"), Accepted(tcp));
+                excel.Type("click Blank");
+                Assert.Equal(Packet(null, "Command=0", "Sign=9"), Accepted(tcp));
+            }));
         }
 
         [Fact]
         public void GroupingRefreshAndSelectCurrentWorkOnTheSelectedRow()
         {
-            Run(() =>
+            Run(() => OpenWithTcpOutput((excel, tcp) =>
             {
-                TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
-                tcp.Start();
-                try
+                AddKeys(excel,
+                    new[] { "Group", "Grouping Port=TCP RecordCount=2" },
+                    new[] { "Refresh", "RefreshData" },
+                    new[] { "Current", "SelectCurrent" });
+                TypeThreeRows(excel);
+
+                excel.Type("select C7");
+                Until(() => Range("Sheet1").SelectedIndex == 1, "the selection");
+                excel.Type("click Current");
+                Until(() => excel.Print("B7:G7", 6).All(cell => cell.Contains("\tinterior=" + LightGray + "\t")), "the light grey row");
+                Assert.DoesNotContain("\tinterior=" + LightGray + "\t", excel.Print("B6", 1)[0]);
+
+                // A value written with the events off reaches the data when refreshed.
+                excel.Ui(() =>
                 {
-                    OutputPorts(((IPEndPoint)tcp.LocalEndpoint).Port, Loopback.FreeUdpPort());
-                    Open(ClosingDialogs(excel =>
-                    {
-                        AddKeys(excel,
-                            new[] { "Group", "Grouping Port=TCP RecordCount=2" },
-                            new[] { "Refresh", "RefreshData" },
-                            new[] { "Current", "SelectCurrent" });
-                        TypeThreeRows(excel);
+                    Globals.ThisWorkbook.Application.EnableEvents = false;
+                    ((Microsoft.Office.Interop.Excel.Range)((Microsoft.Office.Interop.Excel.Worksheet)Globals.ThisWorkbook.ActiveSheet).Cells[8, 3]).Value2 = "9";
+                    Globals.ThisWorkbook.Application.EnableEvents = true;
+                    return true;
+                });
+                excel.Type("click Refresh");
+                Until(() => Cached(Range("Sheet1"), 2, 2) == "9", "the refreshed data");
 
-                        excel.Type("select C7");
-                        Until(() => Range("Sheet1").SelectedIndex == 1, "the selection");
-                        excel.Type("click Current");
-                        Until(() => excel.Print("B7:G7", 6).All(cell => cell.Contains("\tinterior=" + LightGray + "\t")), "the light grey row");
-                        Assert.DoesNotContain("\tinterior=" + LightGray + "\t", excel.Print("B6", 1)[0]);
-
-                        // A value written with the events off reaches the data when refreshed.
-                        excel.Ui(() =>
-                        {
-                            Globals.ThisWorkbook.Application.EnableEvents = false;
-                            ((Microsoft.Office.Interop.Excel.Range)((Microsoft.Office.Interop.Excel.Worksheet)Globals.ThisWorkbook.ActiveSheet).Cells[8, 3]).Value2 = "9";
-                            Globals.ThisWorkbook.Application.EnableEvents = true;
-                            return true;
-                        });
-                        excel.Type("click Refresh");
-                        Until(() => Cached(Range("Sheet1"), 2, 2) == "9", "the refreshed data");
-
-                        // One group from the selected row, under the current row.
-                        excel.Type("click Group");
-                        Assert.Equal(DataPacket(Line("Name", "Score") + Line("Bob", "4") + Line("Bob", "4") + Line("Cy", "9"), 0), Accepted(tcp));
-                        Assert.False(tcp.Server.Poll(1500000, SelectMode.SelectRead), "sent twice");
-                    }));
-                }
-                finally
-                {
-                    tcp.Stop();
-                }
-            });
+                // One group from the selected row, under the current row.
+                excel.Type("click Group");
+                Assert.Equal(DataPacket(Line("Name", "Score") + Line("Bob", "4") + Line("Bob", "4") + Line("Cy", "9"), 0), Accepted(tcp));
+                Assert.False(tcp.Server.Poll(1500000, SelectMode.SelectRead), "sent twice");
+            }));
         }
 
         [Fact]
