@@ -104,7 +104,7 @@ namespace RTD
 
             }
 
-            return null;
+            return response;
 
         }
 

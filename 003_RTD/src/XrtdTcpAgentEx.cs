@@ -109,7 +109,7 @@ namespace RTD
 
             }
 
-            return null;
+            return response;
 
         }
 

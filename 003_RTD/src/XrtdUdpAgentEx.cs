@@ -132,7 +132,7 @@ namespace RTD
 
             }
 
-            return null;
+            return response;
 
         }
 

@@ -39,12 +39,23 @@ namespace Privifen.Tests.Rtd
             Assert.Equal(Packet(), received());
         }
 
-        [Fact]
-        public void FactoryAgentWithoutProtocolOrPeerGivesNoResponse()
+        [Theory]
+        [InlineData("tcp://127.0.0.1:{0}?protocol=rtd", "XrtdTcpAgentEx/DoRequest: ")]
+        [InlineData("udp://no-such-host.invalid:{0}?protocol=rtd", "XrtdUdpAgentEx/DoRequest: ")]
+        [InlineData("rs232://COM99?protocol=rtd", "XrtdRs232AgentEx/DoRequest: ")]
+        public void FactoryAgentThatCannotSendAnswersBadRequestWithTheError(string format, string prefix)
         {
-            int port = Loopback.FreeTcpPort();
-            string transport = "tcp://127.0.0.1:" + port + "?protocol=rtd";
-            Assert.Null(XrtdFactory.CreateAgent(transport).DoRequest(Dimming(transport)));
+            string transport = string.Format(format, Loopback.FreeTcpPort());
+            XrtdResponse response = XrtdFactory.CreateAgent(transport).DoRequest(Dimming(transport));
+
+            Assert.Equal(XrtdStatus.CodeBadRequest, response.StatusCode);
+            Assert.StartsWith(prefix, response.StatusDescription);
+            Assert.True(response.StatusDescription.Length > prefix.Length);
+        }
+
+        [Fact]
+        public void FactoryGivesNoAgentForAnUnknownScheme()
+        {
             Assert.Null(XrtdFactory.CreateAgent("ftp://127.0.0.1:1"));
         }
 
