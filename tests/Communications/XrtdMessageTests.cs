@@ -14,6 +14,8 @@ namespace Privifen.Tests.Communications
             request.Method = "RTD::DATA";
             request.Url = "/sign?Sign=3";
             request.Headers["Offset"] = "12";
+            // A header section longer than the reader's buffer.
+            request.Headers["Padding"] = new string('p', 1200);
             request.Body = new MemoryStream(Encoding.ASCII.GetBytes("HELLO"));
 
             MemoryStream stream = new MemoryStream();

@@ -449,12 +449,14 @@ namespace Privifen.Library.Communications.Xrtd
 						size = 2;
 
 					// StreamReader reads ahead into its own buffer, so the position in the base
-					// stream is rebuilt from the characters already consumed. The count is doubled
-					// for UTF-16, where each character is 2 bytes.
-					// The field is named _charPos in Mono's StreamReader.
-					System.Reflection.FieldInfo charPosField = typeof(StreamReader).GetField("charPos",System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.NonPublic) ?? typeof(StreamReader).GetField("_charPos",System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.NonPublic);
+					// stream is moved back by the characters read into it and not yet consumed.
+					// The count is doubled for UTF-16, where each character is 2 bytes.
+					// The fields are named _charPos and _charLen in Mono's StreamReader.
+					System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.NonPublic;
+					System.Reflection.FieldInfo charPosField = typeof(StreamReader).GetField("charPos",flags) ?? typeof(StreamReader).GetField("_charPos",flags);
+					System.Reflection.FieldInfo charLenField = typeof(StreamReader).GetField("charLen",flags) ?? typeof(StreamReader).GetField("_charLen",flags);
 					int charPos = (int)charPosField.GetValue(stream);
-					stream.BaseStream.Position = charPos*size;
+					stream.BaseStream.Position -= ((int)charLenField.GetValue(stream)-charPos)*size;
 
 					// The body was written as text in the reader's encoding, a character for each
 					// byte, so Content-Length counts characters.
