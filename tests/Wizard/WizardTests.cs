@@ -90,10 +90,15 @@ namespace Privifen.Tests.Wizard
             }
         }
 
+        static Button Button(Wizard wizard, string text)
+        {
+            return All(wizard).OfType<WizardNavigator>().First().Controls[0].Controls.OfType<Button>()
+                .First(b => b.Text.Contains(text));
+        }
+
         static void Click(Wizard wizard, string button)
         {
-            All(wizard).OfType<WizardNavigator>().First().Controls[0].Controls.OfType<Button>()
-                .First(b => b.Text.Contains(button)).PerformClick();
+            Button(wizard, button).PerformClick();
         }
 
         static TreeView Tree(Wizard wizard)
@@ -156,6 +161,31 @@ namespace Privifen.Tests.Wizard
             Assert.Equal(new[] { "2", "2.1", "3", "1", "2" }, seen);
             Assert.Equal(new[] { "BeginWork", "Finish" }, wizard.Calls);
             Assert.Equal(DialogResult.OK, result);
+        }
+
+        [Fact]
+        public void NextIsEnabledWhileTheCurrentPageAllowsMovingOn()
+        {
+            Wizard wizard = new Wizard();
+            wizard.Pages[0].AllowNext = false;
+            wizard.Pages[2].AllowNext = false;
+            List<string> seen = new List<string>();
+            Run(wizard, () =>
+            {
+                Click(wizard, "Next");
+                seen.Add(Shown(wizard) + ":" + Button(wizard, "Next").Enabled);
+                wizard.Pages[0].AllowNext = true;
+                Click(wizard, "Next");
+                seen.Add(Shown(wizard) + ":" + Button(wizard, "Next").Enabled);
+                // The page left is no longer followed.
+                wizard.Pages[0].AllowNext = false;
+                Click(wizard, "Next");
+                seen.Add(Shown(wizard) + ":" + Button(wizard, "Next").Enabled);
+                wizard.Pages[2].AllowNext = true;
+                seen.Add(Shown(wizard) + ":" + Button(wizard, "Next").Enabled);
+            });
+
+            Assert.Equal(new[] { "1:False", "2:True", "2.1:False", "2.1:True" }, seen);
         }
 
         [Fact]

@@ -67,13 +67,19 @@ namespace Privifen.Library.Controls.Wizard
             get { return Wizard.Pages.IndexOf(this.page); }
         }
 
+        /// <summary>
+        /// Follows the page: Next is enabled while the page allows moving on.
+        /// </summary>
         public void SubscribeToEvents(WizardPage page)
         {
             this.page = page;
+            page.AllowNextChanged += PageAllowNextChanged;
+            this.nextButton.Enabled = page.AllowNext;
         }
 
         public void UnsubscribeFromEvents(WizardPage page)
         {
+            page.AllowNextChanged -= PageAllowNextChanged;
             if (this.page == page)
             {
                 this.page = null;
@@ -108,6 +114,11 @@ namespace Privifen.Library.Controls.Wizard
         public bool IsFinishVisible()
         {
             return this.finishButton.Visible;
+        }
+
+        private void PageAllowNextChanged(object sender, BoolEventArgs e)
+        {
+            this.nextButton.Enabled = e.Value;
         }
 
         private void BackToStartClick(object sender, EventArgs e)

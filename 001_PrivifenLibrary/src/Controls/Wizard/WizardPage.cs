@@ -11,6 +11,10 @@ namespace Privifen.Library.Controls.Wizard
         private int index;
         private string sideBarText = string.Empty;
         private bool clickable = true;
+        private bool allowNext = true;
+
+        /// <summary>Raised when the page allows or refuses moving on to the next page</summary>
+        public event BoolEventHandler AllowNextChanged;
 
         /// <summary>Gets or sets the dotted name that places the page in the side bar, such as "2.1"</summary>
         public string IndexName
@@ -38,6 +42,20 @@ namespace Privifen.Library.Controls.Wizard
         {
             get { return this.clickable; }
             set { this.clickable = value; }
+        }
+
+        /// <summary>Gets or sets whether the page lets the wizard move on; the navigator enables Next by it</summary>
+        public bool AllowNext
+        {
+            get { return this.allowNext; }
+            set
+            {
+                this.allowNext = value;
+                if (AllowNextChanged != null)
+                {
+                    AllowNextChanged(this, new BoolEventArgs(value));
+                }
+            }
         }
     }
 }
