@@ -45,7 +45,8 @@ namespace Privifen.Tests.Update
 
     /// <summary>
     /// A small application in two versions: each run writes its version into version.txt beside
-    /// it, after sleeping for the milliseconds given as its argument.
+    /// it; given the folder of the new version as its argument, it first installs updates from it
+    /// on itself, as an application does.
     /// </summary>
     public class UpdatableApp : IDisposable
     {
@@ -63,16 +64,25 @@ namespace Privifen.Tests.Update
         static void Build(string version, string folder)
         {
             Directory.CreateDirectory(folder);
-            string source = "using System.IO; using System.Reflection; using System.Threading;\n"
+            string source = "using System.Diagnostics; using System.IO; using System.Reflection; using Privifen.Library.Tools.Update;\n"
                 + "[assembly: AssemblyFileVersion(\"" + version + "\")]\n"
-                + "class App { static void Main(string[] args) {\n"
-                + "  if (args.Length > 0) Thread.Sleep(int.Parse(args[0]));\n"
-                + "  string folder = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);\n"
-                + "  File.WriteAllText(Path.Combine(folder, \"version.txt\"), \"" + version + "\"); } }\n";
-            CompilerParameters parameters = new CompilerParameters(new string[] { "System.dll" }, Path.Combine(folder, "App.exe"));
+                + "class App : IUpdateServiceProxy, IDownloadServiceProxy {\n"
+                + "  string server;\n"
+                + "  public string Url { get; set; }\n"
+                + "  public string GetCurrentVersion() { return FileVersionInfo.GetVersionInfo(Path.Combine(server, \"App.exe\")).FileVersion; }\n"
+                + "  public string[] GetUpdateFileList() { return new string[] { \"App.exe\" }; }\n"
+                + "  public void DownloadUpdate(string request, string localFilePath) { File.Copy(Path.Combine(server, request), localFilePath, true); }\n"
+                + "  static void Main(string[] args) {\n"
+                + "    App service = new App();\n"
+                + "    if (args.Length > 0) { service.server = args[0]; Updater.CreateUpdater(service, service).InstallUpdates(); }\n"
+                + "    string folder = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);\n"
+                + "    File.WriteAllText(Path.Combine(folder, \"version.txt\"), \"" + version + "\"); } }\n";
+            string library = typeof(Updater).Assembly.Location;
+            CompilerParameters parameters = new CompilerParameters(new string[] { "System.dll", library }, Path.Combine(folder, "App.exe"));
             parameters.GenerateExecutable = true;
             CompilerResults results = new CSharpCodeProvider().CompileAssemblyFromSource(parameters, source);
             Assert.Empty(results.Errors);
+            File.Copy(library, Path.Combine(folder, Path.GetFileName(library)));
         }
 
         public void Dispose()
@@ -114,14 +124,12 @@ namespace Privifen.Tests.Update
         }
 
         [Fact]
-        public void InstallUpdatesReplacesTheApplicationOnceItExitsAndStartsTheNewVersion()
+        public void ApplicationThatInstallsUpdatesOnItselfExitsAndComesBackAsTheNewVersion()
         {
             string versionFile = Path.Combine(Path.GetDirectoryName(app.AppPath), "version.txt");
-            service.Version = "2.0.0.0";
-            using (Process running = Process.Start(new ProcessStartInfo(app.AppPath, "1500") { UseShellExecute = false }))
+            using (Process running = Process.Start(new ProcessStartInfo(app.AppPath, "\"" + app.Server + "\"") { UseShellExecute = false }))
             {
-                updater.InstallUpdates();
-                running.WaitForExit();
+                Assert.True(running.WaitForExit(60000), "InstallUpdates did not return");
             }
 
             for (int i = 0; i < 100 && (!File.Exists(versionFile) || File.ReadAllText(versionFile) != "2.0.0.0"); i++)
@@ -130,7 +138,6 @@ namespace Privifen.Tests.Update
             }
             Assert.Equal("2.0.0.0", File.ReadAllText(versionFile));
             Assert.Equal("2.0.0.0", FileVersionInfo.GetVersionInfo(app.AppPath).FileVersion);
-            Assert.False(File.Exists(Assert.Single(service.Downloaded)));
         }
 
         [Fact]

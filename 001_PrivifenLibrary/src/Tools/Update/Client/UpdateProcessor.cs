@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Xml.Serialization;
 using Privifen.Library.Security.WebService;
@@ -9,14 +10,30 @@ namespace Privifen.Library.Tools.Update.Client
 {
     /// <summary>
     /// The update helper program. UpdateProcess starts it with the application's path and a file
-    /// of serialized DownloadResults: it waits for the application to exit, puts the downloaded
-    /// files beside it, and starts it again.
+    /// of serialized DownloadResults and waits for it: it spawns itself into a new process and
+    /// returns, and that process waits for the application to exit, puts the downloaded files
+    /// beside it, and starts it again.
     /// </summary>
     internal class UpdateProcessor
     {
+        /// <summary>Set in the environment of the spawned process</summary>
+        private const string SpawnedVariable = "PRIVIFEN_UPDATE_PROCESSOR_SPAWNED";
+
         private static void Main(string[] args)
         {
             CommandLineArgs commandLineArgs = CommandLineArgs.Parse(args);
+
+            if (Environment.GetEnvironmentVariable(SpawnedVariable) == null)
+            {
+                ProcessStartInfo psi = new ProcessStartInfo(Assembly.GetEntryAssembly().Location,
+                    "\"" + commandLineArgs.ClientExecutablePath + "\" \"" + commandLineArgs.DownloadResultsPath + "\"");
+                psi.UseShellExecute = false;
+                psi.EnvironmentVariables[SpawnedVariable] = "1";
+                Process.Start(psi);
+                return;
+            }
+            // The application started again below does not inherit the mark.
+            Environment.SetEnvironmentVariable(SpawnedVariable, null);
 
             DownloadResults downloadResults;
             using (FileStream fs = File.OpenRead(commandLineArgs.DownloadResultsPath))
