@@ -107,7 +107,11 @@ namespace EVRANO
                                 ass.stopEvent.Reset();
                                 break;
                             }
-                            Globals.MessageDispatcher.DispatchUpdateIndicatorMessage2Excel(rangeSetting, TransmissionState.Started);
+                            // A Stop may have emptied the table after the count was read above.
+                            if (autoSenders.Count > 0)
+                            {
+                                Globals.MessageDispatcher.DispatchUpdateIndicatorMessage2Excel(rangeSetting, TransmissionState.Started);
+                            }
                             ticker++;
                         }
                     }

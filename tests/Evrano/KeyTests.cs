@@ -397,6 +397,7 @@ namespace Privifen.Tests.Evrano
                                 Accepted(tcp);
                             }
                             Assert.False(tcp.Server.Poll(2500000, SelectMode.SelectRead), "sent after the stop");
+                            Assert.Equal(Red, Tab(excel));
                             lock (monitored)
                             {
                                 Assert.Equal("tcp://127.0.0.1:" + port + "?protocol=rtd " + first, monitored[0]);
