@@ -1163,9 +1163,9 @@ namespace EVRANO
                 foreach (EVRANO.General.RangeSetting rangeSetting in setting.Ranges)
                 {
                     // SelectedIndex is the 0-based data row of the selection within each range. It
-                    // is negative for rows at or above the title row.
-                    rangeSetting.SelectedIndex = Target.Row -
-                        rangeSetting.DataRangeLocation.RowIndex - 1;
+                    // is -1, no row, for rows at or above the title row.
+                    rangeSetting.SelectedIndex = Math.Max(Target.Row -
+                        rangeSetting.DataRangeLocation.RowIndex - 1, -1);
                 }
             }
             catch (Exception ex)

@@ -529,6 +529,13 @@ namespace Privifen.Tests.Evrano
                 excel.Type("click Group");
                 Assert.Equal(DataPacket(Line("Name", "Score") + Line("Bob", "4") + Line("Bob", "4") + Line("Cy", "9"), 0), Accepted(tcp));
                 Assert.False(tcp.Server.Poll(1500000, SelectMode.SelectRead), "sent twice");
+
+                // Above the title row no row is current.
+                excel.Type("select B3");
+                Until(() => Range("Sheet1").SelectedIndex == -1, "no selected row");
+                excel.Type("click Current");
+                Until(() => !excel.Print("B7", 1)[0].Contains("\tinterior=" + LightGray + "\t"), "the current row reset");
+                Assert.DoesNotContain("\tinterior=" + LightGray + "\t", excel.Print("B3", 1)[0]);
             }));
         }
 
