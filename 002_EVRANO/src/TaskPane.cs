@@ -39,6 +39,7 @@ namespace EVRANO
         protected override void Dispose(bool disposing)
         {
             DataInput.MonitorStream -= new MonitorStream(Monitor);
+            Globals.DisplayManager.MonitorStream -= new MonitorStream(Monitor);
             base.Dispose(disposing);
         }
 

@@ -232,6 +232,13 @@ namespace Privifen.Tests.Evrano
                     Assert.Equal("udp://127.0.0.1:" + udp + "?protocol=rtd", rows[1][0]);
                     Assert.Contains("007", rows[1][2]);
                     Assert.Matches(@"^\d\d?:\d\d:\d\d", rows[1][1]);
+
+                    // A pane disposed follows neither the input nor the display ports.
+                    Assert.Equal(new[] { 1, 1 }, excel.Ui(() =>
+                    {
+                        new TaskPane().Dispose();
+                        return new[] { DataInput.MonitorStream.GetInvocationList().Length, Globals.DisplayManager.MonitorStream.GetInvocationList().Length };
+                    }));
                 });
             });
         }
