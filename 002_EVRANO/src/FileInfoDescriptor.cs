@@ -11,14 +11,15 @@ namespace EVRANO
     {
         /// <summary>
         /// The name must be "Import" so PackageSetting.GetProperties can put this descriptor in
-        /// place of the reflected property. The editor attribute gives the grid a file-name dialog.
+        /// place of the reflected property. The editor attribute gives the grid a file-name dialog,
+        /// and the string converter lets the path be typed.
         /// </summary>
         public FileInfoDescriptor()
             : base("Import",
             new Attribute[]
                 {
                     new EditorAttribute(typeof(System.Windows.Forms.Design.FileNameEditor), typeof(System.Drawing.Design.UITypeEditor)),
-                    new TypeConverterAttribute(typeof(ExpandableObjectConverter))
+                    new TypeConverterAttribute(typeof(StringConverter))
                 })
         {
         }

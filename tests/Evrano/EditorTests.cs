@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
@@ -85,6 +86,22 @@ namespace Privifen.Tests.Evrano
         }
 
         /// <summary>
+        /// Types a value into a grid item's text and leaves it, as a user does.
+        /// </summary>
+        static void Type(Excel excel, PropertyGrid grid, string text, params string[] path)
+        {
+            Ui(excel, () =>
+            {
+                grid.SelectedGridItem = Item(grid, path);
+                Control view = All(grid).Single(c => c.GetType().Name == "PropertyGridView");
+                TextBox box = All(view).OfType<TextBox>().Single();
+                Assert.False(box.ReadOnly, string.Join("/", path) + " cannot be typed");
+                box.Text = text;
+                view.GetType().GetMethod("grid_textbox_Validate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, new object[] { box, new System.ComponentModel.CancelEventArgs() });
+            });
+        }
+
+        /// <summary>
         /// Opens the modal editor of a grid item, as its button does, and returns while it shows.
         /// </summary>
         static void Edit(Excel excel, PropertyGrid grid, params string[] path)
@@ -157,7 +174,7 @@ namespace Privifen.Tests.Evrano
                 TreeView tree = Control<TreeView>(dialog, "treeViewSuites");
                 PropertyGrid grid = Control<PropertyGrid>(dialog, "propertyGridPackage");
                 Ui(excel, () => tree.SelectedNode = tree.Nodes[1].Nodes[0]);
-                Set(excel, grid, itf, "Import");
+                Type(excel, grid, itf, "Import");
                 // The first package loses its last field.
                 Ui(excel, () => tree.SelectedNode = tree.Nodes[0].Nodes[0]);
                 Set(excel, grid, excel.Ui(() => ((PackageSetting)tree.SelectedNode.Tag).Fields.Take(2).ToArray()), "Fields");
