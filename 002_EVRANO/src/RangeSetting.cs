@@ -54,8 +54,9 @@ namespace EVRANO.General
 
             int i = 0;
             // Columns come from the child rows of the "DataRange_Column" relation, in the order
-            // that call returns them.
+            // of their stored Index, which a move in the columns dialog changes.
             EVRANODataSet.HeaderRow[] hs = (EVRANODataSet.HeaderRow[])_row.GetChildRows("DataRange_Column");
+            Array.Sort(hs, delegate(EVRANODataSet.HeaderRow a, EVRANODataSet.HeaderRow b) { return a.Index.CompareTo(b.Index); });
             headers = new Header[hs.Length];
             foreach (EVRANODataSet.HeaderRow r in hs)
             {

@@ -282,6 +282,36 @@ namespace Privifen.Tests.Evrano
         }
 
         [Fact]
+        public void ColumnMovedInTheColumnsEditorKeepsItsPlaceAfterReopening()
+        {
+            Run(() =>
+            {
+                int tcp = Loopback.FreeTcpPort();
+                Configure((config, range) => AddInputPort(config, PortProtocol.Tcp, PortDataFormat.ERTD, AddSuite(config, range, 3, MappingType.Mapping), tcp));
+                Open(excel =>
+                {
+                    excel.Type("set B5:D5 Id|Team|Score");
+                    Until(() => Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange.Columns[2].Title == "Score", "the titles");
+                    Edit(excel, TaskPaneGrid(), "Ranges", "[0]", "Columns");
+                    HeaderConfig dialog = Form<HeaderConfig>(excel);
+                    Ui(excel, () => Control<ListView>(dialog, "listViewColumns").Items[2].Selected = true);
+                    Click(excel, dialog, "buttonUp");
+                    Click(excel, dialog, "buttonOk");
+                    Until(() => Cells(excel, "B5:D5") == "Id|Score|Team", "the moved title");
+                    excel.Type("save");
+                });
+                Open(excel =>
+                {
+                    CacheFilled();
+                    Assert.Equal("Id|Score|Team", Cells(excel, "B5:D5"));
+                    Assert.Equal(new[] { "Id", "Score", "Team" }, Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange.Columns.Take(3).Select(c => c.Title));
+                    Loopback.SendTcp(tcp, RtdData("$00700123"));
+                    Until(() => Cells(excel, "B6:D6") == "007|00123|", "the package under Score");
+                });
+            });
+        }
+
+        [Fact]
         public void RangeSettingsInTheTaskPaneReachTheSheet()
         {
             Run(() => Open(excel =>
