@@ -36,6 +36,9 @@ namespace EVRANO
         public HeaderConfig()
         {
             InitializeComponent();
+            // Mono's scaling of the form leaves the grid's rows wider than the grid until a resize.
+            propertyGridColumn.Width--;
+            propertyGridColumn.Width++;
         }
 
         #region Windows Form Designer generated code

@@ -40,6 +40,9 @@ namespace EVRANO
             // Required for Windows Form Designer support
             //
             InitializeComponent();
+            // Mono's scaling of the form leaves the grid's rows wider than the grid until a resize.
+            propertyGridKey.Width--;
+            propertyGridKey.Width++;
         }
 
         protected override void Dispose(bool disposing)

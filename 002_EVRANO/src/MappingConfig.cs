@@ -25,6 +25,9 @@ namespace EVRANO
         public MappingConfig()
         {
             InitializeComponent();
+            // Mono's scaling of the form leaves the grid's rows wider than the grid until a resize.
+            propertyGridMap.Width--;
+            propertyGridMap.Width++;
         }
 
         #region Windows Form Designer generated code

@@ -26,6 +26,9 @@ namespace EVRANO
         public Port()
         {
             InitializeComponent();
+            // Mono's scaling of the form leaves the grid's rows wider than the grid until a resize.
+            propertyGridPort.Width--;
+            propertyGridPort.Width++;
         }
 
         protected override void Dispose(bool disposing)

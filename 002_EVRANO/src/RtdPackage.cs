@@ -26,6 +26,9 @@ namespace EVRANO
         public RtdPackage()
         {
             InitializeComponent();
+            // Mono's scaling of the form leaves the grid's rows wider than the grid until a resize.
+            propertyGridPackage.Width--;
+            propertyGridPackage.Width++;
         }
 
         #region Windows Form Designer generated code

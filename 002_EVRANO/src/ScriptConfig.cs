@@ -27,6 +27,9 @@ namespace EVRANO
         public ScriptConfig()
         {
             InitializeComponent();
+            // Mono's scaling of the form leaves the grid's rows wider than the grid until a resize.
+            propertyGridCmd.Width--;
+            propertyGridCmd.Width++;
         }
 
         /*---------------------------------------------------------------------------*/
