@@ -119,6 +119,19 @@ namespace Privifen.Tests.Evrano
             return All(Globals.TaskPane).OfType<PropertyGrid>().Single();
         }
 
+        /// <summary>
+        /// Selects a row of the grid, and whether the button of its editor shows within the grid.
+        /// </summary>
+        static bool EditorButtonShows(Excel excel, PropertyGrid grid, string row)
+        {
+            return excel.Ui(() =>
+            {
+                grid.SelectedGridItem = GridRow(grid, row);
+                Button button = All(grid).OfType<Button>().Single(b => b.Visible);
+                return grid.RectangleToScreen(grid.ClientRectangle).Contains(button.RectangleToScreen(button.ClientRectangle));
+            });
+        }
+
         static PackageFieldSetting Field(string name, string mask)
         {
             PackageFieldSetting field = new PackageFieldSetting();
@@ -382,6 +395,24 @@ namespace Privifen.Tests.Evrano
                 Assert.Equal("C5\tScore\tinterior=" + SkyBlue + "\tfont=0", excel.Print("C5", 1)[0]);
                 Assert.False(File.Exists(itf));
             }));
+        }
+
+        [Fact]
+        public void DialogGridsShowTheEditorButtonsOnOpening()
+        {
+            Run(() => Open(ClosingDialogs(excel =>
+            {
+                Port ports = OpenPortDialog(excel);
+                Click(excel, ports, "buttonPortAdd");
+                Assert.True(EditorButtonShows(excel, Control<PropertyGrid>(ports, "propertyGridPort"), "Protocol"));
+                Click(excel, ports, "buttonPortCancel");
+
+                KeyConfig keys = OpenKeyEditor(excel);
+                Click(excel, keys, "buttonKeyAdd");
+                PropertyGrid grid = Control<PropertyGrid>(keys, "propertyGridKey");
+                Assert.True(EditorButtonShows(excel, grid, "Script"));
+                Click(excel, keys, "buttonKeyCancel");
+            })));
         }
     }
 }
