@@ -126,7 +126,7 @@ namespace Privifen.Tests.Evrano
         {
             return excel.Ui(() =>
             {
-                grid.SelectedGridItem = GridRow(grid, row);
+                grid.SelectedGridItem = Item(grid, row);
                 Button button = All(grid).OfType<Button>().Single(b => b.Visible);
                 return grid.RectangleToScreen(grid.ClientRectangle).Contains(button.RectangleToScreen(button.ClientRectangle));
             });
@@ -304,7 +304,7 @@ namespace Privifen.Tests.Evrano
                 Open(excel =>
                 {
                     excel.Type("set B5:D5 Id|Team|Score");
-                    Until(() => Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange.Columns[2].Title == "Score", "the titles");
+                    Until(() => Range("Sheet1").Columns[2].Title == "Score", "the titles");
                     Edit(excel, TaskPaneGrid(), "Ranges", "[0]", "Columns");
                     HeaderConfig dialog = Form<HeaderConfig>(excel);
                     Ui(excel, () => Control<ListView>(dialog, "listViewColumns").Items[2].Selected = true);
@@ -317,7 +317,7 @@ namespace Privifen.Tests.Evrano
                 {
                     CacheFilled();
                     Assert.Equal("Id|Score|Team", Cells(excel, "B5:D5"));
-                    Assert.Equal(new[] { "Id", "Score", "Team" }, Globals.Configuration.GetSheetSetting("Sheet1").CurrentRange.Columns.Take(3).Select(c => c.Title));
+                    Assert.Equal(new[] { "Id", "Score", "Team" }, Range("Sheet1").Columns.Take(3).Select(c => c.Title));
                     Loopback.SendTcp(tcp, RtdData("$00700123"));
                     Until(() => Cells(excel, "B6:D6") == "007|00123|", "the package under Score");
                 });
