@@ -43,10 +43,12 @@ namespace Privifen.Tests.Communications
         {
             Recorder recorder = new Recorder();
             AutoResetEvent bytes = new AutoResetEvent(false);
+            AutoResetEvent dispatched = new AutoResetEvent(false);
             int port = scheme == "udp" ? Loopback.FreeUdpPort() : Loopback.FreeTcpPort();
             using (XrtdEngine engine = new XrtdEngine())
             {
                 engine.MapMethod("RTD::DATA", recorder);
+                engine.RequestDispatched += (listener, request, response) => dispatched.Set();
                 engine.Start();
                 XrtdSource source = engine.AddSource(scheme + "://127.0.0.1:" + port + "?protocol=rtd");
                 source.ReceiveBytes += (data, size) => bytes.Set();
@@ -58,7 +60,8 @@ namespace Privifen.Tests.Communications
                     Loopback.SendTcp(port, packet);
 
                 Loopback.Wait(bytes, "ReceiveBytes");
-                Loopback.Wait(recorder.Done, "Dispatch");
+                // The README's example waits so for the agent to have had the request.
+                Loopback.Wait(dispatched, "RequestDispatched");
                 Assert.Equal("00007", recorder.Last.Headers["Offset"]);
                 Assert.Equal("ROW ONE", Encoding.ASCII.GetString(((MemoryStream)recorder.Last.Body).ToArray()));
                 Assert.StartsWith(scheme + "://127.0.0.1:", recorder.Last.From);
