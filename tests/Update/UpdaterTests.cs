@@ -88,7 +88,6 @@ namespace Privifen.Tests.Update
         public void Dispose()
         {
             Directory.Delete(Root, true);
-            File.Delete(Path.Combine(Path.GetTempPath(), "Privifen.UpdateProcessor.exe"));
         }
     }
 
@@ -127,7 +126,8 @@ namespace Privifen.Tests.Update
         public void ApplicationThatInstallsUpdatesOnItselfExitsAndComesBackAsTheNewVersion()
         {
             string versionFile = Path.Combine(Path.GetDirectoryName(app.AppPath), "version.txt");
-            using (Process running = Process.Start(new ProcessStartInfo(app.AppPath, "\"" + app.Server + "\"") { UseShellExecute = false }))
+            // The application's temp folder, where the update helper is written, is the fixture's.
+            using (Process running = Process.Start(new ProcessStartInfo(app.AppPath, "\"" + app.Server + "\"") { UseShellExecute = false, EnvironmentVariables = { { "TMPDIR", app.Root } } }))
             {
                 Assert.True(running.WaitForExit(60000), "InstallUpdates did not return");
             }

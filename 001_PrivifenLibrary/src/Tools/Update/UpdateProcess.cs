@@ -93,14 +93,15 @@ namespace Privifen.Library.Tools.Update
 		private string WriteUpdateProcessorExe()
 		{
 			Stream src = GetProcessorExeStream();
-			string tempPath = Path.Combine(Path.GetTempPath(), "Privifen.UpdateProcessor.exe");
-			// A fixed file name is used, so any earlier copy is deleted first and each run
-			// overwrites the previous helper.
-			File.Delete(tempPath);
-			FileStream dest = File.Create(tempPath);
+			// Each run makes a folder of a random name in the temp folder, so no other user can
+			// know the helper's path and put another program there before it is started.
+			string tempPath = Path.Combine(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), "Privifen.UpdateProcessor.exe");
+			FileStream dest = null;
 			
 			try
 			{
+				Directory.CreateDirectory(Path.GetDirectoryName(tempPath));
+				dest = File.Create(tempPath);
 				byte[] buffer = new byte[1024];
 				int n = src.Read(buffer, 0, 1024);
 				while (n > 0)
@@ -112,7 +113,8 @@ namespace Privifen.Library.Tools.Update
 			finally
 			{
 				src.Close();
-				dest.Close();
+				if (dest != null)
+					dest.Close();
 			}
 			return tempPath;
 		}
