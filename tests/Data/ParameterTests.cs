@@ -29,5 +29,15 @@ namespace Privifen.Tests.Data
             parameters.Copy(clone);
             Assert.Equal("Parameter1=1|2, parameter2=taken, Parameter3=text", parameters.ToString());
         }
+
+        [Fact]
+        public void ParameterWithoutAValuePrintsComparesAndHashes()
+        {
+            Parameter empty = new Parameter();
+
+            Assert.Equal("=", empty.ToString());
+            Assert.True(empty == new Parameter("", null));
+            Assert.Equal(new Parameter(null, null).GetHashCode(), empty.GetHashCode());
+        }
     }
 }

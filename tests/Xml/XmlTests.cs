@@ -62,5 +62,17 @@ namespace Privifen.Tests.Xml
             serializer.Serialize(text, source);
             Assert.Equal("XmlFileClient", ((DataSource)serializer.Deserialize(new StringReader(text.ToString()))).Provider);
         }
+
+        [Fact]
+        public void SerializerCacheKeepsTheExtraTypesAndNamespaceAskedFor()
+        {
+            XmlSerializerCache.GetXmlSerializer(typeof(Parameter));
+            StringWriter text = new StringWriter();
+
+            XmlSerializerCache.GetXmlSerializer(typeof(Parameter), new Type[] { typeof(DataSource) }).Serialize(text, new Parameter("source", new DataSource()));
+            XmlSerializerCache.GetXmlSerializer(typeof(Parameter), "urn:plant").Serialize(text, new Parameter("kind", "x"));
+            Assert.Contains("xsi:type=\"DataSource\"", text.ToString());
+            Assert.Contains("xmlns=\"urn:plant\"", text.ToString());
+        }
     }
 }

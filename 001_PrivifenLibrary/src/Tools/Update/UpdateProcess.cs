@@ -88,6 +88,7 @@ namespace Privifen.Library.Tools.Update
 				Trace.WriteLine("UpdateProcesses.Start - wait for update process to complete");
 				updateProcess.WaitForExit();
 			}
+			updateProcess.Close();
 		}
 
 		private string WriteUpdateProcessorExe()
