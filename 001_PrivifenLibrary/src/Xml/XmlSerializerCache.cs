@@ -43,12 +43,12 @@ namespace Privifen.Library.Xml
 			// One lock covers lookup, construction and insert, so two threads never build
 			// serializers for the same type at once.
 			lock(xmlSerializers) {
-				// Keyed by FullName only: a later call with a different namespace or extra types
-				// gets whichever serializer was cached first.
-				xs=(XmlSerializer)xmlSerializers[objType.FullName];
+				// The namespace is part of the key, so each namespace gets a serializer of its own.
+				string key=objType.FullName+"|"+defaultNamespace;
+				xs=(XmlSerializer)xmlSerializers[key];
 				if(xs!=null) return xs;
 				xs=new XmlSerializer(objType,defaultNamespace);
-				xmlSerializers[objType.FullName]=xs;
+				xmlSerializers[key]=xs;
 			}
 
 			return xs;
@@ -65,10 +65,14 @@ namespace Privifen.Library.Xml
 			XmlSerializer xs = null;
 
 			lock(xmlSerializers) {
-				xs=(XmlSerializer)xmlSerializers[objType.FullName];
+				// The extra types are part of the key, so a serializer made without them is not
+				// given to a caller that needs them.
+				string key=objType.FullName;
+				if(extraSerializedTypes!=null) foreach(Type extraType in extraSerializedTypes) key+=","+extraType.FullName;
+				xs=(XmlSerializer)xmlSerializers[key];
 				if(xs!=null) return xs;
 				xs=new XmlSerializer(objType,extraSerializedTypes);
-				xmlSerializers[objType.FullName]=xs;
+				xmlSerializers[key]=xs;
 			}
 			return xs;
 		}
