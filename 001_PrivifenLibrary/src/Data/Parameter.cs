@@ -107,14 +107,12 @@ namespace Privifen.Library.Data
     }
 
     /// <summary>
-    /// Arrays and ArrayLists are reduced to one separated string. Any other value comes back
-    /// unchanged, so scalars keep their own type for the client to bind.
+    /// Arrays and ArrayLists are reduced to one separated string. Any other value, null included,
+    /// comes back unchanged, so scalars keep their own type for the client to bind.
     /// </summary>
     public object ToQueryValue()
     {
-      Type valueType = this.ParameterValue.GetType();
-
-      if (valueType.IsArray)
+      if (this.ParameterValue is Array)
       {
         return ArrayToQueryValue((Array)this.ParameterValue);
       }
@@ -196,7 +194,7 @@ namespace Privifen.Library.Data
     /// </summary>
     public override string ToString()
     {
-      return String.Format(@"{0}={1}", this.ParameterName, this.ToQueryValue().ToString());
+      return String.Format(@"{0}={1}", this.ParameterName, this.ToQueryValue());
     }
     #endregion
   }
