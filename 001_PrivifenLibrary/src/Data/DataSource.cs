@@ -420,7 +420,7 @@ namespace Privifen.Library.Data
             // Equality is decided by the ToString text. Provider, connection string, DidName,
             // listener URIs and downloads must match, in the same order; Name and
             // XslStyleSheetPath play no part.
-            if (String.Compare(this.ToString(), compare.ToString(), /* ignoreCase */ false, CultureInfo.InvariantCulture) == 0)
+            if (compare != null && String.Compare(this.ToString(), compare.ToString(), /* ignoreCase */ false, CultureInfo.InvariantCulture) == 0)
             {
 				return true;
             }
