@@ -443,7 +443,7 @@ namespace Privifen.Library.Data
         /// </summary>
         public override bool Equals(object compare)
         {
-            if (0 == string.Compare(this.ToString(), compare.ToString(), false, CultureInfo.InvariantCulture))
+            if (compare != null && 0 == string.Compare(this.ToString(), compare.ToString(), false, CultureInfo.InvariantCulture))
                 return true;
             return false;
         }
