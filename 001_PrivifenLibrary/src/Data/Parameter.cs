@@ -169,7 +169,7 @@ namespace Privifen.Library.Data
     /// </summary>
     public override bool Equals(Object compare)
     {
-      if (String.Compare(this.ToString(), compare.ToString(), false, CultureInfo.InvariantCulture) == 0)
+      if (compare != null && String.Compare(this.ToString(), compare.ToString(), false, CultureInfo.InvariantCulture) == 0)
       {
         return true;
       }
