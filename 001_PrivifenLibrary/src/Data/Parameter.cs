@@ -85,14 +85,16 @@ namespace Privifen.Library.Data
     private string ArrayToQueryValue(Array parameterList)
     {
       StringBuilder parameterQueryString = new StringBuilder();
+      bool firstItem = true;
 
       foreach (object currentItem in parameterList)
       {
-        if (parameterQueryString.Length > 0)
+        if (!firstItem)
         {
           // Apped a seppartor if it is not the first time around.
           parameterQueryString.Append(this.ArraySeparator);
         }
+        firstItem = false;
 
         if (currentItem is XmlText) // This is specific to custom web gateways where an array is actually a text value
         {
