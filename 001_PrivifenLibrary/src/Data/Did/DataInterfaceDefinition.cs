@@ -523,18 +523,24 @@ namespace Privifen.Library.Data.Did
 		{
 			// Constraints are off during the read so rows can arrive in any order, for example
 			// parameters before their queries. Turning them back on throws if the file breaks a
-			// key or relation.
+			// key or relation. They are turned back on also when the file cannot be read.
 			this.EnforceConstraints=false;
 			XmlReaderSettings settings=new XmlReaderSettings();
 			settings.DtdProcessing=DtdProcessing.Prohibit;
 			settings.XmlResolver=null;
-			using(XmlReader reader=XmlReader.Create(path,settings))
+			try
 			{
-				// InferSchema adds any columns or tables in the file that the typed schema lacks
-				// instead of dropping them.
-				this.ReadXml(reader,XmlReadMode.InferSchema);
+				using(XmlReader reader=XmlReader.Create(path,settings))
+				{
+					// InferSchema adds any columns or tables in the file that the typed schema lacks
+					// instead of dropping them.
+					this.ReadXml(reader,XmlReadMode.InferSchema);
+				}
 			}
-			this.EnforceConstraints=true;
+			finally
+			{
+				this.EnforceConstraints=true;
+			}
 			// The name is set only after a successful read, so a failed load leaves the previous
 			// name.
 			name=Path.GetFileNameWithoutExtension(Path.GetFileName(path));
