@@ -127,9 +127,10 @@ namespace Privifen.Library.Security.WebService
             }
             catch (SqlException ex)
             {
-                // Errors are only traced, so a failed insert, such as one with a duplicate
-                // ClientId, returns normally.
+                // A failed insert, such as one with a duplicate ClientId, is traced and passed on
+                // to the caller.
                 Trace.WriteLine("SecureClientInfo - " + ex.ToString());
+                throw;
             }
         }
         /// <summary>
