@@ -272,9 +272,10 @@ namespace Privifen.Library.Security.WebService
             }
             catch (SqlException ex)
             {
-                // A failed lookup, insert or update is only traced, and the caller cannot tell
-                // whether the row was written.
+                // A failed lookup, insert or update is traced and passed on, so the caller knows
+                // the row was not written.
                 Trace.WriteLine("SecureClientInfo - " + ex.ToString());
+                throw;
             }
         }
 
