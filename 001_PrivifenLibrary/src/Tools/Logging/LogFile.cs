@@ -215,6 +215,9 @@ namespace Privifen.Library.Tools.Logging
 		/// </summary>
 		public void SaveLog() 
 		{
+			// The whole save holds the log's lock, so an entry marked while it writes is not
+			// cleared from the modified flag unsaved, and two saves do not share the temp file.
+			lock(logLock)
 			// Check to see if it needs to save
 			if(modified) 
 			{
