@@ -1131,14 +1131,16 @@ namespace Privifen.Library.Tools.Logging
         {
             string filePath = Path.Combine(LogLocation, loggingConfigFileName);
 
-            // The old file is deleted before writing. If WriteXml then fails, no saved
-            // configuration remains on disk.
+            // The configuration is written to a temporary file first, and the old file is
+            // replaced only once that write has succeeded.
+            loggingConfig.WriteXml(filePath + ".tmp");
+
             if (File.Exists(filePath))
             {
                 File.Delete(filePath);
             }
 
-            loggingConfig.WriteXml(filePath);
+            File.Move(filePath + ".tmp", filePath);
         }
 
         #endregion
