@@ -287,6 +287,12 @@ namespace Privifen.Library.Controls.Wizard
 				}
 			}
 			base.Dispose( disposing );
+			// The fonts made in OnLoad go after the tree whose nodes use them.
+			if( disposing && defaultFont != null )
+			{
+				defaultFont.Dispose();
+				defaultBoldFont.Dispose();
+			}
 		}
 
 		#region Overrides
