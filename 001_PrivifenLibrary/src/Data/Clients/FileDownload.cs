@@ -128,6 +128,7 @@ namespace Privifen.Library.Data.Clients
 				}
 			}
 
+			client.Dispose();
 			return null;
 		}
 
