@@ -152,6 +152,7 @@ namespace Privifen.Library.Security.WebService
 		public void DeleteServerKeyInfo(string serverKeyContainerName)
 		{
 			RsaKeyStore.DeleteKey(serverKeyContainerName);
+			this.serverKeyInfo = null;
 		}
 
 		/// <summary>
