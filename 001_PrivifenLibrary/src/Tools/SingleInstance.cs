@@ -37,9 +37,13 @@ namespace Privifen.Library.Tools
 			if (created)
 			{
 				mutex.ReleaseMutex();
+				created = false;
+			}
+			// The handle is closed also when this instance only opened the mutex.
+			if (mutex != null)
+			{
 				mutex.Close();
 				mutex = null;
-				created = false;
 			}
 		}
 	}
