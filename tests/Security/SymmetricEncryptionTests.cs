@@ -50,6 +50,16 @@ namespace Privifen.Tests.Security
         }
 
         [Fact]
+        public void AGeneratedKeyEncryptsAndDecrypts()
+        {
+            SymmetricEncryption encryption = new SymmetricEncryption();
+            encryption.GenerateKeyInfo();
+
+            byte[] bytes = { 1, 2, 3, 250 };
+            Assert.Equal(bytes, StreamTools.GetBytes(encryption.DecryptData(encryption.EncryptData(bytes))));
+        }
+
+        [Fact]
         public void AWrongKeyFailsToDecrypt()
         {
             SymmetricEncryption sender = new SymmetricEncryption();
