@@ -38,13 +38,27 @@ namespace Privifen.Tests
         /// </summary>
         public string Settings()
         {
-            ProcessStartInfo info = new ProcessStartInfo("stty", "-a -F " + Path.Combine(folder, Port));
+            return Run("stty", "-a -F " + Path.Combine(folder, Port));
+        }
+
+        /// <summary>
+        /// Whether this process holds a file open on the port's terminal.
+        /// </summary>
+        public bool OpenHere()
+        {
+            string device = Run("readlink", "-f " + Path.Combine(folder, Port)).Trim();
+            return Run("find", "/proc/" + Process.GetCurrentProcess().Id + "/fd -lname " + device).Length > 0;
+        }
+
+        static string Run(string program, string arguments)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(program, arguments);
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
-            using (Process stty = Process.Start(info))
+            using (Process process = Process.Start(info))
             {
-                string text = stty.StandardOutput.ReadToEnd();
-                stty.WaitForExit();
+                string text = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
                 return text;
             }
         }

@@ -58,6 +58,41 @@ namespace Privifen.Tests.Communications
             }
         }
 
+        [Fact]
+        public void PortThatFailsToConfigureIsLeftClosed()
+        {
+            using (SerialPair pair = new SerialPair())
+            using (Rs232Port port = new Rs232Port())
+            {
+                port.Port = pair.Port;
+                port.Baud = 0;
+                Assert.Throws<Rs232PortException>(() => port.Open());
+                Assert.False(port.IsOpen());
+                Assert.False(pair.OpenHere());
+            }
+        }
+
+        [Fact]
+        public void DroppedOpenPortIsClosedWhenFinalized()
+        {
+            using (SerialPair pair = new SerialPair())
+            {
+                Thread opener = new Thread(() =>
+                {
+                    Rs232Port port = new Rs232Port();
+                    port.Port = pair.Port;
+                    port.Open();
+                });
+                opener.Start();
+                opener.Join();
+                Assert.True(pair.OpenHere());
+
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.False(pair.OpenHere());
+            }
+        }
+
         class Recorder : IXrtdAgent
         {
             public XrtdRequest Last;

@@ -105,12 +105,8 @@ namespace Privifen.Library.Communications.Rs232
         {
 			if (!this.disposed)
 			{
-				// Only an explicit Dispose closes the port. The finalizer path skips Close.
-				if (disposing)
-				{
-					// Release Manage resources here
-					this.Close();
-				}
+				// The port handle is unmanaged, so the finalizer path closes it too.
+				this.Close();
 			}
 			// This is set on every call, so later calls skip the cleanup block.
 			this.disposed = true;
@@ -392,7 +388,8 @@ namespace Privifen.Library.Communications.Rs232
             catch (Exception e)
             {
                 // Every failure inside Open reaches the caller as an Rs232PortException, keeping
-                // the original message and inner exception.
+                // the original message and inner exception, with the port closed again.
+                this.Close();
                 throw new Rs232PortException(e.Message, e);
             }
         }
