@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -89,6 +90,59 @@ namespace Privifen.Tests.Communications
 
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
+                Assert.False(pair.OpenHere());
+            }
+        }
+
+        [Fact]
+        public void ServerReadsIntoItsBufferWhenReadBufferSizeGrowsWhileStarted()
+        {
+            using (SerialPair pair = new SerialPair())
+            {
+                MemoryStream received = new MemoryStream();
+                AutoResetEvent got = new AutoResetEvent(false);
+                Rs232Server server = new Rs232Server(data => { lock (received) received.Write(data, 0, data.Length); got.Set(); return null; });
+                server.Port = pair.Port;
+                server.ReadBufferSize = 4;
+                server.Start();
+                pair.Send(Encoding.ASCII.GetBytes(">"));
+                Loopback.Wait(got, "First read");
+
+                server.ReadBufferSize = 8;
+                pair.Send(Encoding.ASCII.GetBytes("ABCDEFGHIJKL"));
+                for (int i = 0; i < 20 && received.Length < 13; i++)
+                    got.WaitOne(500);
+                server.Stop();
+                Assert.Equal(">ABCDEFGHIJKL", Encoding.ASCII.GetString(received.ToArray()));
+            }
+        }
+
+        [Fact]
+        public void ServerStartRefusesWhileTheThreadOfItsLastStopStillRuns()
+        {
+            using (SerialPair pair = new SerialPair())
+            {
+                AutoResetEvent busy = new AutoResetEvent(false);
+                Rs232Server server = new Rs232Server(data =>
+                {
+                    busy.Set();
+                    // A callback busy for longer than Stop waits for the reading thread, twice.
+                    Stopwatch watch = Stopwatch.StartNew();
+                    while (watch.ElapsedMilliseconds < 12000)
+                        Thread.SpinWait(1000);
+                    return null;
+                });
+                server.Port = pair.Port;
+                server.Start();
+                pair.Send(Encoding.ASCII.GetBytes("PING"));
+                Loopback.Wait(busy, "Callback");
+
+                server.Stop();
+                Assert.True(server.IsStarted);
+                Exception refused = Record.Exception(() => server.Start());
+                server.Stop();
+                Assert.IsType<InvalidOperationException>(refused);
+                Assert.False(server.IsStarted);
                 Assert.False(pair.OpenHere());
             }
         }

@@ -85,6 +85,10 @@ namespace Privifen.Library.Communications.Rs232
 		{
 			// Close any existing thread first like calling Stop.
 			Stop();
+			// A reading thread that Stop could not join still reads exitEvent and the port
+			// handle, so no second one is started beside it.
+			if (IsStarted)
+				throw new InvalidOperationException(thread.Name + " thread is still running");
 
 			// Call parent Open to get handle.
 			base.Open();
@@ -217,8 +221,10 @@ namespace Privifen.Library.Communications.Rs232
 
 				try
 				{
+					// The read is told the size of rxData, which was allocated at start; a
+					// ReadBufferSize set since then applies from the next Start.
 					bool success =
-						NativeRs232.ReadFile(PortHandle, rxData, ReadBufferSize, out bytesRead, ref overlapped);
+						NativeRs232.ReadFile(PortHandle, rxData, rxData.Length, out bytesRead, ref overlapped);
 					if (success == false)
 					{
 						// A failed or timed-out read is retried quietly. This is the normal path
