@@ -188,6 +188,21 @@ namespace Privifen.Tests.Communications
         }
 
         [Fact]
+        public void Rs232SourceStoppedAgainAfterListeningAgainClosesItsPort()
+        {
+            using (SerialPair pair = new SerialPair())
+            {
+                XrtdRs232Source source = new XrtdRs232Source("rs232://" + pair.Port + "?baud=9600?protocol=rtd");
+                Assert.True(source.Listen());
+                source.Stop();
+                Assert.True(source.Listen());
+                Assert.True(pair.OpenHere());
+                source.Stop();
+                Assert.False(pair.OpenHere());
+            }
+        }
+
+        [Fact]
         public void FactoryRs232AgentWritesExactlyTheErtdPacket()
         {
             XrtdRequest request = new XrtdRequest();

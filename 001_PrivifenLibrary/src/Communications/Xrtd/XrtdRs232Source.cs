@@ -30,7 +30,7 @@ namespace Privifen.Library.Communications.Xrtd
         }
         /// <summary>
         /// Disposes the adapter, then the server. Errors are traced and swallowed, and disposed is
-        /// set on every call, so later calls do nothing.
+        /// set on every call, so later calls do nothing until Listen starts the source again.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -73,6 +73,7 @@ namespace Privifen.Library.Communications.Xrtd
         {
 			// Any failure creating the adapter or configuring or starting the port is traced and
 			// reported as false.
+			disposed = false;
 			try
 			{
 				adapter = CreateAdapter() as IProtocolAdapter;
