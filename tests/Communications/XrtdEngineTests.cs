@@ -70,6 +70,26 @@ namespace Privifen.Tests.Communications
         }
 
         [Fact]
+        public void UdpSourceGoesOnAfterADatagramItCannotRead()
+        {
+            Recorder recorder = new Recorder();
+            int port = Loopback.FreeUdpPort();
+            using (XrtdEngine engine = new XrtdEngine())
+            {
+                engine.MapMethod("SHOW", recorder);
+                engine.Start();
+                XrtdSource source = engine.AddSource("udp://127.0.0.1:" + port);
+
+                Loopback.SendUdp(port, Encoding.ASCII.GetBytes("SHOW /\r\nContent-Length: some\r\n\r\n"));
+                Loopback.SendUdp(port, Encoding.ASCII.GetBytes("SHOW /\r\nText: 12345\r\n\r\n"));
+
+                Loopback.Wait(recorder.Done, "Dispatch");
+                Assert.Equal("12345", recorder.Last.Headers["Text"]);
+                engine.RemoveSource(source);
+            }
+        }
+
+        [Fact]
         public void TcpSourceWithTheStandardAdapterTakesWhatTheLibraryAgentSends()
         {
             Recorder recorder = new Recorder();

@@ -195,8 +195,8 @@ namespace Privifen.Library.Communications.Xrtd
 		// DoListen
 		public void DoListenInner()
 		{
-			// Only an exception ends this loop. The exception is written to the console, and the
-			// thread then exits.
+			// Only a failing Receive, as when the client is closed, ends this loop. The exception
+			// is written to the console, and the thread then exits.
 			try
 			{
 				// Settings
@@ -208,43 +208,52 @@ namespace Privifen.Library.Communications.Xrtd
 					// Read Data Grams
 					byte[] dataGram = client.Receive(ref remoteIpEndPoint);
 
-					// Dump
-					packetCount++;
-
-					// Dump
-					this.NotifyReceiveBytes(dataGram,dataGram.Length);
-
-					// Process Datagram
-					XrtdMessageCollection 	requests = adapter.ProcessData(dataGram,dataGram.Length);
-					// A null collection means no dispatch and no reply for this datagram.
-					if ( requests != null )
+					// A datagram that fails to process is written to the console and dropped, and the
+					// loop reads the next one.
+					try
 					{
-						foreach ( XrtdMessage message in requests )
+						// Dump
+						packetCount++;
+
+						// Dump
+						this.NotifyReceiveBytes(dataGram,dataGram.Length);
+
+						// Process Datagram
+						XrtdMessageCollection 	requests = adapter.ProcessData(dataGram,dataGram.Length);
+						// A null collection means no dispatch and no reply for this datagram.
+						if ( requests != null )
 						{
-							// Check Response
-							XrtdRequest request = (XrtdRequest)message;
-							request.From = "udp://" + remoteIpEndPoint.ToString();
-							request.SetRemoteIpEndPoint(remoteIpEndPoint);
-							request.LocalHost = "udp://" + client.LocalEndPoint.ToString();
-							request.AsyncRemoteHost = "udp://" + remoteIpEndPoint.Address  + ":" + client.LocalEndPoint.Port;
-
-							// Dispatch Request
-							XrtdResponse response = this.DispatchRequest(request);
-							if ( response != null )
+							foreach ( XrtdMessage message in requests )
 							{
-								// Tranport
-								byte[] buffer = Encoding.ASCII.GetBytes(response.ToString());
+								// Check Response
+								XrtdRequest request = (XrtdRequest)message;
+								request.From = "udp://" + remoteIpEndPoint.ToString();
+								request.SetRemoteIpEndPoint(remoteIpEndPoint);
+								request.LocalHost = "udp://" + client.LocalEndPoint.ToString();
+								request.AsyncRemoteHost = "udp://" + remoteIpEndPoint.Address  + ":" + client.LocalEndPoint.Port;
 
-								// Finished Response
-								this.client.Send(buffer,buffer.Length,remoteIpEndPoint);
+								// Dispatch Request
+								XrtdResponse response = this.DispatchRequest(request);
+								if ( response != null )
+								{
+									// Tranport
+									byte[] buffer = Encoding.ASCII.GetBytes(response.ToString());
 
-								// Dispose
-								response.Dispose();
-								response = null;
+									// Finished Response
+									this.client.Send(buffer,buffer.Length,remoteIpEndPoint);
+
+									// Dispose
+									response.Dispose();
+									response = null;
+								}
 							}
 						}
 					}
-
+					catch ( Exception ex )
+					{
+						// Output
+						Console.WriteLine(ex.Message);
+					}
 				}
 			}
 			catch ( Exception ex )
