@@ -1,6 +1,7 @@
 using System.IO;
 using System.Text;
 using System.Threading;
+using System.Xml;
 using Privifen.Library.Communications.Xrtd;
 using RTD;
 using Xunit;
@@ -87,6 +88,18 @@ namespace Privifen.Tests.Communications
                 Assert.Equal("12345", recorder.Last.Headers["Text"]);
                 engine.RemoveSource(source);
             }
+        }
+
+        [Fact]
+        public void SourceLoadedFromXmlTakesTheSchemeOfItsTransport()
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml("<source transport=\"udp://127.0.0.1:9000\"/>");
+            XrtdSource source = new XrtdUdpSource();
+            source.Load(document.DocumentElement);
+
+            Assert.Equal("udp://127.0.0.1:9000", source.Transport);
+            Assert.Equal(XrtdScheme.Udp, source.Scheme);
         }
 
         [Fact]

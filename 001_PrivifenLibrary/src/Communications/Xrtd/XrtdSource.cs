@@ -107,10 +107,10 @@ namespace Privifen.Library.Communications.Xrtd
         #region Object Load and Request Dispatch
         public virtual void Load(XmlNode node)
         {
-            // Assigns the field directly, so Scheme is not recomputed from the loaded value.
+            // Goes through the Transport setter, so Scheme follows the loaded value.
             XmlNode attrib = node.Attributes.GetNamedItem("transport");
             if (attrib != null)
-                transport = attrib.Value;
+                Transport = attrib.Value;
         }
         public virtual XrtdResponse DispatchRequest(XrtdRequest request)
         {
