@@ -32,6 +32,47 @@ namespace Privifen.Tests.Communications
             Assert.Equal(request.ToString().Length, stream.Length);
         }
 
+        /// <summary>
+        /// A body stream that gives at most three bytes a read, as a network stream may.
+        /// </summary>
+        class Trickle : MemoryStream
+        {
+            public Trickle(byte[] data) : base(data) { }
+
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                return base.Read(buffer, offset, System.Math.Min(count, 3));
+            }
+        }
+
+        [Fact]
+        public void BodyReadInShortPiecesIsWrittenWhole()
+        {
+            XrtdRequest request = new XrtdRequest();
+            request.Method = "SHOW";
+            request.Body = new Trickle(Encoding.ASCII.GetBytes("ROW ONE"));
+
+            Assert.EndsWith("\r\n\r\nROW ONE", request.ToString());
+        }
+
+        [Fact]
+        public void VersionSetBeforeTheSchemeIsKept()
+        {
+            XrtdResponse response = new XrtdResponse();
+            response.SetStatus(XrtdStatus.CodeOk);
+            response.Version = "HTTP/1.0";
+            response.Scheme = XrtdScheme.Http;
+
+            Assert.Equal("HTTP/1.0 200 OK", response.InitialLine);
+        }
+
+        [Fact]
+        public void UnescapingWithoutSpecialCharactersKeepsADelimiterAfterEscapedBytes()
+        {
+            Assert.Equal("\u00e9#x", XrtdMessage.HexUnescape("%C3%A9#x", true));
+            Assert.Equal("\u00e9%23x", XrtdMessage.HexUnescape("%C3%A9%23x", true));
+        }
+
         [Fact]
         public void ResponseWrittenAsUnicodeTextReadsBack()
         {

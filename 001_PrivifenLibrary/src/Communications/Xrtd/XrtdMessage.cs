@@ -62,9 +62,8 @@ namespace Privifen.Library.Communications.Xrtd {
 				// length is filled or the stream ends.
 				while (totalLen > 0) {
 
-					// Each read starts at offset 0, so a short read followed by another overwrites
-					// the earlier bytes rather than appending.
-					int read = Body.Read(msgArray, 0, msgArray.Length);
+					// Each read appends after the bytes already read.
+					int read = Body.Read(msgArray, totalRead, totalLen);
 					if (read == 0)
 						break;
 
@@ -173,11 +172,12 @@ namespace Privifen.Library.Communications.Xrtd {
 			get { return scheme; }
 			set { 
 				scheme = value;
-				// Removing and resetting Version pins the default for the new scheme into the
-				// headers, unless one was set explicitly.
-				Headers.Remove ( "Version" );
-				String version = Version;
-				Version = version;
+				// Resetting Version pins the default for the new scheme into the headers, unless
+				// one was set explicitly.
+				if ( Headers[ "Version" ] == null ) {
+					String version = Version;
+					Version = version;
+				}
 			}
 		}
 		
@@ -537,8 +537,8 @@ namespace Privifen.Library.Communications.Xrtd {
 					// Here digitIndex points to the first after series of escaped characters.
 					if (ch < (char) 128) {
 						// With noSpecialChars, an escaped '#' or '?' stays as its three-character
-						// escape so it is not read as a URL delimiter.
-						if (noSpecialChars && ((ch == '#') || (ch == '?')))
+						// escape so it is not read as a URL delimiter; an unescaped one is copied.
+						if (noSpecialChars && ((ch == '#') || (ch == '?')) && str[digitIndex - 1] != ch)
 							builder.Append(str.Substring(digitIndex - 3/*escape seq legnth*/,3));
 						else
 							builder.Append(ch);
