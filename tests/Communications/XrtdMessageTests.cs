@@ -56,6 +56,15 @@ namespace Privifen.Tests.Communications
         }
 
         [Fact]
+        public void ReaderGivesNoMessageOnceTheInputHasEnded()
+        {
+            XrtdReader reader = new XrtdReader("SHOW /sign\r\nText: 12345\r\n\r\n");
+            Assert.Equal("SHOW", reader.ReadRequest().Method);
+            Assert.Null(reader.ReadRequest());
+            Assert.Null(new XrtdReader("\r\n").ReadResponse());
+        }
+
+        [Fact]
         public void VersionSetBeforeTheSchemeIsKept()
         {
             XrtdResponse response = new XrtdResponse();

@@ -501,7 +501,9 @@ namespace Privifen.Library.Communications.Xrtd
 		public XrtdRequest ReadRequest(bool readBody)
 		{
 			XrtdRequest request = new XrtdRequest();
-			this.ReadMessage(request,readBody);
+			// Null once the input has ended.
+			if(this.ReadMessage(request,readBody)==null)
+				return null;
 			return request;
 		}
 
@@ -514,7 +516,9 @@ namespace Privifen.Library.Communications.Xrtd
 		public XrtdResponse ReadResponse(bool readBody)
 		{
 			XrtdResponse response = new XrtdResponse();
-			this.ReadMessage(response,readBody);
+			// Null once the input has ended.
+			if(this.ReadMessage(response,readBody)==null)
+				return null;
 			return response;
 		}
 	}

@@ -38,11 +38,8 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 
 		public override XrtdRequest ProcessMessage(Stream message)
 		{
-			XrtdRequest request = new XrtdReader(message, TextEncoding).ReadRequest();
-			// Without an initial line the reader leaves the method unset: there is no request.
-			if (request.Method == null)
-				return null;
-			return request;
+			// Without an initial line the reader gives no request.
+			return new XrtdReader(message, TextEncoding).ReadRequest();
 		}
 
 		public override XrtdMessageCollection ProcessData(byte[] data, int bytes)
@@ -58,7 +55,7 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					break;
 
 				string head = text.Substring(0, end + 4);
-				XrtdRequest headers = new XrtdReader(head).ReadRequest(false);
+				XrtdRequest headers = new XrtdReader(head).ReadRequest(false) ?? new XrtdRequest();
 				int size;
 				// A message whose Content-Length is not a number is dropped with what is kept, so
 				// the data after it is read afresh.
