@@ -104,6 +104,20 @@ namespace Privifen.Tests.Rtd
         }
 
         [Fact]
+        public void DecoderReadsOnlyTheGivenCountOfAReusedBuffer()
+        {
+            byte[] packet = Encode(Request(ErtdCommands.Dimming, "Sign", "2", "Dimming", "55"));
+            byte[] earlier = Encode(Request(ErtdCommands.BlankSign, "Sign", "4"));
+            // The buffer still holds a packet of an earlier read after this read's bytes.
+            byte[] received = new byte[packet.Length + earlier.Length];
+            packet.CopyTo(received, 0);
+            earlier.CopyTo(received, packet.Length);
+            LegacyRtd decoder = new LegacyRtd(new XrtdUdpSource("udp://127.0.0.1:1"));
+
+            Assert.Equal("RTD::DIMMING", ((XrtdRequest)Assert.Single(decoder.ProcessData(received, packet.Length))).Method);
+        }
+
+        [Fact]
         public void UnknownCommandEncodesToNothing()
         {
             Assert.Null(new ErtdAgentAdapter().ConvertRequestToStream(Request((ErtdCommands)50)));

@@ -127,8 +127,8 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 		{
 			requests.Clear();
 
-			foreach(byte by in data)
-				ProcessByte(by);
+			for(int i=0;i<bytes;i++)
+				ProcessByte(data[i]);
 
 			if(FinishProcessing())
 				return requests;
