@@ -55,13 +55,16 @@ namespace Privifen.Library.Communications.Pipe
 		public static extern bool CallNamedPipe(string lpNamedPipeName, byte[] lpInBuffer, uint nInBufferSize, byte[] lpOutBuffer, uint nOutBufferSize, out uint lpBytesRead, uint nTimeOut);
 
 		[DllImport("kernel32.dll")]
-		public static extern bool ReadFile(IntPtr hFile, byte[] lpBuffer, uint nNumberOfBytesToRead, out uint lpNumberOfBytesRead, ref NativeOverlapped lpOverlapped);
+		public static extern bool ReadFile(IntPtr hFile, byte[] lpBuffer, uint nNumberOfBytesToRead, out uint lpNumberOfBytesRead, IntPtr lpOverlapped);
 
 		[DllImport("kernel32.dll")]
-		public static extern bool WriteFile(IntPtr hFile, byte[] lpBuffer, uint nNumberOfBytesToWrite, out uint lpNumberOfBytesWritten, ref NativeOverlapped lpOverlapped);
+		public static extern bool WriteFile(IntPtr hFile, byte[] lpBuffer, uint nNumberOfBytesToWrite, out uint lpNumberOfBytesWritten, IntPtr lpOverlapped);
 
 		[DllImport("kernel32.dll")]
 		public static extern bool GetOverlappedResult(IntPtr hFile, ref NativeOverlapped lpOverlapped, ref uint lpNumberOfBytesTransferred, bool bWait);
+
+		[DllImport("kernel32.dll")]
+		public static extern bool GetOverlappedResult(IntPtr hFile, IntPtr lpOverlapped, ref uint lpNumberOfBytesTransferred, bool bWait);
 
 		[DllImport("kernel32.dll")]
 		public static extern bool CloseHandle(IntPtr hObject);

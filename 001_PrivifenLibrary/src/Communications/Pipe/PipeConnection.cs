@@ -42,9 +42,10 @@ namespace Privifen.Library.Communications.Pipe
 		private WaitHandle[] waitHandles;
 
 		/// <summary>
-		/// Struct containing data that is used for asynchronous I/O
+		/// Struct containing data that is used for asynchronous I/O, in unmanaged memory so that it
+		/// does not move while an I/O is pending
 		/// </summary>
-		private NativeOverlapped overlapped;
+		private IntPtr overlapped;
 
 		/// <summary>
 		/// The pipe we created for the client
@@ -83,8 +84,10 @@ namespace Privifen.Library.Communications.Pipe
 			overlappedEvent = new ManualResetEvent(false);
 			waitHandles = new WaitHandle[] {exitEvent, overlappedEvent};
 
-			overlapped = new NativeOverlapped();
-			overlapped.EventHandle = overlappedEvent.Handle;
+			NativeOverlapped nativeOverlapped = new NativeOverlapped();
+			nativeOverlapped.EventHandle = overlappedEvent.Handle;
+			overlapped = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeOverlapped)));
+			Marshal.StructureToPtr(nativeOverlapped, overlapped, false);
 
 			//Start listening for events and messages
 			thread = new Thread(new ThreadStart(ThreadProc));
@@ -153,6 +156,9 @@ namespace Privifen.Library.Communications.Pipe
 				
 					Disconnect();
 				}
+
+				//The pipe handle is closed by now, so no I/O is left to complete into the structure
+				Marshal.FreeHGlobal(overlapped);
 			}
 			this.disposed	= true;
 		}
@@ -228,7 +234,7 @@ namespace Privifen.Library.Communications.Pipe
 				}
 
 				// Write the contents of the buffer to the client, asynchronously
-				bool written = NativePipe.WriteFile(pipeHandle, buffer, (uint)buffer.Length, out bytesWritten, ref overlapped);
+				bool written = NativePipe.WriteFile(pipeHandle, buffer, (uint)buffer.Length, out bytesWritten, overlapped);
 			
 				uint lastError = NativePipe.GetLastError();
 			
@@ -257,7 +263,7 @@ namespace Privifen.Library.Communications.Pipe
 								overlappedEvent.Reset();
 								
 								//Check the status of the asynchronous WriteFile call
-								if (!NativePipe.GetOverlappedResult(pipeHandle, ref overlapped, ref bytesWritten, false))
+								if (!NativePipe.GetOverlappedResult(pipeHandle, overlapped, ref bytesWritten, false))
 								{
 									Trace.WriteLine("GetOverlappedResult() from NativePipe.WriteFile() failed.");
 								}
@@ -266,8 +272,11 @@ namespace Privifen.Library.Communications.Pipe
 
 							default:
 								Trace.WriteLine("PipeConnection: Failed to write to pipe - Unknown error");
-								//The thread is not supposed to exit, so return true
-								return true;
+								//The write is still pending: disconnecting ends it, and its end is awaited before the
+								//buffer is unpinned; the thread then exits rather than read with the same structure
+								NativePipe.DisconnectNamedPipe(pipeHandle);
+								NativePipe.GetOverlappedResult(pipeHandle, overlapped, ref bytesWritten, true);
+								return false;
 						}
 
 					default:
@@ -335,7 +344,7 @@ namespace Privifen.Library.Communications.Pipe
 
 					//this call follows same asynchronous, event-signaled pattern as call to ConnectNamedPipe() in PipeServer.ThreadProcInner()
 				
-					bool read = NativePipe.ReadFile(pipeHandle, buffer, (uint)bufferSize, out bytesRead, ref overlapped);
+					bool read = NativePipe.ReadFile(pipeHandle, buffer, (uint)bufferSize, out bytesRead, overlapped);
 			
 					uint lastError = NativePipe.GetLastError();
 					
@@ -375,7 +384,7 @@ namespace Privifen.Library.Communications.Pipe
 					overlappedEvent.Reset();						//Set the unmanaged event to nonsignaled
 			
 					//Check the status of the asynchronous ReadFile call
-					if (!NativePipe.GetOverlappedResult(pipeHandle, ref overlapped, ref bytesRead, false))
+					if (!NativePipe.GetOverlappedResult(pipeHandle, overlapped, ref bytesRead, false))
 					{
 						break;
 					}
