@@ -123,18 +123,19 @@ namespace Privifen.Library.Communications.Pipe
 			{
 				if(disposing)
 				{
-					if(IsStarted)
+					Thread worker = thread;		//The thread clears the field as it exits
+					if(worker != null)
 					{
 						exitEvent.Set();			//Signal thread to exit
 				
 						//Wait five seconds, then interrupt the thread and finally abort it if still running
-						if (!thread.Join(5000))
+						if (!worker.Join(5000))
 						{
-							thread.Interrupt();
-							if (!thread.Join(500))
+							worker.Interrupt();
+							if (!worker.Join(500))
 							{
-								Trace.WriteLine(thread.Name + " thread failed to exit. Forcing abort.");
-								thread.Abort();
+								Trace.WriteLine(worker.Name + " thread failed to exit. Forcing abort.");
+								worker.Abort();
 							}
 						}
 					}
