@@ -124,8 +124,9 @@ namespace Privifen.Library.Communications.Xrtd
 					// Process 
 					XrtdResponse	response = parentSource.DispatchRequest(request);
 
-					// Dispose
-					request.Dispose();
+					// Dispose; the adapter returns no request for data it rejects
+					if ( request != null )
+						request.Dispose();
 					request = null;
 
 					// This value goes back to the sender of the message: the response status code,
