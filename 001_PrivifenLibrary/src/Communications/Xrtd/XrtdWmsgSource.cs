@@ -19,7 +19,7 @@ namespace Privifen.Library.Communications.Xrtd
 		[StructLayout(LayoutKind.Sequential)]
 		public class COPYDATASTRUCT
 		{
-			public Int32 dwData;
+			public IntPtr dwData;
 			public Int32 cbData;
 			public IntPtr lpData;
 		}
@@ -96,7 +96,7 @@ namespace Privifen.Library.Communications.Xrtd
 				envStream = new MemoryStream();
 				request.WriteTo(envStream, Encoding.Unicode);
 				envBytes = Privifen.Library.Tools.StreamTools.GetBytes(envStream);
-				tStruct.dwData = 1;
+				tStruct.dwData = new IntPtr(1);
 				// The buffer must stay allocated until every SendMessage call has returned, so it
 				// is freed only in the finally block.
 				tStruct.lpData = Marshal.AllocCoTaskMem(envBytes.Length);
