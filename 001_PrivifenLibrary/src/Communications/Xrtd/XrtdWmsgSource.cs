@@ -54,7 +54,9 @@ namespace Privifen.Library.Communications.Xrtd
 
 		public void Dispose()
 		{
-			client.Dispose();
+			// The window exists only once Listen has run.
+			if (client != null)
+				client.Dispose();
 		}
 
 		/// <summary>
