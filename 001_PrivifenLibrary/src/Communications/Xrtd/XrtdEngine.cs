@@ -27,11 +27,11 @@ namespace Privifen.Library.Communications.Xrtd
         /// </summary>
         public void Start()
         {
-            started = true;
             // Locking sources keeps AddSource from changing the collection while this loop wires
-            // and starts each source.
+            // and starts each source, and from starting a source that the loop starts too.
             lock (sources)
             {
+                started = true;
                 foreach (XrtdSource source in sources)
                 {
                     // Every source is given the same dispatcher before it listens, so requests
