@@ -87,9 +87,12 @@ namespace Privifen.Library.Communications.Xrtd
         {
             if (source != null)
             {
-                // Unlike AddSource this does not lock sources, so it can race with Start or
-                // AddSource walking the collection.
-                sources.Remove(source);
+                // Locked as in AddSource, so it does not race with Start or AddSource walking the
+                // collection.
+                lock (sources)
+                {
+                    sources.Remove(source);
+                }
                 source.Stop();
             }
         }
