@@ -135,13 +135,13 @@ namespace Privifen.Library.Communications.Xrtd
         /// </summary>
         public void Dispose()
         {
-            // Any exception from one source stops disposal of the remaining sources; it is only
-            // written to the console.
-            try
+            // An exception from one source is only written to the console, and the remaining
+            // sources are still disposed.
+            lock (sources)
             {
-                lock (sources)
+                foreach (XrtdSource source in sources)
                 {
-                    foreach (XrtdSource source in sources)
+                    try
                     {
                         // The dispatcher is cleared before disposal so that a disposed source no
                         // longer routes requests back into this engine.
@@ -151,11 +151,11 @@ namespace Privifen.Library.Communications.Xrtd
                             ((IDisposable)source).Dispose();
                         }
                     }
+                    catch (Exception error)
+                    {
+                        Console.WriteLine(error.Message);
+                    }
                 }
-            }
-            catch (Exception error)
-            {
-                Console.WriteLine(error.Message);
             }
         }
         /// <summary>
