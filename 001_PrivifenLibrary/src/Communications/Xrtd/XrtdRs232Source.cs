@@ -124,8 +124,8 @@ namespace Privifen.Library.Communications.Xrtd
             if (stopbits != null)
             {
                 // Values other than 1, 2 and 1.5 leave StopBits unchanged. Non-numeric text
-                // throws.
-                decimal stopbitsValue = Convert.ToDecimal(stopbits);
+                // throws. The value is read with a '.' decimal point whatever the culture.
+                decimal stopbitsValue = Convert.ToDecimal(stopbits, System.Globalization.CultureInfo.InvariantCulture);
                 if (stopbitsValue == 1.0m)
                     port.StopBits = DataStopBit.One;
                 else if (stopbitsValue == 2.0m)
