@@ -203,7 +203,11 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 			if(!IsEnd(by))
 				return;
 
-			ProcessBuffer();
+			// A frame whose number fields are not digits gives no request, and the bytes after it
+			// are still read.
+			try{ ProcessBuffer(); }
+			catch(FormatException)
+			{}
 
 			buffer.SetLength(0);
 		}
