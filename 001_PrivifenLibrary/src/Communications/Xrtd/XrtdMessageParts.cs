@@ -114,14 +114,16 @@ namespace Privifen.Library.Communications.Xrtd
 				else
 				{
 					this.url = value.Substring(0,index);
-					string s = HexUnescape(value.Substring(index+1,value.Length-(index+1)));
+					string s = value.Substring(index+1,value.Length-(index+1));
 
+					// Each name and value is unescaped after the split, so an escaped '&' or '='
+					// stays within its value.
 					string[] parameters = s.Split(new char[]{'&'});
 					for(int i=0;i<parameters.Length;i++)
 					{
 						index = parameters[i].IndexOf('=');
 						if(index>0)
-							Headers.Add(parameters[i].Substring(0,index).Trim(),parameters[i].Substring(index+1,parameters[i].Length-(index+1)).Trim());
+							Headers.Add(HexUnescape(parameters[i].Substring(0,index)).Trim(),HexUnescape(parameters[i].Substring(index+1,parameters[i].Length-(index+1))).Trim());
 					}
 
 					// A "method" query parameter overrides Method in upper case and is removed
