@@ -297,10 +297,11 @@ namespace EVRANO
           //signal to package that data is ready for dispatch
           if (DataInput.DispatchPackage != null)
             DataInput.DispatchPackage(packageRows[0].ID);
-          // Only one record is taken per receive; any complete record still buffered waits for the
-          // next incoming data.
+          // The scan goes on, so every complete record of a receive is dispatched; a package
+          // whose masks take no characters is dispatched once.
           Buff = Buff.Remove(0, pos);
-          break;
+          if (pos == 0)
+            break;
         }
       }
     }

@@ -122,6 +122,22 @@ namespace Privifen.Tests.Evrano
         }
 
         [Fact]
+        public void CustomPackagesReceivedTogetherEachFillTheirRow()
+        {
+            Run(() =>
+            {
+                int number = Loopback.FreeTcpPort();
+                Configure((config, range) => AddInputPort(config, PortProtocol.Tcp, PortDataFormat.CUSTOM, AddSuite(config, range, 3, MappingType.Mapping), number));
+                Open(excel =>
+                {
+                    CacheFilled();
+                    Loopback.SendTcp(number, Encoding.ASCII.GetBytes("$00700123$00800456"));
+                    Until(() => Cells(excel, "B6:E7") == "007||00123||008||00456|", "both packages");
+                });
+            });
+        }
+
+        [Fact]
         public void PackagesFillTheCurrentRowOrAnAppendedOne()
         {
             Run(() =>
