@@ -698,13 +698,17 @@ namespace EVRANO
 					// Update view if expression has changed
 					if (view.Sort != expression)
 					{
-						// An empty sort falls back to the table's DefaultView. The view already
-						// held in "view" is still returned on this call; the swapped view is seen
-						// from the next call on.
+						// An empty sort falls back to the table's DefaultView, from this call on.
+						// A sort takes a view of its own, so the DefaultView, which the highlight
+						// and the unsorted commands read, is never sorted.
 						if (expression == String.Empty)
-							dataviews[viewID] = table.DefaultView;
+							dataviews[viewID] = view = table.DefaultView;
 						else
+						{
+							if (view == table.DefaultView)
+								dataviews[viewID] = view = new DataView(table);
 							view.Sort = expression;
+						}
 					}
 				}
 				else

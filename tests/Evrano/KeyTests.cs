@@ -540,6 +540,35 @@ namespace Privifen.Tests.Evrano
         }
 
         [Fact]
+        public void GroupingKeyGivenASortKeepsTheCurrentRow()
+        {
+            Run(() => OpenWithTcpOutput((excel, tcp) =>
+            {
+                AddKeys(excel,
+                    new[] { "Group", "Grouping Port=TCP RecordCount=2" },
+                    new[] { "Current", "SelectCurrent" });
+                TypeThreeRows(excel);
+                excel.Type("select C6");
+                Until(() => Range("Sheet1").SelectedIndex == 0, "the selection");
+                excel.Type("click Current");
+                Until(() => excel.Print("B6", 1)[0].Contains("\tinterior=" + LightGray + "\t"), "the light grey row");
+                excel.Type("click Group");
+                Assert.Equal(DataPacket(Line("Name", "Score") + Line("Ann", "3") + Line("Ann", "3") + Line("Bob", "4"), 0), Accepted(tcp));
+
+                // Sorted by Score, highest first, as the script editor sets it.
+                excel.Ui(() =>
+                {
+                    EVRANODataSet.CommandRow command = KeyRows("Sheet1")[0].GetCommandRows().Single();
+                    command.HeaderID1 = Range("Sheet1").Columns[1].Row.ID;
+                    command.Sort1 = (byte)EVRANO.SortOrder.Desc;
+                    return true;
+                });
+                excel.Type("click Group");
+                Assert.Equal(DataPacket(Line("Name", "Score") + Line("Ann", "3") + Line("Cy", "5") + Line("Bob", "4"), 0), Accepted(tcp));
+            }));
+        }
+
+        [Fact]
         public void ImportRemoveAndCancelChangeOnlyWhatTheyShould()
         {
             Run(() =>
