@@ -1082,9 +1082,17 @@ namespace EVRANO
                 }
                 else
                 {
-                    if ((rangeSetting.RowCount > 0) && (data.RowCount > rangeSetting.RowCount))
+                    // A fixed-size range takes only its rows from the edit's first row down.
+                    // Example: 3 rows from row 6 and an edit from row 8 take 1 row; an edit from
+                    // row 9, right under the range, takes none.
+                    int remaining = rangeSetting.RowCount - (data.RowIndex - rangeSetting.DataRangeLocation.RowIndex - 1);
+                    if ((rangeSetting.RowCount > 0) && (data.RowCount > remaining))
                     {
-                        data.RowCount = rangeSetting.RowCount;
+                        if (remaining == 0)
+                        {
+                            return null;
+                        }
+                        data.RowCount = remaining;
                     }
                     // With an open-ended range (RowCount -1), an edit on the row right after the
                     // cached data asks for the whole column span and up to 1000 rows.
@@ -1135,7 +1143,9 @@ namespace EVRANO
                 else if ((index2 + nCols) > (rangeSetting.DataRangeLocation.ColumnIndex +
                         rangeSetting.ColumnCount))
                 {
-                    data.ColumCount = rangeSetting.ColumnCount;
+                    // The edit is cut at the range's right edge.
+                    data.ColumCount = rangeSetting.DataRangeLocation.ColumnIndex +
+                        rangeSetting.ColumnCount - index2;
                 }
                 // The result always has two slots: title (or null) and data.
                 // ThisWorkbook_SheetChange rejects any array of a different length.

@@ -350,6 +350,41 @@ namespace Privifen.Tests.Evrano
         }
 
         [Fact]
+        public void EditReachingPastTheRightEdgeReadsOnlyTheRangeColumns()
+        {
+            Run(() => Excel.Open(excel =>
+            {
+                RangeSetting range = Range("Sheet1");
+                excel.Type("set G6 1");
+                Until(() => Cached(range, 0, 6) == "1", "data row 1");
+                excel.Type("set G7 2");
+                Until(() => Cached(range, 1, 6) == "2", "data row 2");
+
+                // G7 cleared and H7, right of the range, typed: row 7 is empty in the range and
+                // ends it.
+                excel.Type("set G7:H7 |x");
+                Until(() => Globals.Document.GetDataRowCount(range) == 1, "the range ending above row 7");
+            }));
+        }
+
+        [Fact]
+        public void EditFromTheMiddleOfAFixedRangeCachesOnlyItsRows()
+        {
+            Run(() =>
+            {
+                Configure((config, range) => range.RowCount = 3);
+                Excel.Open(excel =>
+                {
+                    CacheFilled();
+                    RangeSetting range = Range("Sheet1");
+                    excel.Type("set B8:B11 c|d|e|f");
+                    Until(() => Cached(range, 2, 1) == "c", "the last row of the range");
+                    Assert.Equal(3, Globals.Document.GetTable(range).Rows.Count);
+                });
+            });
+        }
+
+        [Fact]
         public void SelectedRowBecomesTheRangeSelection()
         {
             Run(() => Excel.Open(excel =>
