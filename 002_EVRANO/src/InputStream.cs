@@ -127,11 +127,13 @@ namespace EVRANO
     {
       try
       {
+        // The previous source is left first, so only the new one feeds this stream.
+        _source.ReceiveBytes -= ProcessRawData;
+        _source.Dispatcher -= DispatchRequest;
         _portRow = portRow;
         _source = source;
 
 
-        // Handlers are only added here; nothing is detached from the previous source first.
         if (_portRow.Format == (int)PortDataFormat.CUSTOM)
         {
           _source.ReceiveBytes += ProcessRawData;

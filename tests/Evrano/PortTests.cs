@@ -213,6 +213,35 @@ namespace Privifen.Tests.Evrano
         }
 
         [Fact]
+        public void InputPortMovedInTheDialogNoLongerReadsItsOldConnection()
+        {
+            Run(() =>
+            {
+                int tcp = Loopback.FreeTcpPort(), moved = Loopback.FreeTcpPort();
+                Configure((config, range) => AddInputPort(config, PortProtocol.Tcp, PortDataFormat.ERTD, AddSuite(config, range, 3, MappingType.Mapping), tcp));
+                Open(excel =>
+                {
+                    CacheFilled();
+                    using (System.Net.Sockets.TcpClient feed = new System.Net.Sockets.TcpClient("127.0.0.1", tcp))
+                    {
+                        byte[] data = RtdData("$00100111");
+                        feed.GetStream().Write(data, 0, data.Length);
+                        Until(() => Cells(excel, "B6:E6") == "001||00111|", "the package of the feed");
+
+                        Port dialog = OpenPortDialog(excel);
+                        Enter(excel, dialog, "Port", moved.ToString());
+                        Click(excel, dialog, "buttonPortOk");
+                        // The feed's connection to the old port is left open and sends again.
+                        data = RtdData("$00200222");
+                        feed.GetStream().Write(data, 0, data.Length);
+                        Loopback.SendTcp(moved, RtdData("$00300333"));
+                        Until(() => Cells(excel, "B7:E7") == "003||00333|", "the package on the moved port");
+                    }
+                });
+            });
+        }
+
+        [Fact]
         public void TaskPaneListsTheTrafficReceivedAndSent()
         {
             Run(() =>
