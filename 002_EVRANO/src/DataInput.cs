@@ -152,6 +152,11 @@ namespace EVRANO
       {
         components.Dispose();
       }
+      // The engine disposes its sources, which stop listening on their sockets and ports.
+      if (disposing)
+      {
+        engine.Dispose();
+      }
       base.Dispose(disposing);
     }
     #region Component Designer generated code

@@ -113,6 +113,26 @@ namespace Privifen.Tests.Evrano
         }
 
         [Fact]
+        public void DisposedDataInputStopsListening()
+        {
+            Configuration config = NewConfiguration();
+            PackageSuiteSetting suite = config.AddPackageSuite();
+            int listening = Loopback.FreeTcpPort();
+            PortSetting rx = AddPort(config, PortProtocol.Tcp, delegate(PortSetting port)
+            {
+                port.Type = PortType.Rx;
+                port.Suite = suite.Name;
+                ((TcpPortSettings)port).Address = "127.0.0.1";
+                ((TcpPortSettings)port).Port = listening;
+            });
+            Globals.DataInput.AddDataInput(config.GetPortRow(rx.ID), config.FormatTransportString(rx.ID));
+            new TcpClient("127.0.0.1", listening).Close();
+
+            Globals.DataInput.Dispose();
+            Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", listening));
+        }
+
+        [Fact]
         public void ChildRowsFollowTheirParentWhenCancelledOrDeleted()
         {
             Configuration config = NewConfiguration();
