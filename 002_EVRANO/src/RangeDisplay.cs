@@ -22,8 +22,8 @@ namespace EVRANO
         private Hashtable autoSenders = new Hashtable(); //(CommandID, SenderInfo)
 
         /// <summary>
-        /// The worker loop starts at construction; calling Start again while it runs queues a
-        /// second loop on the same stop event.
+        /// The worker loop starts at construction and runs until Stop sets the stop event, which
+        /// stays set until Start queues the next loop, so one loop runs at a time.
         /// </summary>
         public RangeDisplay(Display parent, RangeSetting rangeSetting)
         {
@@ -38,8 +38,11 @@ namespace EVRANO
         {
             try
             {
-                stopEvent.Reset();
-                ThreadPool.QueueUserWorkItem(new WaitCallback(StartProc), this);
+                if (stopEvent.WaitOne(0, true))
+                {
+                    stopEvent.Reset();
+                    ThreadPool.QueueUserWorkItem(new WaitCallback(StartProc), this);
+                }
             }
             catch (Exception ex)
             {
@@ -76,10 +79,9 @@ namespace EVRANO
             {
                 try
                 {
-                    // The event is reset after being seen so a later Start can run a new loop.
+                    // The event stays set after being seen, so every loop ends; Start clears it.
                     if (ass.stopEvent.WaitOne(0, true))
                     {
-                        ass.stopEvent.Reset();
                         break;
                     }
                     //to process automatically sending, only for paging and scrolling
@@ -104,7 +106,6 @@ namespace EVRANO
                             // handlers that change the senders wait until it ends.
                             if (ass.stopEvent.WaitOne(1000, true))
                             {
-                                ass.stopEvent.Reset();
                                 break;
                             }
                             // A Stop may have emptied the table after the count was read above.
@@ -119,7 +120,6 @@ namespace EVRANO
                     {
                         if (ass.stopEvent.WaitOne(1000, true))
                         {
-                            ass.stopEvent.Reset();
                             break;
                         }
 

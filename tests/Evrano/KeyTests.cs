@@ -569,6 +569,29 @@ namespace Privifen.Tests.Evrano
         }
 
         [Fact]
+        public void RangeDisplayStartedAgainStopsAllItsSending()
+        {
+            Run(() => OpenWithTcpOutput((excel, tcp) =>
+            {
+                AddKeys(excel, new[] { "Page", "Paging Port=TCP HoldingTime=1 RecordCount=2" });
+                TypeThreeRows(excel);
+                Hashtable displays = (Hashtable)typeof(Display).GetField("displays", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Globals.DisplayManager);
+                RangeDisplay display = (RangeDisplay)displays[Range("Sheet1").ID];
+                display.Start();
+                excel.Type("click Page");
+                Accepted(tcp);
+                display.Stop();
+                Until(() => Tab(excel) == Red, "the Stopped tab");
+                // A page may have gone out while the stop waited for the sender.
+                while (tcp.Pending())
+                {
+                    Accepted(tcp);
+                }
+                Assert.False(tcp.Server.Poll(2500000, SelectMode.SelectRead), "sent after the stop");
+            }));
+        }
+
+        [Fact]
         public void ImportRemoveAndCancelChangeOnlyWhatTheyShould()
         {
             Run(() =>
