@@ -48,11 +48,12 @@ namespace EVRANO
         EVRANODataSet.PackageSuiteRow suiteRow = Globals.Configuration.GetPackageSuiteRow(portRow.SuiteID);
         if (suiteRow == null) return;
 
+        // Streams are keyed by port ID; the previous source of a port that already has a stream
+        // is removed from the engine first.
+        Remove(portRow);
         XrtdSource source = engine.AddSource(transport);
         if (source == null) return;
 
-        // Streams are keyed by port ID; adding a port that already exists replaces its stream
-        // without removing its previous source from the engine.
         streams[portRow.ID] = new InputStream(portRow, suiteRow, source);
       }
       catch (Exception e)
