@@ -668,7 +668,8 @@ namespace EVRANO
         /// Input data. Key stands for column
         /// and the value stands for data.</param>
         /// <param name="index">
-        /// The 1-based index within the settng boundary.
+        /// The 0-based data row within the settng boundary,
+        /// as the data cache counts it.
         /// It is used to locate a data input.</param>
         private void ProcessDataInput(EVRANO.General.RangeSetting setting,
             Hashtable values, int index)
@@ -681,8 +682,8 @@ namespace EVRANO
                 // each write would come back as a sheet edit and be sent to the cache again. The
                 // finally block always reattaches it.
                 this.SheetChange -= sheetChangeEventHandler;
-                // index is 1-based within the range. Example: title row 4 and index 1 gives sheet
-                // row 4 + 1 + 1 = 6, so the row right after the title row is skipped.
+                // index is the 0-based data row of the range. Example: title row 4 and index 0
+                // gives sheet row 4 + 0 + 1 = 5, the row right after the title row.
                 Range start = (Range)sheet.Cells[
                     setting.DataRangeLocation.RowIndex +
                     index + 1, setting.DataRangeLocation.ColumnIndex];
