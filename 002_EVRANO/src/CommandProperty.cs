@@ -126,14 +126,16 @@ namespace EVRANO
             {
                 if (_row != null)
                 {
-                    // The cache is set first because the next line reads back through the Port
-                    // getter, which now returns this new value.
-                    port = value;
+                    // The cache is set first; a cleared value caches nothing, so the getter shows
+                    // the port that stays.
+                    port = value ?? string.Empty;
                     // The port name is the text before the first '-'; for "A-B" it is "A". Without
-                    // a '-', IndexOf gives -1 and Substring throws ArgumentOutOfRangeException.
-                    string pn = port.Substring(0, this.Port.IndexOf('-'));
+                    // a '-', the whole text is the name.
+                    int dash = port.IndexOf('-');
+                    string pn = dash < 0 ? port : port.Substring(0, dash);
 
-                    // A leading '-' yields an empty name, and PortID is then left unchanged.
+                    // An empty name, from a leading '-' or a cleared value, leaves PortID
+                    // unchanged.
                     if (!string.IsNullOrEmpty(pn))
                     {
                         _row.PortID = Globals.Configuration.GetPortID(pn);
@@ -365,10 +367,11 @@ namespace EVRANO
             {
                 if (_row != null)
                 {
-                    port = value;
+                    port = value ?? string.Empty;
                     // Same parsing rule: the name is the text before the first '-' of the new
-                    // value.
-                    string pn = port.Substring(0, this.Port.IndexOf('-'));
+                    // value, or all of it.
+                    int dash = port.IndexOf('-');
+                    string pn = dash < 0 ? port : port.Substring(0, dash);
 
                     if (!string.IsNullOrEmpty(pn))
                     {
@@ -537,9 +540,10 @@ namespace EVRANO
             {
                 if (_row != null)
                 {
-                    port = value;
+                    port = value ?? string.Empty;
                     // Same parsing rule as the other Port setters.
-                    string pn = port.Substring(0, this.Port.IndexOf('-'));
+                    int dash = port.IndexOf('-');
+                    string pn = dash < 0 ? port : port.Substring(0, dash);
 
                     if (!string.IsNullOrEmpty(pn))
                     {

@@ -498,6 +498,34 @@ namespace Privifen.Tests.Evrano
         }
 
         [Fact]
+        public void PortTypedAsANameOrClearedKeepsACommandOnAPort()
+        {
+            Run(() => OpenWithTcpOutput((excel, tcp) =>
+            {
+                KeyConfig config = OpenKeyEditor(excel);
+                Click(excel, config, "buttonKeyAdd");
+                ScriptConfig script = OpenScript(excel, config);
+                PropertyGrid grid = Find<PropertyGrid>(script, "propertyGridCmd");
+                // A sign command, a data command and a group: the port's name alone picks the
+                // port, and a cleared port leaves it.
+                foreach (string command in new[] { "SignDimming", "Paging", "Grouping" })
+                {
+                    AddCommand(excel, script, command + " Port=UDP");
+                    Set(excel, grid, "TCP", "Port");
+                    EVRANODataSet.CommandRow row = excel.Ui(() =>
+                    {
+                        TypeDescriptor.GetProperties(grid.SelectedObject)["Port"].SetValue(grid.SelectedObject, "");
+                        return ((CommandSetting)grid.SelectedObject).Row;
+                    });
+                    Assert.Equal(Globals.Configuration.GetPortID("TCP"), row.PortID);
+                    Assert.Equal(Globals.Configuration.FormatPortDisplayString(row.PortID), excel.Ui(() => GridRow(grid, "Port").Value));
+                }
+                CloseWith(excel, script, "buttonCmdCancel");
+                CloseWith(excel, config, "buttonKeyCancel");
+            }));
+        }
+
+        [Fact]
         public void GroupingRefreshAndSelectCurrentWorkOnTheSelectedRow()
         {
             Run(() => OpenWithTcpOutput((excel, tcp) =>
