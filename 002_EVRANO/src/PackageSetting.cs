@@ -202,8 +202,11 @@ namespace EVRANO
         /// </summary>
         internal void PopulatePackageFromItf()
         {
-            // Every exception is only traced. One thrown after the deletions below leaves the old
-            // field rows deleted, with only the fields parsed so far in place.
+            // Every exception is traced and passed on to the caller, once the rows added so far
+            // are dropped and the old name and fields are back.
+            EVRANODataSet.PackageFieldRow[] pFields = null;
+            PackageFieldSetting[] oldFields = fields;
+            string oldName = null;
             try
             {
                 FileInfo info = new FileInfo(import);
@@ -248,13 +251,9 @@ namespace EVRANO
                         }
                     }
                 }
-                // Remove all the child rows
-                var pFields = _row.GetPackageFieldRows();
-                // The old field rows are deleted before any new row is added.
-                foreach (var pField in pFields)
-                {
-                    pField.Delete();
-                }
+                // The old field rows, deleted once all the new rows are in
+                pFields = _row.GetPackageFieldRows();
+                oldName = _row.Name;
                 // From here fields stays null until the header matches. Without a
                 // DESCRIPTION/NUMFIELDS match, the first field throws NullReferenceException,
                 // which the catch traces.
@@ -295,10 +294,26 @@ namespace EVRANO
                     fields[index - 1] = new PackageFieldSetting(this, row);
                     match = match.NextMatch();
                 }
+                // Remove all the old child rows
+                foreach (var pField in pFields)
+                {
+                    pField.Delete();
+                }
             }
             catch (Exception e)
             {
                 Trace.WriteLine("PackageSetting/PopulatePackageFromItf: " + e.Message);
+                if (pFields != null)
+                {
+                    foreach (var pField in _row.GetPackageFieldRows())
+                    {
+                        if (Array.IndexOf(pFields, pField) < 0)
+                            pField.Delete();
+                    }
+                    _row.Name = oldName;
+                    fields = oldFields;
+                }
+                throw;
             }
         }
         /// <summary>

@@ -204,6 +204,32 @@ namespace Privifen.Tests.Evrano
         }
 
         [Fact]
+        public void FailedImportIsReportedAndKeepsTheFields()
+        {
+            Run(() => Open(excel =>
+            {
+                // An ITF file without the description and the count of fields.
+                string itf = Path.Combine((string)AppDomain.CurrentDomain.GetData("folder"), "fields.itf");
+                File.WriteAllLines(itf, new[] { "[FIELD1]", "NAME=Home", "LENGTH=3" });
+                excel.Type("menu toolStripMenuItemPackage");
+                RtdPackage dialog = Form<RtdPackage>(excel);
+                Click(excel, dialog, "buttonSuiteAdd");
+                TreeView tree = Control<TreeView>(dialog, "treeViewSuites");
+                PropertyGrid grid = Control<PropertyGrid>(dialog, "propertyGridPackage");
+                Ui(excel, () => tree.SelectedNode = tree.Nodes[0].Nodes[0]);
+                Set(excel, grid, new[] { Field("Start", "@"), Field("Key", "??") }, "Fields");
+                object[] args = { itf, null };
+                Assert.False(excel.Ui(() =>
+                {
+                    GridItem item = Item(grid, "Import");
+                    return (bool)item.GetType().GetMethod("SetValue", new[] { typeof(object), typeof(string).MakeByRefType() }).Invoke(item, args);
+                }));
+                Click(excel, dialog, "buttonOk");
+                Assert.Equal(new[] { "Start:1", "Key:2" }, Fields(Globals.Configuration.GetPackageSuiteRow("New Suite 1").GetPackageRows().Single()));
+            }));
+        }
+
+        [Fact]
         public void MappedPackagesFromTheRxPortFindTheirRowsByKey()
         {
             Run(() => Open(excel =>
