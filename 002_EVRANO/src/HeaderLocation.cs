@@ -30,8 +30,7 @@ namespace EVRANO
         }
 
         /// <summary>
-        /// The clone has no parent, so setting RowIndex or ColumnIndex on it dereferences a null
-        /// parent.
+        /// The clone has no parent, so setting RowIndex or ColumnIndex on it changes only the clone.
         /// </summary>
         public HeaderLocation Clone()
         {
@@ -73,7 +72,10 @@ namespace EVRANO
                     parent.Synchronize();
                 }  
                 rowIndex = value;
-                parent.Row.RowIndex = rowIndex;
+                if (parent != null)
+                {
+                    parent.Row.RowIndex = rowIndex;
+                }
             }
         }
 
@@ -88,7 +90,10 @@ namespace EVRANO
                     parent.Synchronize();
                 }
                 columnIndex = value;
-                parent.Row.HeaderIndex = columnIndex;
+                if (parent != null)
+                {
+                    parent.Row.HeaderIndex = columnIndex;
+                }
             }
         }
     }
