@@ -85,6 +85,8 @@ namespace EVRANO
                 // True only when OK sets DialogResult. Cancel's plain Close on a modal form gives
                 // Cancel, and any exception gives false.
                 result = findConfig.ShowDialog() == DialogResult.OK;
+                // A closed modal form stays until disposed.
+                findConfig.Dispose();
 
                 script = ScriptConfig.Script;
             }
