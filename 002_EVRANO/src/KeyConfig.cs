@@ -430,6 +430,9 @@ namespace EVRANO
 
         private void buttonImport_Click(object sender, EventArgs e)
         {
+            // No range is chosen yet, so there is nowhere to import keys to.
+            if (Globals.CurrentKeyEditingRange == null) return;
+
             List<string> strArray = new List<string>();
             foreach (EVRANO.General.SheetSetting sheetSetting in Globals.Configuration.SheetSettings.Values)
             {
