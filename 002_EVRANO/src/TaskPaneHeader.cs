@@ -80,9 +80,9 @@ namespace EVRANO
                     // Reads the version attribute of the EVRANO root element. If it is missing, node
                     // is null and the exception is traced.
                     XmlNode node = doc.SelectSingleNode("EVRANO/@version");
-                    // Versions are compared as text. The notice is queued only when the remote
-                    // string sorts after the local one.
-                    if (node.Value.CompareTo(Resources.ApplicationVersion) > 0)
+                    // Versions are compared part by part as numbers. The notice is queued only
+                    // when the remote version is the later one.
+                    if (new Version(node.Value).CompareTo(new Version(Resources.ApplicationVersion)) > 0)
                         Globals.MessageDispatcher.DispatchMessage2MessagerCenter(HorizontalAlignment.Center, "A newer version EVRANO now available at updates.example/downloads/Sports_Products/EVRANO/");
                 }
             }
