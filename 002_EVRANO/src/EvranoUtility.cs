@@ -136,9 +136,10 @@ namespace EVRANO
 
 		internal static void CreateItfFile(RangeSetting setting, string path)
 		{
+			StreamWriter itf = null;
 			try
 			{
-				StreamWriter itf = new StreamWriter(path);
+				itf = new StreamWriter(path);
 
 				if (null == itf)
 				{
@@ -247,13 +248,18 @@ namespace EVRANO
 					}
 				}
 
-				// The writer is closed only on the normal path; when a write throws, the catch
-				// only traces the message.
+				// When a write throws, the catch traces the message and passes it on to the
+				// caller, and the writer is closed all the same.
 				itf.Close();
 			}
 			catch (Exception ex)
 			{
 				Trace.WriteLine(ex.Message);
+				throw;
+			}
+			finally
+			{
+				if (itf != null) itf.Close();
 			}
 
 		}
