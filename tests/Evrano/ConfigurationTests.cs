@@ -118,13 +118,7 @@ namespace Privifen.Tests.Evrano
             Configuration config = NewConfiguration();
             PackageSuiteSetting suite = config.AddPackageSuite();
             int listening = Loopback.FreeTcpPort();
-            PortSetting rx = AddPort(config, PortProtocol.Tcp, delegate(PortSetting port)
-            {
-                port.Type = PortType.Rx;
-                port.Suite = suite.Name;
-                ((TcpPortSettings)port).Address = "127.0.0.1";
-                ((TcpPortSettings)port).Port = listening;
-            });
+            PortSetting rx = WorkbookTests.AddInputPort(config, PortProtocol.Tcp, PortDataFormat.ERTD, suite, listening);
             Globals.DataInput.AddDataInput(config.GetPortRow(rx.ID), config.FormatTransportString(rx.ID));
             new TcpClient("127.0.0.1", listening).Close();
 

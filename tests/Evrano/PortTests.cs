@@ -365,9 +365,9 @@ namespace Privifen.Tests.Evrano
             return suite;
         }
 
-        static void AddInputPort(Configuration config, PortProtocol protocol, PortDataFormat format, PackageSuiteSetting suite, int number)
+        internal static PortSetting AddInputPort(Configuration config, PortProtocol protocol, PortDataFormat format, PackageSuiteSetting suite, int number)
         {
-            ConfigurationTests.AddPort(config, protocol, port =>
+            return ConfigurationTests.AddPort(config, protocol, port =>
             {
                 port.Type = PortType.Rx;
                 port.Format = format;
