@@ -70,8 +70,10 @@ namespace Privifen.Tests.Communications
             }
         }
 
-        [Fact]
-        public void UdpSourceGoesOnAfterADatagramItCannotRead()
+        [Theory]
+        [InlineData("some")]
+        [InlineData("-1000")]
+        public void UdpSourceGoesOnAfterADatagramItCannotRead(string contentLength)
         {
             Recorder recorder = new Recorder();
             int port = Loopback.FreeUdpPort();
@@ -81,7 +83,7 @@ namespace Privifen.Tests.Communications
                 engine.Start();
                 XrtdSource source = engine.AddSource("udp://127.0.0.1:" + port);
 
-                Loopback.SendUdp(port, Encoding.ASCII.GetBytes("SHOW /\r\nContent-Length: some\r\n\r\n"));
+                Loopback.SendUdp(port, Encoding.ASCII.GetBytes("SHOW /\r\nContent-Length: " + contentLength + "\r\n\r\n"));
                 Loopback.SendUdp(port, Encoding.ASCII.GetBytes("SHOW /\r\nText: 12345\r\n\r\n"));
 
                 Loopback.Wait(recorder.Done, "Dispatch");

@@ -57,9 +57,9 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 				string head = text.Substring(0, end + 4);
 				XrtdRequest headers = new XrtdReader(head).ReadRequest(false) ?? new XrtdRequest();
 				int size;
-				// A message whose Content-Length is not a number is dropped with what is kept, so
-				// the data after it is read afresh.
-				try { size = TextEncoding.GetByteCount(head) + Convert.ToInt32(headers.ContentLength); }
+				// A message whose Content-Length is not a number, is negative or makes the size too
+				// large is dropped with what is kept, so the data after it is read afresh.
+				try { size = checked(TextEncoding.GetByteCount(head) + (int)Convert.ToUInt32(headers.ContentLength)); }
 				catch { buffer.SetLength(0); throw; }
 				if (buffer.Length < size)
 					break;
