@@ -153,6 +153,11 @@ namespace Privifen.Library.Security.WebService
 		{
 			RsaKeyStore.DeleteKey(serverKeyContainerName);
 			this.serverKeyInfo = null;
+			if (SafeDispose(serverProvider))
+			{
+				serverProvider = null;
+			}
+			serverSignatureDeformatter = null;
 		}
 
 		/// <summary>
