@@ -78,16 +78,22 @@ namespace Privifen.Tests.Communications
         {
             using (SerialPair pair = new SerialPair())
             {
+                // The port is held only in this array's slot until it is dropped, and no stack of
+                // this thread ever holds it, so no collection can close it before that.
+                Rs232Port[] held = new Rs232Port[1];
                 Thread opener = new Thread(() =>
                 {
-                    Rs232Port port = new Rs232Port();
-                    port.Port = pair.Port;
-                    port.Open();
+                    held[0] = new Rs232Port();
+                    held[0].Port = pair.Port;
+                    held[0].Open();
                 });
                 opener.Start();
                 opener.Join();
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
                 Assert.True(pair.OpenHere());
 
+                held[0] = null;
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
                 Assert.False(pair.OpenHere());
