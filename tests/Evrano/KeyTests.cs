@@ -123,36 +123,6 @@ namespace Privifen.Tests.Evrano
         }
 
         /// <summary>
-        /// A row of the grid, by its label after the labels of the rows it is nested in, such as
-        /// "Sequence/Library".
-        /// </summary>
-        static GridItem GridRow(PropertyGrid grid, string path)
-        {
-            GridItem item = grid.SelectedGridItem;
-            while (item.Parent != null)
-            {
-                item = item.Parent;
-            }
-            foreach (string label in path.Split('/'))
-            {
-                item = GridRows(item).First(i => i.Label == label);
-            }
-            return item;
-        }
-
-        static IEnumerable<GridItem> GridRows(GridItem parent)
-        {
-            foreach (GridItem item in parent.GridItems)
-            {
-                yield return item;
-                foreach (GridItem child in GridRows(item))
-                {
-                    yield return child;
-                }
-            }
-        }
-
-        /// <summary>
         /// Types a value into a row of the grid and enters it, as the grid's text box does; a Port
         /// is picked from the row's list by the port's name. False when the row does not take it.
         /// </summary>
@@ -160,7 +130,7 @@ namespace Privifen.Tests.Evrano
         {
             return excel.Ui(() =>
             {
-                GridItem row = GridRow(grid, path);
+                GridItem row = Item(grid, path.Split('/'));
                 if (path == "Port")
                 {
                     string[] ports = ((ICollection)row.GetType().GetProperty("AcceptedValues").GetValue(row)).Cast<string>().ToArray();
@@ -180,7 +150,7 @@ namespace Privifen.Tests.Evrano
         {
             excel.Ui(() => grid.BeginInvoke((MethodInvoker)(() =>
             {
-                GridItem row = GridRow(grid, path);
+                GridItem row = Item(grid, path.Split('/'));
                 row.GetType().GetMethod("EditValue").Invoke(row, new object[] { service });
             })));
         }
@@ -518,7 +488,7 @@ namespace Privifen.Tests.Evrano
                         return ((CommandSetting)grid.SelectedObject).Row;
                     });
                     Assert.Equal(Globals.Configuration.GetPortID("TCP"), row.PortID);
-                    Assert.Equal(Globals.Configuration.FormatPortDisplayString(row.PortID), excel.Ui(() => GridRow(grid, "Port").Value));
+                    Assert.Equal(Globals.Configuration.FormatPortDisplayString(row.PortID), excel.Ui(() => Item(grid, "Port").Value));
                 }
                 CloseWith(excel, script, "buttonCmdCancel");
                 CloseWith(excel, config, "buttonKeyCancel");
