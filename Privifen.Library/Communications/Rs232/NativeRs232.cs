@@ -18,11 +18,11 @@ namespace Privifen.Library.Communications.Rs232
 		internal const int FileFlagOverlapped = 0x40000000;
 		internal const int FALSE = 0;
 
-		internal const PirgeFlags PURGE_RXABORT = (PirgeFlags)0x0002;
-		internal const PirgeFlags PURGE_RXCLEAR = PirgeFlags.RxClear;
+		internal const PurgeFlags PURGE_RXABORT = (PurgeFlags)0x0002;
+		internal const PurgeFlags PURGE_RXCLEAR = PurgeFlags.RxClear;
 
 		[Flags]
-		internal enum PirgeFlags : uint
+		internal enum PurgeFlags : uint
 		{
 			TxClear = 0x0004,
 			RxClear = 0x0008
@@ -78,7 +78,7 @@ namespace Privifen.Library.Communications.Rs232
 		internal static extern int ClearCommError(IntPtr hFile, out int lpErrors, IntPtr lpStat);
 
 		[DllImport("kernel32.dll")]
-		internal static extern int PurgeComm(IntPtr hFile, PirgeFlags dwFlags);
+		internal static extern int PurgeComm(IntPtr hFile, PurgeFlags dwFlags);
 
 		[DllImport("kernel32.dll")]
 		internal static extern int GetCommState(IntPtr hFile, ref DCB lpDCB);

@@ -301,7 +301,7 @@ namespace Privifen.Library.Communications.Rs232
                 status = NativeRs232.ClearCommError(this.portHandle, out errors, IntPtr.Zero);
                     
                 // Clear the communications buffer        
-                status = NativeRs232.PurgeComm(this.portHandle, NativeRs232.PirgeFlags.RxClear | NativeRs232.PirgeFlags.TxClear);
+                status = NativeRs232.PurgeComm(this.portHandle, NativeRs232.PurgeFlags.RxClear | NativeRs232.PurgeFlags.TxClear);
                    
                 // Get the current Port settings
                 status = NativeRs232.GetCommState(this.portHandle, ref dcb);
@@ -337,7 +337,7 @@ namespace Privifen.Library.Communications.Rs232
                     
                 // This is the only status checked in the configuration block. Failures of
                 // GetCommState or BuildCommDCB show up only if SetCommState then rejects the DCB.
-                if (status == 0)
+                if (status == NativeRs232.FALSE)
                 {
                     throw new Rs232PortException("Unable to set COM state");
                 }
@@ -432,9 +432,9 @@ namespace Privifen.Library.Communications.Rs232
 
             NativeRs232.ClearCommError(this.portHandle, out errors, IntPtr.Zero);
 
-            int status = (NativeRs232.PurgeComm(this.portHandle, NativeRs232.PirgeFlags.RxClear | NativeRs232.PirgeFlags.TxClear));
+            int status = NativeRs232.PurgeComm(this.portHandle, NativeRs232.PurgeFlags.RxClear | NativeRs232.PurgeFlags.TxClear);
 
-            if(status != 0)
+            if(status != NativeRs232.FALSE)
             {
                 return true;
             }
