@@ -101,8 +101,7 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 
 		public override XrtdRequest ProcessMessage(byte[] message)
 		{
-			MemoryStream ms = new MemoryStream(message);
-			return ProcessMessage(ms);
+			return ProcessMessage(new MemoryStream(message));
 		}
 
 		public override XrtdRequest ProcessMessage(Stream message)
@@ -294,22 +293,22 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 			// requests are always queued, in that order.
 			if(dim==2 || dim==3)
 			{
-				XrtdRequest r1 = new XrtdRequest();
-				r1.Method = DimmingMethod;
-				r1.Headers[RtdHeaders.Dimming] = dim.ToString();
-				requests.Add(r1);
+				XrtdRequest dimmingRequest = new XrtdRequest();
+				dimmingRequest.Method = DimmingMethod;
+				dimmingRequest.Headers[RtdHeaders.Dimming] = dim.ToString();
+				requests.Add(dimmingRequest);
 			}
 
-			XrtdRequest r2 = new XrtdRequest();
-			r2.Method = DataMethod;
-			r2.Headers[RtdHeaders.Offset] = "0";
-			r2.Body = body;
-			requests.Add(r2);
+			XrtdRequest dataRequest = new XrtdRequest();
+			dataRequest.Method = DataMethod;
+			dataRequest.Headers[RtdHeaders.Offset] = "0";
+			dataRequest.Body = body;
+			requests.Add(dataRequest);
 
-			XrtdRequest r3 = new XrtdRequest();
-			r3.Method = SelectFrameMethod;
-			r3.Headers[RtdHeaders.Frame] = frame.ToString();
-			requests.Add(r3);
+			XrtdRequest selectFrameRequest = new XrtdRequest();
+			selectFrameRequest.Method = SelectFrameMethod;
+			selectFrameRequest.Headers[RtdHeaders.Frame] = frame.ToString();
+			requests.Add(selectFrameRequest);
 		}
 
 		// Enhanced Rtd
@@ -329,15 +328,15 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 			buffer.Position = eRtdCommandOffset;
 			ErtdCommands command = (ErtdCommands)this.ReadInt(reader,3);
 
-			XrtdRequest r1 = new XrtdRequest();
-			r1.Headers[RtdHeaders.Label] = label.ToString();
-			r1.Headers[RtdHeaders.Command] = ((int)command).ToString();
+			XrtdRequest request = new XrtdRequest();
+			request.Headers[RtdHeaders.Label] = label.ToString();
+			request.Headers[RtdHeaders.Command] = ((int)command).ToString();
 
 			switch(command)
 			{
 				case ErtdCommands.BlankSign:
 				{
-					FillRequestWithSingleSignParameter(r1,reader,BlankSignMethod);
+					FillRequestWithSingleSignParameter(request,reader,BlankSignMethod);
 					break;
 				}
 
@@ -346,9 +345,9 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					if(!IsValidERtdLength(4))
 						return;
 
-					r1.Method = DimmingMethod;
-					r1.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
-					r1.Headers[RtdHeaders.Dimming] = this.ReadString(reader,2);
+					request.Method = DimmingMethod;
+					request.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
+					request.Headers[RtdHeaders.Dimming] = this.ReadString(reader,2);
 					break;
 				}
 
@@ -359,13 +358,13 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 						return;
 
 					int strLength = (command==ErtdCommands.StartSequenceLong) ? 32 : 8;
-					r1.Method = StartSequenceMethod;
-					r1.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
-					r1.Headers[RtdHeaders.DisplayMode] = this.ReadString(reader,1);
-					r1.Headers[RtdHeaders.NumberOfTimes] = this.ReadString(reader,5);
-					r1.Headers[RtdHeaders.Drive] = this.ReadString(reader,1);
-					r1.Headers[RtdHeaders.Library] = this.ReadString(reader,strLength);
-					r1.Headers[RtdHeaders.Sequence] = this.ReadString(reader,strLength);
+					request.Method = StartSequenceMethod;
+					request.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
+					request.Headers[RtdHeaders.DisplayMode] = this.ReadString(reader,1);
+					request.Headers[RtdHeaders.NumberOfTimes] = this.ReadString(reader,5);
+					request.Headers[RtdHeaders.Drive] = this.ReadString(reader,1);
+					request.Headers[RtdHeaders.Library] = this.ReadString(reader,strLength);
+					request.Headers[RtdHeaders.Sequence] = this.ReadString(reader,strLength);
 					break;
 				}
 
@@ -374,9 +373,9 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					if(!IsValidERtdLength(6))
 						return;
 
-					r1.Method = SelectFrameMethod;
-					r1.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
-					r1.Headers[RtdHeaders.Frame] = this.ReadString(reader,4);
+					request.Method = SelectFrameMethod;
+					request.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
+					request.Headers[RtdHeaders.Frame] = this.ReadString(reader,4);
 					break;
 				}
 
@@ -387,22 +386,22 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					if(!IsValidERtdLength(8))
 						return;
 
-					r1.Method = DataMethod;
+					request.Method = DataMethod;
 
 					if(command==ErtdCommands.UnicodeData)
-						r1.Headers[RtdHeaders.Unicode] = true.ToString();
+						request.Headers[RtdHeaders.Unicode] = true.ToString();
 					else if (command==ErtdCommands.TabSeparatedData)
-						r1.Headers[RtdHeaders.TabSeparatedData] = true.ToString();
+						request.Headers[RtdHeaders.TabSeparatedData] = true.ToString();
 
-					r1.Headers[RtdHeaders.DestinationBuffer] = this.ReadString(reader,1);
-					r1.Headers[RtdHeaders.UpdateMode] = this.ReadString(reader,1);
-					r1.Headers[RtdHeaders.Offset] = this.ReadString(reader,5);
-					r1.ContentType = "dak/rtd";
+					request.Headers[RtdHeaders.DestinationBuffer] = this.ReadString(reader,1);
+					request.Headers[RtdHeaders.UpdateMode] = this.ReadString(reader,1);
+					request.Headers[RtdHeaders.Offset] = this.ReadString(reader,5);
+					request.ContentType = "dak/rtd";
 
 					buffer.Position += 1;
 					// The body runs up to the 4 trailing bytes. It starts after the byte skipped
 					// just above.
-					r1.Body = new MemoryStream(reader.ReadBytes((int)(buffer.Length-buffer.Position-4)));
+					request.Body = new MemoryStream(reader.ReadBytes((int)(buffer.Length-buffer.Position-4)));
 					break;
 				}
 
@@ -412,19 +411,19 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					if(!IsValidERtdLength(command==ErtdCommands.CaptureRtdLong ? 141 : 45))
 						return;
 
-					r1.Method = CaptureMethod;
+					request.Method = CaptureMethod;
 					int strLength = (command==ErtdCommands.CaptureRtdLong) ? 32 : 8;
 
-					r1.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
-					r1.Headers[RtdHeaders.SourceDrive] = this.ReadString(reader,1);
-					r1.Headers[RtdHeaders.SourceLibrary] = this.ReadString(reader,strLength);
-					r1.Headers[RtdHeaders.SourceSequence] = this.ReadString(reader,strLength);
-					r1.Headers[RtdHeaders.SourceFrame] = this.ReadString(reader,4);
-					r1.Headers[RtdHeaders.DestinationDrive] = this.ReadString(reader,1);
-					r1.Headers[RtdHeaders.DestinationLibrary] = this.ReadString(reader,strLength);
-					r1.Headers[RtdHeaders.DestinationSequence] = this.ReadString(reader,strLength);
-					r1.Headers[RtdHeaders.DestinationFrame] = this.ReadString(reader,4);
-					r1.Headers[RtdHeaders.DeleteExisting] = this.ReadString(reader,1);
+					request.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
+					request.Headers[RtdHeaders.SourceDrive] = this.ReadString(reader,1);
+					request.Headers[RtdHeaders.SourceLibrary] = this.ReadString(reader,strLength);
+					request.Headers[RtdHeaders.SourceSequence] = this.ReadString(reader,strLength);
+					request.Headers[RtdHeaders.SourceFrame] = this.ReadString(reader,4);
+					request.Headers[RtdHeaders.DestinationDrive] = this.ReadString(reader,1);
+					request.Headers[RtdHeaders.DestinationLibrary] = this.ReadString(reader,strLength);
+					request.Headers[RtdHeaders.DestinationSequence] = this.ReadString(reader,strLength);
+					request.Headers[RtdHeaders.DestinationFrame] = this.ReadString(reader,4);
+					request.Headers[RtdHeaders.DeleteExisting] = this.ReadString(reader,1);
 					break;
 				}
 
@@ -434,19 +433,19 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					if(!IsValidERtdLength(command==ErtdCommands.StartScheduleLong ? 67 : 19))
 						return;
 
-					r1.Method = StartScheduleMethod;
+					request.Method = StartScheduleMethod;
 					int strLength = (command==ErtdCommands.StartScheduleLong) ? 32 : 8;
 
-					r1.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
-					r1.Headers[RtdHeaders.Drive] = this.ReadString(reader,1);
-					r1.Headers[RtdHeaders.Library] = this.ReadString(reader,strLength);
-					r1.Headers[RtdHeaders.Schedule] = this.ReadString(reader,strLength);
+					request.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
+					request.Headers[RtdHeaders.Drive] = this.ReadString(reader,1);
+					request.Headers[RtdHeaders.Library] = this.ReadString(reader,strLength);
+					request.Headers[RtdHeaders.Schedule] = this.ReadString(reader,strLength);
 					break;
 				}
 
 				case ErtdCommands.EndSchedule:
 				{
-					FillRequestWithSingleSignParameter(r1,reader,EndScheduleMethod);
+					FillRequestWithSingleSignParameter(request,reader,EndScheduleMethod);
 					break;
 				}
 
@@ -455,9 +454,9 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					if(!IsValidERtdLength(102))
 						return;
 
-					r1.Method = BlankDataMethod;
-					r1.Headers[RtdHeaders.DestinationBuffer] = this.ReadString(reader,1);
-					r1.Headers[RtdHeaders.UpdateMode] = this.ReadString(reader,1);
+					request.Method = BlankDataMethod;
+					request.Headers[RtdHeaders.DestinationBuffer] = this.ReadString(reader,1);
+					request.Headers[RtdHeaders.UpdateMode] = this.ReadString(reader,1);
 
 					StringBuilder offset = new StringBuilder();
 					StringBuilder size = new StringBuilder();
@@ -471,8 +470,8 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 						size.Append(this.ReadString(reader,5));
 					}
 
-					r1.Headers[RtdHeaders.Offsets] = offset.ToString();
-					r1.Headers[RtdHeaders.Lengths] =size.ToString();
+					request.Headers[RtdHeaders.Offsets] = offset.ToString();
+					request.Headers[RtdHeaders.Lengths] =size.ToString();
 					break;
 				}
 
@@ -481,11 +480,11 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					if(!IsValidERtdLength(5))
 						return;
 
-					r1.Method = OpenWindowMethod;
+					request.Method = OpenWindowMethod;
 
-					r1.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
-					r1.Headers[RtdHeaders.Window] = this.ReadString(reader,2);
-					r1.Headers[RtdHeaders.WindowCommand] = this.ReadString(reader,1);
+					request.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
+					request.Headers[RtdHeaders.Window] = this.ReadString(reader,2);
+					request.Headers[RtdHeaders.WindowCommand] = this.ReadString(reader,1);
 					byte by = reader.ReadByte();
 					// An EOT right after the window command marks the short form without a row and
 					// column.
@@ -497,32 +496,32 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					if(!IsValidERtdLength(17))
 						return;
 
-					r1.Headers[RtdHeaders.Row] = this.ReadString(reader,6);
-					r1.Headers[RtdHeaders.Column] = this.ReadString(reader,6);
+					request.Headers[RtdHeaders.Row] = this.ReadString(reader,6);
+					request.Headers[RtdHeaders.Column] = this.ReadString(reader,6);
 					break;
 				}
 
 				case ErtdCommands.Pause:
 				{
-					FillRequestWithSingleSignParameter(r1,reader,PauseMethod);
+					FillRequestWithSingleSignParameter(request,reader,PauseMethod);
 					break;
 				}
 
 				case ErtdCommands.Resume:
 				{
-					FillRequestWithSingleSignParameter(r1,reader,ResumeMethod);
+					FillRequestWithSingleSignParameter(request,reader,ResumeMethod);
 					break;
 				}
 
 				case ErtdCommands.LoopQueue:
 				{
-					FillRequestWithSingleSignParameter(r1,reader,LoopQueueMethod);
+					FillRequestWithSingleSignParameter(request,reader,LoopQueueMethod);
 					break;
 				}
 
 				case ErtdCommands.UnloopQueue:
 				{
-					FillRequestWithSingleSignParameter(r1,reader,UnloopQueueMethod);
+					FillRequestWithSingleSignParameter(request,reader,UnloopQueueMethod);
 					break;
 				}
 
@@ -532,13 +531,13 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 						return;
 
 					int strLength = 32;
-					r1.Method = QueueSequenceMethod;
-					r1.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
-					r1.Headers[RtdHeaders.DisplayMode] = this.ReadString(reader,1);
-					r1.Headers[RtdHeaders.NumberOfTimes] = this.ReadString(reader,5);
-					r1.Headers[RtdHeaders.Drive] = this.ReadString(reader,1);
-					r1.Headers[RtdHeaders.Library] = this.ReadString(reader,strLength);
-					r1.Headers[RtdHeaders.Sequence] = this.ReadString(reader,strLength);
+					request.Method = QueueSequenceMethod;
+					request.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
+					request.Headers[RtdHeaders.DisplayMode] = this.ReadString(reader,1);
+					request.Headers[RtdHeaders.NumberOfTimes] = this.ReadString(reader,5);
+					request.Headers[RtdHeaders.Drive] = this.ReadString(reader,1);
+					request.Headers[RtdHeaders.Library] = this.ReadString(reader,strLength);
+					request.Headers[RtdHeaders.Sequence] = this.ReadString(reader,strLength);
 					break;
 				}
 
@@ -547,10 +546,10 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					if(!IsValidERtdLength(5))
 						return;
 
-					r1.Method = QueueWindowMethod;
-					r1.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
-					r1.Headers[RtdHeaders.Window] = this.ReadString(reader,2);
-					r1.Headers[RtdHeaders.WindowCommand] = this.ReadString(reader,1);
+					request.Method = QueueWindowMethod;
+					request.Headers[RtdHeaders.Sign] = this.ReadString(reader,2);
+					request.Headers[RtdHeaders.Window] = this.ReadString(reader,2);
+					request.Headers[RtdHeaders.WindowCommand] = this.ReadString(reader,1);
 					byte by = reader.ReadByte();
 					if(by==EOT)
 						break;
@@ -560,20 +559,20 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					if(!IsValidERtdLength(17))
 						return;
 
-					r1.Headers[RtdHeaders.Row] = this.ReadString(reader,6);
-					r1.Headers[RtdHeaders.Column] = this.ReadString(reader,6);
+					request.Headers[RtdHeaders.Row] = this.ReadString(reader,6);
+					request.Headers[RtdHeaders.Column] = this.ReadString(reader,6);
 					break;
 				}
 
 				case ErtdCommands.QueueNext:
 				{
-					FillRequestWithSingleSignParameter(r1,reader,QueueNextMethod);
+					FillRequestWithSingleSignParameter(request,reader,QueueNextMethod);
 					break;
 				}
 
 				case ErtdCommands.QueueClear:
 				{
-					FillRequestWithSingleSignParameter(r1,reader,QueueClearMethod);
+					FillRequestWithSingleSignParameter(request,reader,QueueClearMethod);
 					break;
 				}
 
@@ -582,7 +581,7 @@ namespace Privifen.Library.Communications.Xrtd.Adapters
 					return;
 			}
 
-			requests.Add(r1);
+			requests.Add(request);
 		}
 
 		// helper Functions:
