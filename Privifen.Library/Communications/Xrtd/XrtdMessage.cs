@@ -588,7 +588,7 @@ namespace Privifen.Library.Communications.Xrtd {
 			// Assumes a valid hex digit: for example 'b' gives 11 and 'B' gives 11, while other
 			// characters yield meaningless values.
 			if (digit <= '9') {
-				return (int) (digit - '0');
+				return digit - '0';
 			}
 			if (digit <= 'F') {
 				return (digit - 'A') + 10;

@@ -114,11 +114,11 @@ namespace Privifen.Library.Communications.Xrtd
 				else
 				{
 					this.url = value.Substring(0,index);
-					string s = value.Substring(index+1,value.Length-(index+1));
+					string query = value.Substring(index+1,value.Length-(index+1));
 
 					// Each name and value is unescaped after the split, so an escaped '&' or '='
 					// stays within its value.
-					string[] parameters = s.Split(new char[]{'&'});
+					string[] parameters = query.Split(new char[]{'&'});
 					for(int i=0;i<parameters.Length;i++)
 					{
 						index = parameters[i].IndexOf('=');
@@ -409,11 +409,11 @@ namespace Privifen.Library.Communications.Xrtd
 			// Otherwise the message keeps its defaults.
 			if(parts.Length>2)
 			{
-				string tmp = parts[2].ToUpper();
-				if(tmp.StartsWith("HTTP"))
+				string version = parts[2].ToUpper();
+				if(version.StartsWith("HTTP"))
 				{
 					message.Scheme = XrtdScheme.Http;
-					message.Version = tmp;
+					message.Version = version;
 				}
 			}
 
@@ -443,8 +443,8 @@ namespace Privifen.Library.Communications.Xrtd
 			int length = Convert.ToInt32(message.ContentLength);
 			if(length>0)
 			{
-				StreamReader stream = textReader as StreamReader;
-				if(stream != null)
+				StreamReader streamReader = textReader as StreamReader;
+				if(streamReader != null)
 				{
 					int size=1;
 					if(encoding is UnicodeEncoding)
@@ -457,20 +457,20 @@ namespace Privifen.Library.Communications.Xrtd
 					System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.NonPublic;
 					System.Reflection.FieldInfo charPosField = typeof(StreamReader).GetField("charPos",flags) ?? typeof(StreamReader).GetField("_charPos",flags);
 					System.Reflection.FieldInfo charLenField = typeof(StreamReader).GetField("charLen",flags) ?? typeof(StreamReader).GetField("_charLen",flags);
-					int charPos = (int)charPosField.GetValue(stream);
-					stream.BaseStream.Position -= ((int)charLenField.GetValue(stream)-charPos)*size;
+					int charPos = (int)charPosField.GetValue(streamReader);
+					streamReader.BaseStream.Position -= ((int)charLenField.GetValue(streamReader)-charPos)*size;
 
 					// The body was written as text in the reader's encoding, a character for each
 					// byte, so Content-Length counts characters.
 					length *= size;
-					long available = stream.BaseStream.Length - stream.BaseStream.Position;
+					long available = streamReader.BaseStream.Length - streamReader.BaseStream.Position;
 					// A body shorter than announced is cut to the bytes left rather than read past
 					// the end.
 					if(available<length)
 						length = (int)Math.Max(0,available);
 
 					byte[] buf = new byte[length];
-					stream.BaseStream.Read(buf,0,length);
+					streamReader.BaseStream.Read(buf,0,length);
 					message.Body = new MemoryStream(size==1 ? buf : Encoding.ASCII.GetBytes(encoding.GetString(buf)));
 				}
 				else

@@ -94,7 +94,7 @@ namespace Privifen.Library.Communications.Xrtd
 			cp.Height = 5;
 			cp.Width  = 5;
 			cp.Caption = this.parentSource.Transport;
-			cp.Style = 0;
+			cp.Style = XrtdWmsgSource.WS_OVERLAPPED;
 
 			// Create
 			this.CreateHandle(cp);
@@ -107,7 +107,7 @@ namespace Privifen.Library.Communications.Xrtd
 			{
 				// WM_COPYDATA data is valid only while this message is handled, so it is copied
 				// into a managed array before any processing.
-				case 0x004A:	// WM_COPYDATA
+				case XrtdWmsgSource.WM_COPYDATA:
 				{
 					XrtdWmsgSource.COPYDATASTRUCT cds = (XrtdWmsgSource.COPYDATASTRUCT)message.GetLParam(typeof(XrtdWmsgSource.COPYDATASTRUCT));
 

@@ -50,11 +50,11 @@ namespace Privifen.Library.Communications.Xrtd
 				// SplitHostAndName throws and null is returned.
 				XrtdPipeSource.SplitHostAndName( request.Host, out host, out name );
 
-				MemoryStream request2 = new MemoryStream();
+				MemoryStream requestStream = new MemoryStream();
 				// Encoding must match XrtdPipeSource, which writes and reads UTF-16.
-				request.WriteTo( request2, System.Text.Encoding.Unicode );
+				request.WriteTo( requestStream, System.Text.Encoding.Unicode );
 
-				byte[] outputData = PipeClient.DoRequest( host, name, StreamTools.GetBytes( request2 ), timeout );
+				byte[] outputData = PipeClient.DoRequest( host, name, StreamTools.GetBytes( requestStream ), timeout );
 
 				// Null from the pipe client is passed on as null, the same as a failure caught
 				// below.

@@ -60,13 +60,13 @@ namespace Privifen.Library.Communications.Xrtd
 				response.SetStatus( XrtdStatus.CodeOk );
 			}
 
-			MemoryStream data2 = new MemoryStream();
+			MemoryStream responseStream = new MemoryStream();
 
 			// Responses are always written as UTF-16; XrtdPipeAgent reads with the same encoding
 			// and the two must match.
-			response.WriteTo( data2, System.Text.Encoding.Unicode );
+			response.WriteTo( responseStream, System.Text.Encoding.Unicode );
 
-			return StreamTools.GetBytes( data2 );
+			return StreamTools.GetBytes( responseStream );
 		}
 
 		public override bool Listen()

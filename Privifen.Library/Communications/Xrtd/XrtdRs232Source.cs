@@ -76,7 +76,7 @@ namespace Privifen.Library.Communications.Xrtd
 			disposed = false;
 			try
 			{
-				adapter = CreateAdapter() as IProtocolAdapter;
+				adapter = CreateAdapter();
 				server = new Rs232Server(new DataReceivedHandler(ProcessReceivedData));
 				SetServerProperties();
 				server.Start();
@@ -154,7 +154,7 @@ namespace Privifen.Library.Communications.Xrtd
         {
             // Raw bytes are reported before any parsing.
             this.NotifyReceiveBytes(data, data.Length);
-			XrtdMessageCollection requests = adapter.ProcessData(data, data.Length) as XrtdMessageCollection;
+			XrtdMessageCollection requests = adapter.ProcessData(data, data.Length);
             // When the adapter yields no message collection, null is returned.
             if (requests == null)
                 return null;

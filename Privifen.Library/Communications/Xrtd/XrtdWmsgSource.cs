@@ -28,7 +28,7 @@ namespace Privifen.Library.Communications.Xrtd
 
 		public const int WS_OVERLAPPED = 0x00000000;
 
-		private XrtdMessageWindow client;
+		private XrtdMessageWindow window;
 
 		public XrtdWmsgSource() : base()
 		{
@@ -39,7 +39,7 @@ namespace Privifen.Library.Communications.Xrtd
 
 		public override bool Listen()
 		{
-			client = new XrtdMessageWindow(this, true);
+			window = new XrtdMessageWindow(this, true);
 			return true;
 		}
 
@@ -55,8 +55,8 @@ namespace Privifen.Library.Communications.Xrtd
 		public void Dispose()
 		{
 			// The window exists only once Listen has run.
-			if (client != null)
-				client.Dispose();
+			if (window != null)
+				window.Dispose();
 		}
 
 		/// <summary>
@@ -118,7 +118,7 @@ namespace Privifen.Library.Communications.Xrtd
 						returnValue = ret;
 				}
 
-				if (returnValue == (IntPtr)0)
+				if (returnValue == IntPtr.Zero)
 					response.SetStatus(XrtdStatus.CodeOk);
 				else						
 					response.SetStatus((int)returnValue);
