@@ -203,15 +203,15 @@ namespace Privifen.Library.Communications.Pipe
 		/// <returns>True if the response could be sent succesfully, else False</returns>
 		private bool ProcessRequest(byte [] buffer, uint bytesRead)
 		{
-			byte[] temp = new byte[bytesRead];
-			Array.Copy(buffer, temp, bytesRead);
+			byte[] receivedBytes = new byte[bytesRead];
+			Array.Copy(buffer, receivedBytes, bytesRead);
 			
 			if (parent.dataReceivedCallback == null)
 			{
 				return true;
 			}
 			
-			byte[] response = parent.dataReceivedCallback(temp);
+			byte[] response = parent.dataReceivedCallback(receivedBytes);
 			return SendResponse(response);
 		}
 

@@ -265,7 +265,7 @@ namespace Privifen.Library.Communications.Pipe
 	
 			uint lastError;									//Status from GetLastError()
 			bool connected;									//The results of the Connection
-			uint BytesTransferred = 0;						//The number of bytes transferred to the connection
+			uint bytesTransferred = 0;						//The number of bytes transferred to the connection
 	
 			//A container to keep available connections in				
 			ArrayList connections = new ArrayList();
@@ -388,7 +388,7 @@ namespace Privifen.Library.Communications.Pipe
 								connectEvent.Reset();
 
 								//Check the status of the asynchronous ConnectNamedPipe call
-								if (!NativePipe.GetOverlappedResult(pipeHandle, ref overlapped, ref BytesTransferred, false))
+								if (!NativePipe.GetOverlappedResult(pipeHandle, ref overlapped, ref bytesTransferred, false))
 								{
 									Disconnect(ref pipeHandle);
 									Trace.WriteLine("GetOverlappedResult() from ConnectNamedPipe() failed: Pipe Disconnected.");
