@@ -351,16 +351,16 @@ namespace Privifen.Library.Data
             if (!File.Exists(didPath))
                 return;
 
-            DataInterfaceDefinition obj = new DataInterfaceDefinition();
-            obj.Load(didPath);
+            DataInterfaceDefinition definition = new DataInterfaceDefinition();
+            definition.Load(didPath);
             // ListenerUris is replaced by the definition's single ListenerUri, discarding any URIs
             // read from the .dsrc file.
             listenerUris.Clear();
-            if (obj.ListenerUri != null && obj.ListenerUri.Length > 0)
+            if (definition.ListenerUri != null && definition.ListenerUri.Length > 0)
             {
-                listenerUris.Add(obj.ListenerUri);
+                listenerUris.Add(definition.ListenerUri);
             }
-            did = obj;
+            did = definition;
         }
 
         /// <summary>

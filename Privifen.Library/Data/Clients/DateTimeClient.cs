@@ -88,7 +88,7 @@ namespace Privifen.Library.Data.Clients
                 return result;
             }
 
-            DataSet table = dataSetTemplate.Copy();
+            DataSet dataSet = dataSetTemplate.Copy();
             DateTime now = DateTime.Now;
             TimeSpan interval = new TimeSpan();
             string span = string.Empty;
@@ -138,11 +138,11 @@ namespace Privifen.Library.Data.Clients
                 }
             }
 
-            table.Tables[0].Rows[0][0] = now.ToString(command.CommandText);
+            dataSet.Tables[0].Rows[0][0] = now.ToString(command.CommandText);
             // The span stays empty unless EndDateTime is supplied.
-            table.Tables[0].Rows[0][1] = span;
+            dataSet.Tables[0].Rows[0][1] = span;
 
-            return table;
+            return dataSet;
         }
 
 

@@ -16,7 +16,7 @@ namespace Privifen.Library.Data.Clients
 		private static string destRoot = Path.Combine(
 			Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
 			"Privifen", "VNet4", "Content");
-		private string[,] sourcDest;
+		private string[,] sourceDest;
 		private bool disposed = false;
 		/// <summary>
 		/// Initializes a new instance of the object
@@ -27,7 +27,7 @@ namespace Privifen.Library.Data.Clients
 			Directory.CreateDirectory(destRoot);
 
 			// Prepare a client
-			sourcDest = new string[this.command.Parameters.Count, 2];
+			sourceDest = new string[this.command.Parameters.Count, 2];
 			for (int x = 0; x < this.command.Parameters.Count; x++)
 			{
 				// Split up the parameter into source andn destination
@@ -36,8 +36,8 @@ namespace Privifen.Library.Data.Clients
 				string[] split = path.Split('|');
 				if (split.Length >= 2)
 				{
-					sourcDest[x, 0] = split[0];
-					sourcDest[x, 1] = split[1];
+					sourceDest[x, 0] = split[0];
+					sourceDest[x, 1] = split[1];
 				}
 			}
 		}
@@ -83,13 +83,13 @@ namespace Privifen.Library.Data.Clients
 			string dest = string.Empty;
 			string tempFile = string.Empty;
 
-			for (int x = 0; x < sourcDest.Length / 2; x++)
+			for (int x = 0; x < sourceDest.Length / 2; x++)
 			{
 				// Get the path data fields for this index
 				try
 				{
-					source = sourcDest[x, 0];
-					dest = sourcDest[x, 1];
+					source = sourceDest[x, 0];
+					dest = sourceDest[x, 1];
 
 					// If this is not an absolute path, put the file in the common app content area
 					if (!Path.IsPathRooted(dest))

@@ -70,8 +70,7 @@ namespace Privifen.Library.Data.Clients
     private OdbcConnection CreateConnection()
     {
 
-      OdbcConnection connection = new OdbcConnection(this.command.Source.ConnectionString);
-      return connection;
+      return new OdbcConnection(this.command.Source.ConnectionString);
     }
 
     /// <summary>
@@ -81,19 +80,19 @@ namespace Privifen.Library.Data.Clients
     private OdbcCommand CreateCommand()
     {
       // Each command gets a new connection. Fill opens and closes a closed connection itself.
-      OdbcCommand command = new OdbcCommand(this.command.CommandText, CreateConnection());
+      OdbcCommand odbcCommand = new OdbcCommand(this.command.CommandText, CreateConnection());
 
-      command.CommandType = (CommandType)this.command.CommandType;
-      command.CommandTimeout = this.command.CommandTimeout;
+      odbcCommand.CommandType = (CommandType)this.command.CommandType;
+      odbcCommand.CommandTimeout = this.command.CommandTimeout;
 
       foreach (Parameter currentParameter in this.command.Parameters)
       {
         // ODBC binds "?" markers by position, so the parameter order must match marker order.
         // Arrays arrive as separator-joined strings.
-        command.Parameters.AddWithValue(currentParameter.ParameterName, currentParameter.ToQueryValue());
+        odbcCommand.Parameters.AddWithValue(currentParameter.ParameterName, currentParameter.ToQueryValue());
       }
 
-      return command;
+      return odbcCommand;
     }
 
     public override DataSet ExecuteQuery()
@@ -105,7 +104,7 @@ namespace Privifen.Library.Data.Clients
       {
         odbcCommand = this.CreateCommand();
         dataAdapter = new OdbcDataAdapter(odbcCommand);
-        DataSet result = new DataSet(); ;
+        DataSet result = new DataSet();
         dataAdapter.Fill(result);
         return result;
       }

@@ -59,8 +59,7 @@ namespace Privifen.Library.Data.Clients {
 		/// <returns>An OleDbConnection with the connection string attached</returns>
 		private OleDbConnection CreateConnection() {
 			// Creates a new connection on every call. The caller owns it and must dispose it.
-			OleDbConnection c = new OleDbConnection(command.Source.ConnectionString);
-			return c;
+			return new OleDbConnection(command.Source.ConnectionString);
 		}
 
 		/// <summary>
@@ -69,21 +68,21 @@ namespace Privifen.Library.Data.Clients {
 		/// <returns>A Oledb command ready to be executed</returns>
 		private OleDbCommand CreateCommand() {
 			// The connection is left closed. Fill opens it and closes it again.
-			OleDbCommand c = new OleDbCommand(this.command.CommandText, CreateConnection());
+			OleDbCommand oleDbCommand = new OleDbCommand(this.command.CommandText, CreateConnection());
 			// Relies on command.CommandType having the same numeric values as
 			// System.Data.CommandType.
-			c.CommandType = (System.Data.CommandType) command.CommandType;
-			c.CommandTimeout = this.command.CommandTimeout;
+			oleDbCommand.CommandType = (System.Data.CommandType) command.CommandType;
+			oleDbCommand.CommandTimeout = this.command.CommandTimeout;
 
 			//Make sure we add our parameters to the command
-			foreach (Parameter val in this.command.Parameters) {
+			foreach (Parameter parameter in this.command.Parameters) {
 				// OLE DB binds parameters by position, not name, so this order must match the
 				// placeholders in CommandText.
-				c.Parameters.AddWithValue(val.ParameterName, val.ToQueryValue());
+				oleDbCommand.Parameters.AddWithValue(parameter.ParameterName, parameter.ToQueryValue());
 			}
 
 			//Return the command
-			return c;
+			return oleDbCommand;
 		}
 
 		//Documentation specified in parent class
@@ -91,23 +90,23 @@ namespace Privifen.Library.Data.Clients {
 			// Declared outside the try so that finally can dispose whichever objects were created
 			// before a failure.
 			OleDbCommand cmd = null;
-			OleDbDataAdapter daa = null;
+			OleDbDataAdapter adapter = null;
 			try {
 				//Run the command
 				cmd = CreateCommand();
-				daa = new OleDbDataAdapter(cmd);
+				adapter = new OleDbDataAdapter(cmd);
 
 				//Place the result into a dataset
 				DataSet ds = new DataSet();
 				// Each result set becomes its own table (Table, Table1, ...). An exception leaves
 				// ds unreturned.
-				daa.Fill(ds);
+				adapter.Fill(ds);
 
 				//Return the dataset
 				return ds;
 			}
 			finally {
-				if(daa != null) daa.Dispose();
+				if(adapter != null) adapter.Dispose();
 				if (cmd != null) {
 					// Disposing the command does not dispose its connection, so it is released
 					// here explicitly.

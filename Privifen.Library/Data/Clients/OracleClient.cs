@@ -59,9 +59,7 @@ namespace Privifen.Library.Data.Clients
         {
             // A new connection is made for every command. ExecuteQuery disposes it together with
             // the command.
-            System.Data.OracleClient.OracleConnection connection = new System.Data.OracleClient.OracleConnection(command.Source.ConnectionString);
-
-            return connection;
+            return new System.Data.OracleClient.OracleConnection(command.Source.ConnectionString);
         }
 
         private System.Data.OracleClient.OracleCommand CreateCommand()

@@ -51,8 +51,7 @@ namespace Privifen.Library.Data.Clients
         /// <returns>A prepared <see cref="System.Data.SqlClient.SqlConnection"/> object.</returns>
         private SqlConnection CreateConnection()
         {
-            SqlConnection connection = new SqlConnection(command.Source.ConnectionString);
-            return connection;
+            return new SqlConnection(command.Source.ConnectionString);
         }
 
         /// <summary>

@@ -128,7 +128,7 @@ namespace Privifen.Library.Data.Clients
             {
               // Placeholders appear as {name} and every occurrence is replaced. The value goes in
               // as an XPath literal, so its quotes cannot end the string early.
-              string parameterName = "{" + currentParameter.ParameterName.ToString() + "}";
+              string parameterName = "{" + currentParameter.ParameterName + "}";
               xpathWithParameters.Replace(parameterName, ToXPathLiteral(currentParameter.ParameterValue.ToString()));
             }
 
@@ -358,18 +358,18 @@ namespace Privifen.Library.Data.Clients
         else
         {
           // Requested columns that are absent from the source are skipped without error.
-          DataTable sort = new DataTable(this.selectedTable);
+          DataTable resultTable = new DataTable(this.selectedTable);
 
           foreach (string name in this.columnNames)
           {
             DataColumn col = sourceTable.Columns[name];
             if (col != null)
             {
-              sort.Columns.Add(name, col.DataType, col.Expression);
+              resultTable.Columns.Add(name, col.DataType, col.Expression);
             }
           }
 
-          results.Tables.Add(sort);
+          results.Tables.Add(resultTable);
 
         }
 
@@ -408,7 +408,7 @@ namespace Privifen.Library.Data.Clients
       }
 
       using (XmlReader input = XmlReader.Create(queryDocument))
-      using (XmlWriter cast = XmlWriter.Create(output, settings))
+      using (XmlWriter writer = XmlWriter.Create(output, settings))
       {
 
         try
@@ -417,21 +417,21 @@ namespace Privifen.Library.Data.Clients
           {
             XslCompiledTransform transform = new XslCompiledTransform();
             transform.Load(Path.Combine(DataSource.SystemDataSourcesPath, this.command.Source.XslStyleSheetPath));
-            transform.Transform(input, cast);
+            transform.Transform(input, writer);
           }
           else
           {
-            XmlDocument casting = new XmlDocument();
-            casting.Load(input);
-            casting.WriteContentTo(cast);
+            XmlDocument document = new XmlDocument();
+            document.Load(input);
+            document.WriteContentTo(writer);
           }
 
-          cast.Flush();
+          writer.Flush();
         }
         finally
         {
           input.Close();
-          cast.Close();
+          writer.Close();
 
         }
 

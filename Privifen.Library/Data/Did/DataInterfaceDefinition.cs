@@ -852,7 +852,7 @@ namespace Privifen.Library.Data.Did
 			did.Description=did.DataSetName + " Rtd";
 
 			// Create the single query for this did.
-			QueriesRow row=did.Queries.AddQueriesRow("RtdData",string.Empty,string.Empty,string.Empty,1,-1f,true,string.Empty,true);
+			QueriesRow row=did.Queries.AddQueriesRow("RtdData",string.Empty,string.Empty,string.Empty,(int)DataCommandType.Default,-1f,true,string.Empty,true);
 			// For each item in the itf create a queryResult.
 			string columnName;
 			foreach(InputTemplateItem item in itf)
@@ -888,19 +888,19 @@ namespace Privifen.Library.Data.Did
 				return input;
 
 			// Look for new names.
-			string recomendation;
+			string recommendation;
 			// Suffixes start at 2, so a repeated name like Price becomes Price2, then Price3. A
 			// name made only of symbols becomes empty and then 2, 3 and so on.
 			int index=2;
 			while(true)
 			{
 				// Get the new name.
-				recomendation=input + index.ToString();
+				recommendation=input + index.ToString();
 				// Determine if it exists.
-				query=table.FindByQueryNameColumnName(queryName,recomendation);
+				query=table.FindByQueryNameColumnName(queryName,recommendation);
 				// If no query was returned, a new name was found.
 				if(query==null)
-					return recomendation;
+					return recommendation;
 				index++;
 			}
 		}

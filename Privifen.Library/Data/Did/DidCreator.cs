@@ -92,7 +92,7 @@ namespace Privifen.Library.Data.Did
 			// Create an output array.
 			ArrayList output=new ArrayList(files.Length);
 			// Get the extension maintainer.
-			string extension=".did";
+			string extension="." + DataInterfaceDefinition.FileExtension;
 			// Loop through the files.
 			string name;
 			// The extension check ignores case, so .DID files also count.

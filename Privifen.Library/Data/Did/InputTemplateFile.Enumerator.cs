@@ -15,7 +15,7 @@ namespace Privifen.Library.Data.Did {
 			/// <summary>
 			/// The file mapping list
 			/// </summary>
-			private System.Collections.IEnumerable temp;
+			private System.Collections.IEnumerable collection;
 
 			/// <summary>
 			/// Default constructor
@@ -24,8 +24,8 @@ namespace Privifen.Library.Data.Did {
 			public InputTemplateItemEnumerator(InputTemplateFile mappings) {
 				// Wraps the collection's own enumerator. Changing the list while enumerating makes
 				// MoveNext throw.
-				temp = mappings;
-				baseEnumerator = temp.GetEnumerator();
+				collection = mappings;
+				baseEnumerator = collection.GetEnumerator();
 			}
 
 			/// <summary>
