@@ -364,17 +364,17 @@ namespace Privifen.Library.Controls.Wizard
             this.Controls.Clear();
 
             // add the bottom
-            if (bottom == 0)
+            if (bottom == (int)WizardComponent.TitleBar)
             {
                 //adds the title bar to the collection of controls
                 this.Controls.Add(titleBar);
             }
-            else if (bottom == 1)
+            else if (bottom == (int)WizardComponent.SideBar)
             {
                 //adds the sidebar to the collection of controls
                 this.Controls.Add(sideBar);
             }
-            else if (bottom == 2)
+            else if (bottom == (int)WizardComponent.Navigator)
             {
                 //adds the nav buttons to the collection of controls
                 this.Controls.Add(navigator);
@@ -387,17 +387,17 @@ namespace Privifen.Library.Controls.Wizard
             }
 
             // add the second
-            if (second == 0)
+            if (second == (int)WizardComponent.TitleBar)
             {
                 //adds the title bar to the collection of controls
                 this.Controls.Add(titleBar);
             }
-            else if (second == 1)
+            else if (second == (int)WizardComponent.SideBar)
             {
                 //adds the sidebar to the collection of controls
                 this.Controls.Add(sideBar);
             }
-            else if (second == 2)
+            else if (second == (int)WizardComponent.Navigator)
             {
                 //adds the nav buttons to the collection of controls
                 this.Controls.Add(navigator);
@@ -408,17 +408,17 @@ namespace Privifen.Library.Controls.Wizard
             }
 
             // add the top
-            if (top == 0)
+            if (top == (int)WizardComponent.TitleBar)
             {
                 //adds the title bar to the collection of controls
                 this.Controls.Add(titleBar);
             }
-            else if (top == 1)
+            else if (top == (int)WizardComponent.SideBar)
             {
                 //adds the sidebar to the collection of controls
                 this.Controls.Add(sideBar);
             }
-            else if (top == 2)
+            else if (top == (int)WizardComponent.Navigator)
             {
                 //adds the nav buttons to the collection of controls
                 this.Controls.Add(navigator);
@@ -429,19 +429,19 @@ namespace Privifen.Library.Controls.Wizard
             }
 
             // do hidden areas
-            if (top == 0)
+            if (top == (int)WizardComponent.TitleBar)
             {
                 // ZOrder 1 marks the topmost part, then 2 and 3 follow. Bounds are captured now,
                 // so later resizing is not reflected.
                 titleBar.ZOrder = zorderCounter++;
                 topRect = titleBar.Bounds;
             }
-            else if (top == 1)
+            else if (top == (int)WizardComponent.SideBar)
             {
                 sideBar.ZOrder = zorderCounter++;
                 topRect = sideBar.Bounds;
             }
-            else if (top == 2)
+            else if (top == (int)WizardComponent.Navigator)
             {
                 navigator.ZOrder = zorderCounter++;
                 topRect = navigator.Bounds;
@@ -452,7 +452,7 @@ namespace Privifen.Library.Controls.Wizard
             }
 
             // do hidden areas
-            if (second == 0)
+            if (second == (int)WizardComponent.TitleBar)
             {
                 titleBar.ZOrder = zorderCounter++;
                 secondRect = titleBar.Bounds;
@@ -462,7 +462,7 @@ namespace Privifen.Library.Controls.Wizard
                 hidingRect.Intersect(topRect);
                 titleBar.HiddenArea.Add(hidingRect);
             }
-            else if (second == 1)
+            else if (second == (int)WizardComponent.SideBar)
             {
                 sideBar.ZOrder = zorderCounter++;
                 secondRect = sideBar.Bounds;
@@ -470,7 +470,7 @@ namespace Privifen.Library.Controls.Wizard
                 hidingRect.Intersect(topRect);
                 sideBar.HiddenArea.Add(hidingRect);
             }
-            else if (second == 2)
+            else if (second == (int)WizardComponent.Navigator)
             {
                 navigator.ZOrder = zorderCounter++;
                 secondRect = navigator.Bounds;
@@ -484,7 +484,7 @@ namespace Privifen.Library.Controls.Wizard
             }
 
             // do hidden areas
-            if (bottom == 0)
+            if (bottom == (int)WizardComponent.TitleBar)
             {
                 titleBar.ZOrder = zorderCounter++;
                 bottomRect = titleBar.Bounds;
@@ -497,7 +497,7 @@ namespace Privifen.Library.Controls.Wizard
                 hidingRect.Intersect(secondRect);
                 titleBar.HiddenArea.Add(hidingRect);
             }
-            else if (bottom == 1)
+            else if (bottom == (int)WizardComponent.SideBar)
             {
                 sideBar.ZOrder = zorderCounter++;
                 bottomRect = sideBar.Bounds;
@@ -508,7 +508,7 @@ namespace Privifen.Library.Controls.Wizard
                 hidingRect.Intersect(secondRect);
                 sideBar.HiddenArea.Add(hidingRect);
             }
-            else if (bottom == 2)
+            else if (bottom == (int)WizardComponent.Navigator)
             {
                 navigator.ZOrder = zorderCounter++;
                 bottomRect = navigator.Bounds;
@@ -616,9 +616,9 @@ namespace Privifen.Library.Controls.Wizard
             // The result is the list position, not the page's Index, and the first match wins. The
             // comparison is ordinal and case-sensitive.
             int count = 0;
-            foreach (WizardPage w in pages)
+            foreach (WizardPage page in pages)
             {
-                if (w.IndexName.Equals(indexName))
+                if (page.IndexName.Equals(indexName))
                     return count;
                 count++;
             }
@@ -635,9 +635,9 @@ namespace Privifen.Library.Controls.Wizard
             // This matches the page's Index property, which can differ from its list position
             // unless AutoNumber has run. The returned value is the position.
             int count = 0;
-            foreach (WizardPage w in pages)
+            foreach (WizardPage page in pages)
             {
-                if (w.Index == index)
+                if (page.Index == index)
                     return count;
                 count++;
             }
@@ -654,9 +654,9 @@ namespace Privifen.Library.Controls.Wizard
             // The comparison is case-sensitive and the first match wins. -1 means no page has that
             // text.
             int count = 0;
-            foreach (WizardPage w in pages)
+            foreach (WizardPage page in pages)
             {
-                if (w.SideBarText.Equals(sideBarText))
+                if (page.SideBarText.Equals(sideBarText))
                     return count;
                 count++;
             }
@@ -681,9 +681,9 @@ namespace Privifen.Library.Controls.Wizard
             // Indexes become 0 to n-1 in list order, so afterwards FindPage(int) returns the value
             // it was given.
             int count = 0;
-            foreach (WizardPage w in pages)
+            foreach (WizardPage page in pages)
             {
-                w.Index = count++;
+                page.Index = count++;
             }
 
             this.IndexMode = 0;

@@ -173,7 +173,7 @@ namespace Privifen.Library.Controls.Wizard
 				TreeNode parent = null;
 				TreeNode curr = null;
 				string[] split;
-				string[] split2;
+				string[] pageParts;
 				split = indexName.Split(new char[] {'.'});
 				int i = 0, j = 0;
 				// An empty string returns null before this loop. A name with no dot ends the loop
@@ -224,8 +224,8 @@ namespace Privifen.Library.Controls.Wizard
 					// it matches through the Text branch.
 					if(curr.Tag is WizardPage)
 					{
-						split2 = ((WizardPage)curr.Tag).IndexName.Split(new char[] {'.'});
-						if((split2[i]) == (split[i]))
+						pageParts = ((WizardPage)curr.Tag).IndexName.Split(new char[] {'.'});
+						if((pageParts[i]) == (split[i]))
 						{
 							parent = curr;
 							j = 0;
@@ -396,13 +396,13 @@ namespace Privifen.Library.Controls.Wizard
 		/// Moves the bold marker to the node for the given page index without raising navigation.
 		/// This does nothing while the tree is hidden or empty.
 		/// </summary>
-		public void SelectPage(int page)
+		public void SelectPage(int pageIndex)
 		{
 			if(this.ShowNavigation)
 			{
 				if(ppTree.Nodes.Count > 0)
 				{
-					TreeNode tn = FindNode(owner.Pages[page]);
+					TreeNode tn = FindNode(owner.Pages[pageIndex]);
 					if(lastNode != null)
 					{
 						lastNode.NodeFont = defaultFont;
@@ -420,8 +420,7 @@ namespace Privifen.Library.Controls.Wizard
 
 		private TreeNode FindNode(WizardPage page)
 		{
-			TreeNode holding = SearchNodes(page, this.ppTree.Nodes);
-			return holding;
+			return SearchNodes(page, this.ppTree.Nodes);
 		}
 
 		private TreeNode SearchNodes(WizardPage page, TreeNodeCollection nodes)
