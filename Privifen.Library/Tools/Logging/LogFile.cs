@@ -15,7 +15,7 @@ namespace Privifen.Library.Tools.Logging
 		private LogEntry[] log;
 
 		// The Uri that defines where this log file is located. 
-		private readonly string logFileUri;
+		private readonly string logFilePath;
 
 		// A flag to find out if the log file has been modified
 		private bool modified;
@@ -26,16 +26,16 @@ namespace Privifen.Library.Tools.Logging
 		/// <summary>
 		/// Constructor
 		/// </summary>
-		public LogFile(string logUri)
+		public LogFile(string logPath)
 		{
 			// Verify that the file exists
-			if (!File.Exists(logUri))
+			if (!File.Exists(logPath))
 			{
-				throw new FileNotFoundException(logUri+" does not exist.");
+				throw new FileNotFoundException(logPath+" does not exist.");
 			}
 
 			// Set the uri of the log file
-			logFileUri=logUri;
+			logFilePath=logPath;
 
 			// Set modified flag
 			modified=false;
@@ -53,12 +53,12 @@ namespace Privifen.Library.Tools.Logging
 			ArrayList log=new ArrayList();
 
 			// Open the file with a StreamReader
-			using(StreamReader reader=new StreamReader(logFileUri))
+			using(StreamReader reader=new StreamReader(logFilePath))
 			{
 				// Keep reading until we hit the end of the stream
 				while(!reader.EndOfStream)
 				{
-					string input=ReadField(reader);
+					string className=ReadField(reader);
 					// Each field is followed by exactly one separator character; anything other
 					// than a comma here means the record is not the expected six quoted fields,
 					// and the whole load fails rather than skipping the record.
@@ -66,12 +66,12 @@ namespace Privifen.Library.Tools.Logging
 					{
 						throw new IOException("The entry can not be read");
 					}
-					string output=ReadField(reader);
+					string methodName=ReadField(reader);
 					if(Convert.ToChar(reader.Read())!=',') 
 					{
 						throw new IOException("The entry can not be read");
 					}
-					string error=ReadField(reader);
+					string errorLevel=ReadField(reader);
 					if(Convert.ToChar(reader.Read())!=',') 
 					{
 						throw new IOException("The entry can not be read");
@@ -105,7 +105,7 @@ namespace Privifen.Library.Tools.Logging
 						// above abort the whole load. The error level, time and uploaded flag are
 						// parsed with the current culture, so a file written under one culture may
 						// lose entries when read under another.
-						log.Add(new LogEntry(input,output,Convert.ToInt32(error),Convert.ToDateTime(time),message,Convert.ToBoolean(uploaded)));
+						log.Add(new LogEntry(className,methodName,Convert.ToInt32(errorLevel),Convert.ToDateTime(time),message,Convert.ToBoolean(uploaded)));
 					}
 					catch
 					{
@@ -222,11 +222,11 @@ namespace Privifen.Library.Tools.Logging
 			if(modified) 
 			{
 				// Save this file to a temporary file
-				string tempName=Path.GetFileNameWithoutExtension(logFileUri);
+				string tempName=Path.GetFileNameWithoutExtension(logFilePath);
 				// The temporary file shares the log's folder, so the later move never crosses
 				// volumes; for example logs\app.log uses logs\app.tmp.
 				tempName=String.Format("{0}.tmp",tempName);
-				string tempFile=Path.Combine(Path.GetDirectoryName(logFileUri),tempName);
+				string tempFile=Path.Combine(Path.GetDirectoryName(logFilePath),tempName);
 				// Check to see if the file exists, and ifso delete it
 				if(File.Exists(tempFile)) 
 				{
@@ -255,12 +255,12 @@ namespace Privifen.Library.Tools.Logging
 					writer.Close();
 				}
 				// Delete the original file, we will ovewrite it with the temp file.
-				if(File.Exists(logFileUri)) 
+				if(File.Exists(logFilePath)) 
 				{
 					// File.Move throws when the target exists, so the original has to be removed
 					// first. Between this delete and the move, the log exists only as the temp
 					// file.
-					File.Delete(logFileUri);
+					File.Delete(logFilePath);
 				}
 			
 				// When every entry is deleted, no file is left at the log path at all, and a later
@@ -270,7 +270,7 @@ namespace Privifen.Library.Tools.Logging
 					// Move the temp file to overwrite the original file
 					if(File.Exists(tempFile))
 					{
-						File.Move(tempFile,logFileUri);
+						File.Move(tempFile,logFilePath);
 					}
 				}
 				else
@@ -400,22 +400,22 @@ namespace Privifen.Library.Tools.Logging
 							{
 								// Error levels are expected in steps of 100; any other value falls
 								// back to the unknown interval.
-								case 100:
+								case (int)ErrorLevel.Trace:
 									DeleteEntry(now,entry,LoggingCommon.TracePurgeIntervalInDays);
 									break;
-								case 200:
+								case (int)ErrorLevel.Information:
 									DeleteEntry(now,entry,LoggingCommon.InformationPurgeIntervalInDays);
 									break;
-								case 300:
+								case (int)ErrorLevel.Warning:
 									DeleteEntry(now,entry,LoggingCommon.WarningPurgeIntervalInDays);
 									break;
-								case 400:
+								case (int)ErrorLevel.SeriousWarning:
 									DeleteEntry(now,entry,LoggingCommon.SeriousWarningPurgeIntervalInDays);
 									break;
-								case 500:
+								case (int)ErrorLevel.Error:
 									DeleteEntry(now,entry,LoggingCommon.ErrorPurgeIntervalInDays);
 									break;
-								case 600:
+								case (int)ErrorLevel.CriticalError:
 									DeleteEntry(now,entry,LoggingCommon.CriticalErrorPurgeIntervalInDays);
 									break;
 								default:

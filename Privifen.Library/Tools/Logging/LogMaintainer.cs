@@ -148,7 +148,7 @@ namespace Privifen.Library.Tools.Logging
 			logger.WriteBufferToLog(-1);
 
 			//Only do anything if a logging file exists to begin with.
-			if (File.Exists(Path.Combine(LoggingCommon.LogLocation, "log.csv")))
+			if (File.Exists(Path.Combine(LoggingCommon.LogLocation, LoggingCommon.LogFileName)))
 			{
 				string newLogFileName;
 
@@ -170,7 +170,7 @@ namespace Privifen.Library.Tools.Logging
 							// If every attempt fails, the loop ends after RetriesLimit tries with
 							// about one second between them, and log.csv stays in place. The lock
 							// is held for the whole time.
-							File.Move(Path.Combine(LoggingCommon.LogLocation, "log.csv"), newLogFileName);
+							File.Move(Path.Combine(LoggingCommon.LogLocation, LoggingCommon.LogFileName), newLogFileName);
 							break;
 						}
 						catch //IOException in class library might be too specific
@@ -220,8 +220,8 @@ namespace Privifen.Library.Tools.Logging
         /// so that the comparison does not wrap around the day boundary.</remarks>
 		private bool IsTimeToPurge()
 		{
-            TimeSpan TWelveHours = new TimeSpan(12, 0, 0);
-            TimeSpan TTwentyFourHours = new TimeSpan(24, 0, 0);
+            TimeSpan twelveHours = new TimeSpan(12, 0, 0);
+            TimeSpan twentyFourHours = new TimeSpan(24, 0, 0);
 
             DateTime now = DateTime.Now;
 			//It has to have been more than twice the purge window since the last purge,
@@ -235,9 +235,9 @@ namespace Privifen.Library.Tools.Logging
 			if (LoggingCommon.PurgeTime <= purgeWindow)
 			{
                 // Shift the purge time forward by 12 hours.
-                TimeSpan continuingPurgeTime = LoggingCommon.PurgeTime + TWelveHours;
+                TimeSpan continuingPurgeTime = LoggingCommon.PurgeTime + twelveHours;
                 // Shift the current time back by 12 hours.
-                DateTime compareMeTo = now - TWelveHours;
+                DateTime compareMeTo = now - twelveHours;
                 // This uses Math.Abs, so a tick up to one window before or after the purge time
                 // counts as a match.
                 if (Math.Abs(continuingPurgeTime.Ticks - compareMeTo.TimeOfDay.Ticks) <= purgeWindow.Ticks)
@@ -246,12 +246,12 @@ namespace Privifen.Library.Tools.Logging
                 }
 			}
             // If purgeTime + purgeWindow reaches or goes past midnight.
-			else if (LoggingCommon.PurgeTime + purgeWindow >= TTwentyFourHours)
+			else if (LoggingCommon.PurgeTime + purgeWindow >= twentyFourHours)
 			{
                 // Shift the purge time back by 12 hours.
-                TimeSpan continuingPurgeTime = LoggingCommon.PurgeTime - TWelveHours;
+                TimeSpan continuingPurgeTime = LoggingCommon.PurgeTime - twelveHours;
                 // Shift the current time forward by 12 hours.
-                DateTime compareMeTo = now + TWelveHours;
+                DateTime compareMeTo = now + twelveHours;
                 if (Math.Abs(continuingPurgeTime.Ticks - compareMeTo.TimeOfDay.Ticks) <= purgeWindow.Ticks)
                 {
 			        return true;

@@ -358,7 +358,7 @@ namespace Privifen.Library.Tools.Logging
                 this.AdjustBufferSize();
 
                 // Get the location to write the log
-                filename = Path.Combine(LoggingCommon.LogLocation, "log.csv");
+                filename = Path.Combine(LoggingCommon.LogLocation, LoggingCommon.LogFileName);
 
                 // Attempts are capped at RetriesLimit. If every attempt fails, the entries stay in
                 // the buffer because ClearBuffer is never reached, and the state is still reset

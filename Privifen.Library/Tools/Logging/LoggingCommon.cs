@@ -69,14 +69,14 @@ namespace Privifen.Library.Tools.Logging
             LoadAppConfigFile();
 
             // Get the current log location from the App.config
-            KeyValueConfigurationElement logLocationValue = applicationSettings.Settings[logLocationKey];
+            KeyValueConfigurationElement logLocationElement = applicationSettings.Settings[logLocationKey];
 
             // If the log location exists then get it; otherwise use the default log location
-            if (logLocationValue != null)
+            if (logLocationElement != null)
             {
                 // This local shadows the static field, which is why the assignments below qualify
                 // the field with the class name.
-                string logLocation = logLocationValue.Value;
+                string logLocation = logLocationElement.Value;
 
                 // A present but empty setting yields string.Empty, which skips directory creation
                 // later and leaves paths relative to the working directory.
@@ -325,7 +325,7 @@ namespace Privifen.Library.Tools.Logging
                 }
                 
                 // The buffer size must be at least the minimum, otherwise there is no Max (i.e. set us to -1, or no limit)
-                if (maxBufferSizeValue != noMaxBufferSize && maxBufferSizeValue < 1)
+                if (maxBufferSizeValue != noMaxBufferSize && maxBufferSizeValue < DefaultMinBufferSize)
                 {
                     maxBufferSizeValue = noMaxBufferSize;
                 }
@@ -446,16 +446,16 @@ namespace Privifen.Library.Tools.Logging
             TimeSpan maxBufferWriteWaitValue = defaultMaxBufferWriteWait;
 
             // Get the max buffer write wait
-            KeyValueConfigurationElement maxBufferWriteWaitValueElement = applicationSettings.Settings[maxBufferWriteWaitKey];
+            KeyValueConfigurationElement maxBufferWriteWaitElement = applicationSettings.Settings[maxBufferWriteWaitKey];
 
             // If the max buffer write wait element exists then get it; otherwise use the default max buffer write wait
-            if (maxBufferWriteWaitValueElement != null)
+            if (maxBufferWriteWaitElement != null)
             {
-                int maxBufferWriteWaitValueValue = 0;
-                if (int.TryParse(maxBufferWriteWaitValueElement.Value, out maxBufferWriteWaitValueValue)
-                        && maxBufferWriteWaitValueValue >= 0)
+                int maxBufferWriteWaitInSeconds = 0;
+                if (int.TryParse(maxBufferWriteWaitElement.Value, out maxBufferWriteWaitInSeconds)
+                        && maxBufferWriteWaitInSeconds >= 0)
                 {
-                    maxBufferWriteWaitValue = new TimeSpan(0, 0, maxBufferWriteWaitValueValue);
+                    maxBufferWriteWaitValue = new TimeSpan(0, 0, maxBufferWriteWaitInSeconds);
                 }
             }
 
@@ -502,17 +502,17 @@ namespace Privifen.Library.Tools.Logging
             LoadAppConfigFile();
 
             // Get the Is Buffer Adjustable value
-            KeyValueConfigurationElement isBufferAdjustableValue = applicationSettings.Settings[isBufferAdjustableKey];
+            KeyValueConfigurationElement isBufferAdjustableElement = applicationSettings.Settings[isBufferAdjustableKey];
 
             // If the Is Buffer Adjustable value exists then get it; otherwise use the default Is Buffer Adjustable value
-            if (isBufferAdjustableValue != null)
+            if (isBufferAdjustableElement != null)
             {
-                bool isBufferAdjustableValueValue = false;
+                bool isBufferAdjustableValue = false;
                 // bool.TryParse accepts "true" and "false" in any case. Anything else keeps the
                 // current value, which is the default of true.
-                if (bool.TryParse(isBufferAdjustableValue.Value, out isBufferAdjustableValueValue))
+                if (bool.TryParse(isBufferAdjustableElement.Value, out isBufferAdjustableValue))
                 {
-                    isBufferAdjustable = isBufferAdjustableValueValue;
+                    isBufferAdjustable = isBufferAdjustableValue;
                 }
             }
 
@@ -736,10 +736,10 @@ namespace Privifen.Library.Tools.Logging
             // If the purge interval exists then get it; otherwise use the default purge interval
             if (errorPurgeElement != null)
             {
-                int criticalErrorPurgeValue = 0;
-                if (int.TryParse(errorPurgeElement.Value, out criticalErrorPurgeValue) && criticalErrorPurgeValue >= minPurgeIntervalInDays)
+                int errorPurgeValue = 0;
+                if (int.TryParse(errorPurgeElement.Value, out errorPurgeValue) && errorPurgeValue >= minPurgeIntervalInDays)
                 {
-                    errorPurgeIntervalInDays = criticalErrorPurgeValue;
+                    errorPurgeIntervalInDays = errorPurgeValue;
                 }
                 else
                 {
