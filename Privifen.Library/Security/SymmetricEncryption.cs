@@ -74,7 +74,7 @@ namespace Privifen.Library.Security
 
         /// <summary>
         /// Construct the encryption service object with a specific
-        /// type of symmetric algorithm (such as DES, 3DES, AES, Rjindael, etc.)
+        /// type of symmetric algorithm (such as DES, 3DES, AES, Rijndael, etc.)
         /// </summary>
         /// <param name="providerType">SymmetricAlgorithm type</param>
         public SymmetricEncryption(Type providerType)

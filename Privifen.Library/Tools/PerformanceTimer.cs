@@ -85,7 +85,7 @@ namespace Privifen.Library.Tools
 			long end = 0;
 			SafeNativeMethods.QueryPerformanceCounter( out end );
 			// Seconds as a fraction; at 10,000,000 ticks per second, 25,000,000 ticks gives 2.5.
-			return ( double )( end - start ) / ( double )freq;
+			return ( double )( end - start ) / freq;
 		}
 
 		public void TraceTime( string callContext )

@@ -228,9 +228,7 @@ namespace Privifen.Library.Tools
 			// different namespaces look alike.
 			string className = GetShortTypeName( method.DeclaringType );
 
-			string text = String.Format( "{0}.{1}", className, methodName );
-
-			return text;
+			return String.Format( "{0}.{1}", className, methodName );
 		}
 
 		private static string GetShortTypeName( Type type )
@@ -239,8 +237,7 @@ namespace Privifen.Library.Tools
 			// arguments would be cut inside the brackets.
 			string longName = type.ToString();
 			string[] parts = longName.Split( '.' );
-			string shortName = parts[parts.Length - 1];
-			return shortName;
+			return parts[parts.Length - 1];
 		}
 	}
 }

@@ -237,7 +237,7 @@ namespace Privifen.Library.Security.WebService
 
                         conn.Open();
 
-                        cmd.Parameters.Add(new SqlParameter("@ClientId", (object)clientId));
+                        cmd.Parameters.Add(new SqlParameter("@ClientId", clientId));
 
                         // ExecuteScalar returns null when the lookup yields no rows, so an unknown
                         // client goes through Insert, which opens its own second connection while
@@ -253,13 +253,13 @@ namespace Privifen.Library.Security.WebService
                         {
                             // The @ClientId parameter added for the lookup stays on the command,
                             // so the update procedure receives it together with these new values.
-                            cmd.Parameters.Add(new SqlParameter("@Name", (object)name));
-                            cmd.Parameters.Add(new SqlParameter("@Address", (object)publicIP));
-                            cmd.Parameters.Add(new SqlParameter("@PublicKeyInfo", (object)publicKeyInfo));
-                            cmd.Parameters.Add(new SqlParameter("@ClientType", (object)clientType));
-                            cmd.Parameters.Add(new SqlParameter("@Flags", (object)flags));
-                            cmd.Parameters.Add(new SqlParameter("@StartDate", (object)startDate));
-                            cmd.Parameters.Add(new SqlParameter("@EndDate", (object)endDate));
+                            cmd.Parameters.Add(new SqlParameter("@Name", name));
+                            cmd.Parameters.Add(new SqlParameter("@Address", publicIP));
+                            cmd.Parameters.Add(new SqlParameter("@PublicKeyInfo", publicKeyInfo));
+                            cmd.Parameters.Add(new SqlParameter("@ClientType", clientType));
+                            cmd.Parameters.Add(new SqlParameter("@Flags", flags));
+                            cmd.Parameters.Add(new SqlParameter("@StartDate", startDate));
+                            cmd.Parameters.Add(new SqlParameter("@EndDate", endDate));
 
                             // Changing CommandText keeps the existing Parameters collection, so
                             // the lookup and the update share one parameter set.
@@ -340,7 +340,7 @@ namespace Privifen.Library.Security.WebService
 
                     conn.Open();
 
-                    cmd.Parameters.Add(new SqlParameter("@ClientId", (object)clientId));
+                    cmd.Parameters.Add(new SqlParameter("@ClientId", clientId));
 
                     using(SqlDataReader reader = cmd.ExecuteReader())
                     {
@@ -373,7 +373,7 @@ namespace Privifen.Library.Security.WebService
 
                         conn.Open();
 
-                        cmd.Parameters.Add(new SqlParameter("@ClientId", (object)clientId));
+                        cmd.Parameters.Add(new SqlParameter("@ClientId", clientId));
 
                         using(SqlDataReader reader = cmd.ExecuteReader())
                         {
@@ -470,7 +470,7 @@ namespace Privifen.Library.Security.WebService
 
                         conn.Open();
 
-                        cmd.Parameters.Add(new SqlParameter("@ClientId", (object)clientId));
+                        cmd.Parameters.Add(new SqlParameter("@ClientId", clientId));
 
                         using(SqlDataReader reader = cmd.ExecuteReader())
                         {

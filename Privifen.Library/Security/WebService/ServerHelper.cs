@@ -630,10 +630,10 @@ namespace Privifen.Library.Security.WebService
    if(!startSession)
    {
     // load authorization from the store
-    byte[] indbCallAuthorization = LoadClientCallAuthorization();
+    byte[] storedCallAuthorization = LoadClientCallAuthorization();
 
     // if the inbound call authorization does not match the saved
-    if(!CompareArrays(indbCallAuthorization, authorizationHeader.CallAuthorization))
+    if(!CompareArrays(storedCallAuthorization, authorizationHeader.CallAuthorization))
      ThrowSecurityException("Incorrect call authorization");
    }
 

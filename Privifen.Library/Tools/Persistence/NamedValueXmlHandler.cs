@@ -87,8 +87,8 @@ namespace Privifen.Library.Tools.Persistence
         {
             // SelectSingleNode takes an XPath, so a name is used as an XPath expression and must
             // be a valid element name.
-            XmlElement e = parentNode.SelectSingleNode(name) as XmlElement;
-            if (e == null)
+            XmlElement element = parentNode.SelectSingleNode(name) as XmlElement;
+            if (element == null)
             {
                 XmlDocument ownerDocument = parentNode.OwnerDocument;
                 // An XmlDocument has no owner document, so a null owner means the parent itself is
@@ -101,11 +101,11 @@ namespace Privifen.Library.Tools.Persistence
                         return null;
                 }
 
-                e = ownerDocument.CreateElement(name);
-                parentNode.AppendChild(e);
+                element = ownerDocument.CreateElement(name);
+                parentNode.AppendChild(element);
             }
 
-            return e;
+            return element;
         }
 
         /// <summary>

@@ -145,10 +145,10 @@ namespace Privifen.Library.Tools.Update
 
 		private Stream GetProcessorExeStream()
 		{
-			Assembly a = Assembly.GetExecutingAssembly();
+			Assembly assembly = Assembly.GetExecutingAssembly();
 
-			Stream s = a.GetManifestResourceStream(ManifestResourceName);
-			if (s != null) return s;
+			Stream stream = assembly.GetManifestResourceStream(ManifestResourceName);
+			if (stream != null) return stream;
 
 			throw new UpdateException(UpdateError.InternalFailure, "The embedded update processor stream was missing.");
 		}

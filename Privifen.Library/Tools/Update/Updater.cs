@@ -169,9 +169,7 @@ namespace Privifen.Library.Tools.Update
 			
 			if( checkForUpdates )
 			{
-				bool result = CheckForUpdates();
-				
-				if( !result )
+				if( !CheckForUpdates() )
 					throw new UpdateException(UpdateError.UpdateNotNeeded);
 			}
 			
