@@ -202,13 +202,13 @@ namespace EVRANO.General {
 
             private global::System.Data.DataColumn columnAddress;
 
-            private UdpPortRowChangeEventHandler p;
+            private UdpPortRowChangeEventHandler udpPortRowChangingEvent;
 
-            private UdpPortRowChangeEventHandler q;
+            private UdpPortRowChangeEventHandler udpPortRowChangedEvent;
 
-            private UdpPortRowChangeEventHandler r;
+            private UdpPortRowChangeEventHandler udpPortRowDeletingEvent;
 
-            private UdpPortRowChangeEventHandler t;
+            private UdpPortRowChangeEventHandler udpPortRowDeletedEvent;
 
             [global::System.Diagnostics.DebuggerNonUserCode()]
             public UdpPortDataTable() {
@@ -244,12 +244,12 @@ namespace EVRANO.General {
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add
                 {
-                    this.p = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Combine(this.p, value)));
+                    this.udpPortRowChangingEvent = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Combine(this.udpPortRowChangingEvent, value)));
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove
                 {
-                    this.p = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Remove(this.p, value)));
+                    this.udpPortRowChangingEvent = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Remove(this.udpPortRowChangingEvent, value)));
                 }
             }
 
@@ -258,12 +258,12 @@ namespace EVRANO.General {
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add
                 {
-                    this.q = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Combine(this.q, value)));
+                    this.udpPortRowChangedEvent = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Combine(this.udpPortRowChangedEvent, value)));
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove
                 {
-                    this.q = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Remove(this.q, value)));
+                    this.udpPortRowChangedEvent = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Remove(this.udpPortRowChangedEvent, value)));
                 }
             }
 
@@ -272,12 +272,12 @@ namespace EVRANO.General {
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add
                 {
-                    this.r = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Combine(this.r, value)));
+                    this.udpPortRowDeletingEvent = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Combine(this.udpPortRowDeletingEvent, value)));
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove
                 {
-                    this.r = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Remove(this.r, value)));
+                    this.udpPortRowDeletingEvent = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Remove(this.udpPortRowDeletingEvent, value)));
                 }
             }
 
@@ -287,12 +287,12 @@ namespace EVRANO.General {
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add
                 {
-                    this.t = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Combine(this.t, value)));
+                    this.udpPortRowDeletedEvent = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Combine(this.udpPortRowDeletedEvent, value)));
                 }
                 [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove
                 {
-                    this.t = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Remove(this.t, value)));
+                    this.udpPortRowDeletedEvent = ((UdpPortRowChangeEventHandler)(global::System.Delegate.Remove(this.udpPortRowDeletedEvent, value)));
                 }
             }
             
@@ -374,32 +374,32 @@ namespace EVRANO.General {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if ((this.q != null)) {
-                    this.q(this, new UdpPortRowChangeEvent(((UdpPortRow)(e.Row)), e.Action));
+                if ((this.udpPortRowChangedEvent != null)) {
+                    this.udpPortRowChangedEvent(this, new UdpPortRowChangeEvent(((UdpPortRow)(e.Row)), e.Action));
                 }
             }
             
             [global::System.Diagnostics.DebuggerNonUserCode()]
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if ((this.p != null)) {
-                    this.p(this, new UdpPortRowChangeEvent(((UdpPortRow)(e.Row)), e.Action));
+                if ((this.udpPortRowChangingEvent != null)) {
+                    this.udpPortRowChangingEvent(this, new UdpPortRowChangeEvent(((UdpPortRow)(e.Row)), e.Action));
                 }
             }
             
             [global::System.Diagnostics.DebuggerNonUserCode()]
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if ((this.t != null)) {
-                    this.t(this, new UdpPortRowChangeEvent(((UdpPortRow)(e.Row)), e.Action));
+                if ((this.udpPortRowDeletedEvent != null)) {
+                    this.udpPortRowDeletedEvent(this, new UdpPortRowChangeEvent(((UdpPortRow)(e.Row)), e.Action));
                 }
             }
             
             [global::System.Diagnostics.DebuggerNonUserCode()]
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if ((this.r != null)) {
-                    this.r(this, new UdpPortRowChangeEvent(((UdpPortRow)(e.Row)), e.Action));
+                if ((this.udpPortRowDeletingEvent != null)) {
+                    this.udpPortRowDeletingEvent(this, new UdpPortRowChangeEvent(((UdpPortRow)(e.Row)), e.Action));
                 }
             }
             

@@ -63,13 +63,13 @@ namespace EVRANO.General {
 
             private global::System.Data.DataColumn columnDestinationFrame;
 
-            private CommandRowChangeEventHandler bf;
+            private CommandRowChangeEventHandler commandRowChangingEvent;
 
-            private CommandRowChangeEventHandler bg;
+            private CommandRowChangeEventHandler commandRowChangedEvent;
 
-            private CommandRowChangeEventHandler bh;
+            private CommandRowChangeEventHandler commandRowDeletingEvent;
 
-            private CommandRowChangeEventHandler bi;
+            private CommandRowChangeEventHandler commandRowDeletedEvent;
 
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             public CommandDataTable() {
@@ -268,54 +268,54 @@ namespace EVRANO.General {
             public event CommandRowChangeEventHandler CommandRowChanging {
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.bf += value;
+                    this.commandRowChangingEvent += value;
                 }
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.bf -= value;
+                    this.commandRowChangingEvent -= value;
                 }
             }
             
             /// <summary>
-            /// Backed by the bg field, which OnRowChanged invokes after the base event.
+            /// Backed by the commandRowChangedEvent field, which OnRowChanged invokes after the base event.
             /// </summary>
             public event CommandRowChangeEventHandler CommandRowChanged {
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.bg += value;
+                    this.commandRowChangedEvent += value;
                 }
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.bg -= value;
+                    this.commandRowChangedEvent -= value;
                 }
             }
             
             /// <summary>
-            /// Backed by bh, invoked from OnRowDeleting while the row can still be read.
+            /// Backed by commandRowDeletingEvent, invoked from OnRowDeleting while the row can still be read.
             /// </summary>
             public event CommandRowChangeEventHandler CommandRowDeleting {
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.bh += value;
+                    this.commandRowDeletingEvent += value;
                 }
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.bh -= value;
+                    this.commandRowDeletingEvent -= value;
                 }
             }
             
             /// <summary>
-            /// Backed by bi, invoked from OnRowDeleted after the row is marked deleted, so its
+            /// Backed by commandRowDeletedEvent, invoked from OnRowDeleted after the row is marked deleted, so its
             /// current values can no longer be read.
             /// </summary>
             public event CommandRowChangeEventHandler CommandRowDeleted {
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.bi += value;
+                    this.commandRowDeletedEvent += value;
                 }
                 [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.bi -= value;
+                    this.commandRowDeletedEvent -= value;
                 }
             }
 
@@ -549,8 +549,8 @@ namespace EVRANO.General {
                 base.OnRowChanged(e);
                 // The handler field is null when nobody subscribed, and the check skips building
                 // the event object in that case.
-                if ((this.bg != null)) {
-                    this.bg(this, new CommandRowChangeEvent(((CommandRow)(e.Row)), e.Action));
+                if ((this.commandRowChangedEvent != null)) {
+                    this.commandRowChangedEvent(this, new CommandRowChangeEvent(((CommandRow)(e.Row)), e.Action));
                 }
             }
             
@@ -559,8 +559,8 @@ namespace EVRANO.General {
                 // An exception thrown by a CommandRowChanging handler propagates out of the change
                 // and stops it from being applied.
                 base.OnRowChanging(e);
-                if ((this.bf != null)) {
-                    this.bf(this, new CommandRowChangeEvent(((CommandRow)(e.Row)), e.Action));
+                if ((this.commandRowChangingEvent != null)) {
+                    this.commandRowChangingEvent(this, new CommandRowChangeEvent(((CommandRow)(e.Row)), e.Action));
                 }
             }
             
@@ -569,16 +569,16 @@ namespace EVRANO.General {
                 // e.Row is cast to CommandRow for the typed handlers; rows in this table are
                 // always CommandRow because of NewRowFromBuilder.
                 base.OnRowDeleted(e);
-                if ((this.bi != null)) {
-                    this.bi(this, new CommandRowChangeEvent(((CommandRow)(e.Row)), e.Action));
+                if ((this.commandRowDeletedEvent != null)) {
+                    this.commandRowDeletedEvent(this, new CommandRowChangeEvent(((CommandRow)(e.Row)), e.Action));
                 }
             }
             
             [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if ((this.bh != null)) {
-                    this.bh(this, new CommandRowChangeEvent(((CommandRow)(e.Row)), e.Action));
+                if ((this.commandRowDeletingEvent != null)) {
+                    this.commandRowDeletingEvent(this, new CommandRowChangeEvent(((CommandRow)(e.Row)), e.Action));
                 }
             }
             

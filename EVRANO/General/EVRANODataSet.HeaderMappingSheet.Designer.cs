@@ -18,13 +18,13 @@ namespace EVRANO.General {
 
             private global::System.Data.DataColumn columnIndex;
 
-            private HeaderRowChangeEventHandler ak;
+            private HeaderRowChangeEventHandler headerRowChangingEvent;
 
-            private HeaderRowChangeEventHandler al;
+            private HeaderRowChangeEventHandler headerRowChangedEvent;
 
-            private HeaderRowChangeEventHandler am;
+            private HeaderRowChangeEventHandler headerRowDeletingEvent;
 
-            private HeaderRowChangeEventHandler an;
+            private HeaderRowChangeEventHandler headerRowDeletedEvent;
 
             [global::System.Diagnostics.DebuggerNonUserCode()]
             public HeaderDataTable() {
@@ -73,12 +73,12 @@ namespace EVRANO.General {
                 [global::System.Diagnostics.DebuggerNonUserCode()]
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.ak += value;
+                    this.headerRowChangingEvent += value;
                 }
                 [global::System.Diagnostics.DebuggerNonUserCode()]
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.ak -= value;
+                    this.headerRowChangingEvent -= value;
                 }
             }
 
@@ -86,12 +86,12 @@ namespace EVRANO.General {
                 [global::System.Diagnostics.DebuggerNonUserCode()]
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.al += value;
+                    this.headerRowChangedEvent += value;
                 }
                 [global::System.Diagnostics.DebuggerNonUserCode()]
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.al -= value;
+                    this.headerRowChangedEvent -= value;
                 }
             }
 
@@ -100,12 +100,12 @@ namespace EVRANO.General {
                 [global::System.Diagnostics.DebuggerNonUserCode()]
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.am += value;
+                    this.headerRowDeletingEvent += value;
                 }
                 [global::System.Diagnostics.DebuggerNonUserCode()]
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.am -= value;
+                    this.headerRowDeletingEvent -= value;
                 }
             }
             
@@ -113,12 +113,12 @@ namespace EVRANO.General {
                 [global::System.Diagnostics.DebuggerNonUserCode()]
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 add {
-                    this.an += value;
+                    this.headerRowDeletedEvent += value;
                 }
                 [global::System.Diagnostics.DebuggerNonUserCode()]
                 [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
                 remove {
-                    this.an -= value;
+                    this.headerRowDeletedEvent -= value;
                 }
             }
 
@@ -211,32 +211,32 @@ namespace EVRANO.General {
             [global::System.Diagnostics.DebuggerNonUserCode()]
             protected override void OnRowChanged(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanged(e);
-                if ((this.al != null)) {
-                    this.al(this, new HeaderRowChangeEvent(((HeaderRow)(e.Row)), e.Action));
+                if ((this.headerRowChangedEvent != null)) {
+                    this.headerRowChangedEvent(this, new HeaderRowChangeEvent(((HeaderRow)(e.Row)), e.Action));
                 }
             }
             
             [global::System.Diagnostics.DebuggerNonUserCode()]
             protected override void OnRowChanging(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowChanging(e);
-                if ((this.ak != null)) {
-                    this.ak(this, new HeaderRowChangeEvent(((HeaderRow)(e.Row)), e.Action));
+                if ((this.headerRowChangingEvent != null)) {
+                    this.headerRowChangingEvent(this, new HeaderRowChangeEvent(((HeaderRow)(e.Row)), e.Action));
                 }
             }
             
             [global::System.Diagnostics.DebuggerNonUserCode()]
             protected override void OnRowDeleted(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleted(e);
-                if ((this.an != null)) {
-                    this.an(this, new HeaderRowChangeEvent(((HeaderRow)(e.Row)), e.Action));
+                if ((this.headerRowDeletedEvent != null)) {
+                    this.headerRowDeletedEvent(this, new HeaderRowChangeEvent(((HeaderRow)(e.Row)), e.Action));
                 }
             }
             
             [global::System.Diagnostics.DebuggerNonUserCode()]
             protected override void OnRowDeleting(global::System.Data.DataRowChangeEventArgs e) {
                 base.OnRowDeleting(e);
-                if ((this.am != null)) {
-                    this.am(this, new HeaderRowChangeEvent(((HeaderRow)(e.Row)), e.Action));
+                if ((this.headerRowDeletingEvent != null)) {
+                    this.headerRowDeletingEvent(this, new HeaderRowChangeEvent(((HeaderRow)(e.Row)), e.Action));
                 }
             }
             
