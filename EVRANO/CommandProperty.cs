@@ -21,7 +21,7 @@ namespace EVRANO
         public CommandSetting(EVRANODataSet.CommandRow row)
         {
             _row = row;
-            // Seeds the original type from the row so OrginalType has a value before any edit.
+            // Seeds the original type from the row so OriginalType has a value before any edit.
             if (_row != null) original = (CommandType)_row.Type;
         }
 
@@ -32,7 +32,7 @@ namespace EVRANO
         }
 
         [Browsable(false)]
-        public CommandType OrginalType
+        public CommandType OriginalType
         {
             get { return original; }
         }
@@ -50,7 +50,7 @@ namespace EVRANO
             {
                 if (_row != null)
                 {
-                    // The current type is captured before it is overwritten. OrginalType is
+                    // The current type is captured before it is overwritten. OriginalType is
                     // therefore the type just before the most recent change, not the type at
                     // construction.
                     original = (CommandType)_row.Type;

@@ -82,7 +82,7 @@ namespace EVRANO
 					{
 						// Only ports with Type 0 become data inputs at load time; ports with Type
 						// 1 are treated elsewhere in this class as output ports.
-						if (row.Type == 0)
+						if (row.Type == (byte)PortType.Rx)
 						{
 							// TCP/UDP/Serial
 							Globals.DataInput.AddDataInput(row, FormatTransportString(row.ID));
@@ -194,9 +194,9 @@ namespace EVRANO
 						dsConfiguration.DataRange.AddDataRangeRow("Range 1",
 						DefaultColumnCount, (int)System.Drawing.Color.SkyBlue.ToKnownColor(), -1,
 						4/*DefaultPageSize*/, 10/*DefaultPageTime*/, 0, sheetRow,
-						5/*DefaultPageTime*/, 2/*DefaultPageSize*/, -1);
+						5/*RowIndex*/, 2/*HeaderIndex*/, -1);
 
-					// Add Cloumn
+					// Add Column
 					for (short i = 1; i <= DefaultColumnCount; i++)
 					{
 						// Headers start with an empty title and size 25; the loop counter supplies
@@ -419,7 +419,7 @@ namespace EVRANO
 				foreach (EVRANODataSet.PortRow row in dsConfiguration.Port.Rows)
 				{
 					// Output port only
-					if (row.Type == 1)
+					if (row.Type == (byte)PortType.Tx)
 					{
 						ports.Add(FormatPortDisplayString(row));
 					}
@@ -585,7 +585,7 @@ namespace EVRANO
 
 					foreach (EVRANODataSet.PortRow row in dsConfiguration.Port.Rows)
 					{
-						if (row.Type == 1)
+						if (row.Type == (byte)PortType.Tx)
 						{
 							//
 							// Remove from Input List
@@ -605,12 +605,12 @@ namespace EVRANO
 						//
 						// Overwrite
 						//
-						string str = FormatTransportString(row.ID);
+						string transport = FormatTransportString(row.ID);
 						// An empty transport string means the port has no usable format or
 						// concrete settings, and the existing input is then left as it is.
-						if (str != string.Empty)
+						if (transport != string.Empty)
 						{
-							Globals.DataInput.UpdateDataInput(row, str);
+							Globals.DataInput.UpdateDataInput(row, transport);
 						}
 					}
 
@@ -649,7 +649,7 @@ namespace EVRANO
 					// Generic Info
 					//
 					PortSetting port = new PortSetting(rows[0]);
-					if (rows[0].Protocol == 1)
+					if (rows[0].Protocol == (byte)PortProtocol.Serial)
 					{
 						//
 						// Serial
@@ -666,7 +666,7 @@ namespace EVRANO
 							obj = new SerialPortSettings(serialRow[0], port);
 						}
 					}
-					else if (rows[0].Protocol == 2)
+					else if (rows[0].Protocol == (byte)PortProtocol.Tcp)
 					{
 						//
 						// TCP
@@ -683,7 +683,7 @@ namespace EVRANO
 							obj = new TcpPortSettings(tcpRow[0], port);
 						}
 					}
-					else if (rows[0].Protocol == 3)
+					else if (rows[0].Protocol == (byte)PortProtocol.Udp)
 					{
 						//
 						// UDP
@@ -742,7 +742,7 @@ namespace EVRANO
 					//
 					// Delete Obsoleted of Concrete Port Setting
 					//
-					if (rows[0].Protocol == 1 /*Serial*/)
+					if (rows[0].Protocol == (byte)PortProtocol.Serial)
 					{
 						EVRANODataSet.SerialPortRow[] serial =
 							(EVRANODataSet.SerialPortRow[])dsConfiguration.SerialPort.Select(
@@ -754,7 +754,7 @@ namespace EVRANO
 						}
 						serial[0].Delete();
 					}
-					else if (rows[0].Protocol == 2 /*Tcp*/)
+					else if (rows[0].Protocol == (byte)PortProtocol.Tcp)
 					{
 						EVRANODataSet.TcpPortRow[] tcp =
 							(EVRANODataSet.TcpPortRow[])dsConfiguration.TcpPort.Select(
@@ -766,7 +766,7 @@ namespace EVRANO
 						}
 						tcp[0].Delete();
 					}
-					else if (rows[0].Protocol == 3 /*Udp*/)
+					else if (rows[0].Protocol == (byte)PortProtocol.Udp)
 					{
 						EVRANODataSet.UdpPortRow[] udp =
 							(EVRANODataSet.UdpPortRow[])dsConfiguration.UdpPort.Select(
@@ -806,7 +806,7 @@ namespace EVRANO
 				rows[0].Format = (byte)ps.Format;
 				rows[0].SuiteID = ps.SuiteID;
 
-				if (rows[0].Protocol == 1 /*Serial*/)
+				if (rows[0].Protocol == (byte)PortProtocol.Serial)
 				{
 					//
 					// Serial
@@ -827,7 +827,7 @@ namespace EVRANO
 					serialRow[0].Parity = serial.Parity;
 					serialRow[0].Port = serial.Port;
 				}
-				else if (rows[0].Protocol == 2 /*Tcp*/)
+				else if (rows[0].Protocol == (byte)PortProtocol.Tcp)
 				{
 					//
 					// TCP
@@ -844,7 +844,7 @@ namespace EVRANO
 					tcpRow[0].Address = tcp.Address;
 					tcpRow[0].Port = tcp.Port;
 				}
-				else if (rows[0].Protocol == 3 /*Udp*/)
+				else if (rows[0].Protocol == (byte)PortProtocol.Udp)
 				{
 					//
 					// UDP
@@ -1171,7 +1171,7 @@ namespace EVRANO
 		/// Same numbering as port names: the highest suffix among names starting with "Package "
 		/// plus one, and a suffix that does not parse stops the scan.
 		/// </summary>
-		public string NextDefaultPackagePackageName()
+		public string NextDefaultPackageName()
 		{
 			int index = 0;
 			try
@@ -1191,7 +1191,7 @@ namespace EVRANO
 			}
 			catch (Exception ex)
 			{
-				Trace.WriteLine("Configuration/NextDefaultPackagePackageName: " + ex.Message);
+				Trace.WriteLine("Configuration/NextDefaultPackageName: " + ex.Message);
 			}
 			return "Package " + (++index); // 1 = +1
 		}
@@ -1388,12 +1388,9 @@ namespace EVRANO
 		{
 			try
 			{
-				EVRANODataSet.PackageFieldRow packageFieldRow =
-					dsConfiguration.PackageField.AddPackageFieldRow(
+				return dsConfiguration.PackageField.AddPackageFieldRow(
 					field.Index, packageRow, field.Mask, field.Name,
-					(short)field.Mask.Length, (short)0/* default length = 0 (=Mask) */, field.Value);
-
-				return packageFieldRow;
+					(short)field.Mask.Length, 0/* default offset */, field.Value);
 			}
 			catch (Exception ex)
 			{
@@ -1406,10 +1403,7 @@ namespace EVRANO
 		{
 			try
 			{
-				EVRANODataSet.PackageFieldRow packageFieldRow =
-					dsConfiguration.PackageField.AddPackageFieldRow(-1, packageRow, "", "", 0, 0, "");
-
-				return packageFieldRow;
+				return dsConfiguration.PackageField.AddPackageFieldRow(-1, packageRow, "", "", 0, 0, "");
 			}
 			catch (Exception ex)
 			{
@@ -1430,10 +1424,7 @@ namespace EVRANO
 					(EVRANODataSet.PackageRow[])suiteRow.GetChildRows("PackageSuite_Package");
 				int index = rows == null ? 1 : (rows.Length + 1);
 				
-				EVRANODataSet.PackageRow packageRow =
-					dsConfiguration.Package.AddPackageRow(NextDefaultPackagePackageName(), suiteRow, (short)index, 0);
-
-				return packageRow;
+				return dsConfiguration.Package.AddPackageRow(NextDefaultPackageName(), suiteRow, (short)index, 0);
 			}
 			catch (Exception ex)
 			{
@@ -1446,10 +1437,7 @@ namespace EVRANO
 		{
 			try
 			{
-				EVRANODataSet.PackageMapRow packageMapRow =
-					dsConfiguration.PackageMap.AddPackageMapRow(rangeSetting.Row, -1, (byte)MappingType.Mapping);
-
-				return packageMapRow;
+				return dsConfiguration.PackageMap.AddPackageMapRow(rangeSetting.Row, -1, (byte)MappingType.Mapping);
 			}
 			catch (Exception ex)
 			{
@@ -1472,11 +1460,8 @@ namespace EVRANO
 				int position = currentSheet.CurrentRange.DataRangeLocation.ColumnIndex + index; 
 				string columnTitle = 
 					Globals.Document.GetCachedTitle(currentSheet.CurrentRange, position - 1);
-				EVRANODataSet.HeaderRow headerRow =
-					dsConfiguration.Header.AddHeaderRow(columnTitle, 25/*DefaultHeaderSize*/, 
+				return dsConfiguration.Header.AddHeaderRow(columnTitle, 25/*DefaultHeaderSize*/,
 					currentSheet.CurrentRange.Row, (short)(index + 1));
-
-				return headerRow;
 			}
 			catch (Exception ex)
 			{
@@ -1530,7 +1515,7 @@ namespace EVRANO
 				EVRANODataSet.PackageSuiteRow packageSuiteRow = 
 					dsConfiguration.PackageSuite.AddPackageSuiteRow(NextDefaultPackageSuiteName(), (byte)PackageType.Ascii);
 
-				dsConfiguration.Package.AddPackageRow(NextDefaultPackagePackageName(), packageSuiteRow, 1, 0);
+				dsConfiguration.Package.AddPackageRow(NextDefaultPackageName(), packageSuiteRow, 1, 0);
 
 				return new PackageSuiteSetting(packageSuiteRow);
 			}
@@ -1634,7 +1619,6 @@ namespace EVRANO
 		{
 			try
 			{
-				string name = "Key " + (keyRow.Index + 1);
 				EVRANODataSet.KeyRow newKeyRow = dsConfiguration.Key.AddKeyRow(keyRow.Name,
 					keyRow.Index, range.Row, keyRow.HotKey);
 
@@ -1673,9 +1657,9 @@ namespace EVRANO
 				// Remove Command
 				//
 				EVRANODataSet.CommandRow[] commands = keySetting.Row.GetCommandRows();
-				foreach (EVRANODataSet.CommandRow display in commands)
+				foreach (EVRANODataSet.CommandRow command in commands)
 				{
-					display.Delete();
+					command.Delete();
 				}
 
 				keySetting.Row.Delete();
@@ -2061,10 +2045,8 @@ namespace EVRANO
 		{
 			try
 			{
-				EVRANODataSet.MappingRow[] rows = (EVRANODataSet.MappingRow[])dsConfiguration.Mapping.Select(
+				return (EVRANODataSet.MappingRow[])dsConfiguration.Mapping.Select(
 					string.Format(@"HeaderID = {0}", headerRow.ID));
-
-				return rows;
 			}
 			catch (Exception ex)
 			{
@@ -2097,10 +2079,8 @@ namespace EVRANO
 					return null;
 				}
 
-				EVRANODataSet.CommandRow[] rows = (EVRANODataSet.CommandRow[])dsConfiguration.Command.Select(
+				return (EVRANODataSet.CommandRow[])dsConfiguration.Command.Select(
 					string.Format(@"KeyID in ({0})", builder.ToString()));
-
-				return rows;
 			}
 			catch (Exception ex)
 			{

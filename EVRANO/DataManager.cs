@@ -356,8 +356,8 @@ namespace EVRANO
             {
                 // Returning null on failure makes the grid show no dropdown and does not raise an
                 // error.
-                ArrayList headers = Globals.Configuration.GetPackageList();
-                return new TypeConverter.StandardValuesCollection(headers.ToArray());
+                ArrayList packages = Globals.Configuration.GetPackageList();
+                return new TypeConverter.StandardValuesCollection(packages.ToArray());
             }
             catch (System.Exception ex)
             {

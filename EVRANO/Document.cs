@@ -152,7 +152,7 @@ namespace EVRANO
 								if (mapping.Key == true)
 								{
 									// If this is a multiline data range, don't see it as an error
-									if (packagemap.Type == 0)
+									if (packagemap.Type == (int)MappingType.Mapping)
 									{
 										// Empty key value will be taken as a wrong data
 										if (fieldvalue == "")
@@ -438,8 +438,8 @@ namespace EVRANO
 				int cellIndex = 0;
 				// Worksheet columns are 1-based, so slot columnIndex - 1 holds the title. A column
 				// past TitleCount throws and ends the update.
-				int columnIndex = range.ColumIndex;
-				while (cellIndex < range.ColumCount)
+				int columnIndex = range.ColumnIndex;
+				while (cellIndex < range.ColumnCount)
 				{
 					if (cellIndex >= range.Cells.Count)
 						break;
@@ -526,7 +526,7 @@ namespace EVRANO
 
 				RangeSetting setting = (RangeSetting)eventargs[0];
 				UpdateRange range = (UpdateRange)eventargs[1];
-				bool flag = (bool)eventargs[2];		// Should remove redundant rows
+				bool removeTrailingRows = (bool)eventargs[2];		// Should remove redundant rows
 
 				// Retrieve data range table
 				DataTable table = this.GetTable(setting);
@@ -539,7 +539,7 @@ namespace EVRANO
 				// Gives a 1-based data column number, because the table names its columns a1/b1
 				// onward. For example, with the range at column 2, worksheet column 2 maps to
 				// "a1".
-				int tableColumnIndex = range.ColumIndex - setting.DataRangeLocation.ColumnIndex + 1;	// Set 1-st column, b1, as empty
+				int tableColumnIndex = range.ColumnIndex - setting.DataRangeLocation.ColumnIndex + 1;	// Set 1-st column, b1, as empty
 
 				int index = 0;				// Calculated cells offset in cell array
 
@@ -565,11 +565,11 @@ namespace EVRANO
 					float valueFloat = 0;
 
 					// Handle table columns
-					for (int colSeed = 0, tableColIndex = tableColumnIndex; colSeed < range.ColumCount && tableColIndex <= setting.Columns.Length; ++colSeed, ++tableColIndex)
+					for (int colSeed = 0, tableColIndex = tableColumnIndex; colSeed < range.ColumnCount && tableColIndex <= setting.Columns.Length; ++colSeed, ++tableColIndex)
 					{
 						// The cells are a flat, row-major list. For example, with 4 columns, row 2
 						// column 1 is at index 9.
-						index = rowSeed * range.ColumCount + colSeed;
+						index = rowSeed * range.ColumnCount + colSeed;
 						if (index >= range.Cells.Count)
 							break;
 
@@ -593,7 +593,7 @@ namespace EVRANO
 				}
 
 				// Remove remain rows, compute remain count because the tableRowIndex has been grown to where it is
-				if (flag)
+				if (removeTrailingRows)
 				{
 					// Removing at a fixed index moves the next row into place, so this loop clears
 					// everything after the last written row.
@@ -757,7 +757,7 @@ namespace EVRANO
 
 				builder.Append(this.FormatTitles(rangeSetting));
 
-				DataTable table = (DataTable)dsData.Tables[rangeSetting.ID.ToString()];
+				DataTable table = dsData.Tables[rangeSetting.ID.ToString()];
 				DataView view = this.GetDataView(table, rangeSetting, info);
 
 				// If data view is not available, stop formatting
@@ -941,7 +941,7 @@ namespace EVRANO
 				builder.Append(this.FormatTitles(rangeSetting));
 
 				// Retrieve data table
-				DataTable table = (DataTable)dsData.Tables[rangeSetting.ID.ToString()];
+				DataTable table = dsData.Tables[rangeSetting.ID.ToString()];
 				DataView view = this.GetDataView(table, rangeSetting, info);
 				if (view == null)
 				{
@@ -1177,7 +1177,7 @@ namespace EVRANO
 		/// <summary>
 		/// Starting column index of the range.
 		/// </summary>
-		internal int ColumIndex
+		internal int ColumnIndex
 		{
 			get { return columnIndex; }
 			set { columnIndex = value; }
@@ -1195,7 +1195,7 @@ namespace EVRANO
 		/// <summary>
 		/// Column count of the range.
 		/// </summary>
-		internal int ColumCount
+		internal int ColumnCount
 		{
 			get { return columnCount; }
 			set { columnCount = value; }

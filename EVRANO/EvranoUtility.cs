@@ -84,29 +84,29 @@ namespace EVRANO
 				gColumn = m.Groups[1];
 				gRow = m.Groups[2];
 
-				string s1 = gColumn.ToString();
-				string s2 = gRow.ToString();
+				string columnLabel = gColumn.ToString();
+				string rowLabel = gRow.ToString();
 
 				// Letters of three or more are refused before LabelToIndex is called, so the -1
 				// result of LabelToIndex never reaches the caller through this path.
-				if (s1.Length > 2)
+				if (columnLabel.Length > 2)
 				{
 					// error excel range
 					return false;
 				}
-				else if (s1.Length == 2)
+				else if (columnLabel.Length == 2)
 				{
-					if (s1[0] > 'I' || (s1[0] == 'I' && s1[1] > 'V'))
+					if (columnLabel[0] > 'I' || (columnLabel[0] == 'I' && columnLabel[1] > 'V'))
 					{
 						// error excel range
 						return false;
 					}
 				}
 
-				columnIndex = EvranoUtility.LabelToIndex(s1);
+				columnIndex = EvranoUtility.LabelToIndex(columnLabel);
 				// A row too long for an int makes Parse throw, and the catch below turns that into
 				// a false result.
-				rowIndex = int.Parse(s2);
+				rowIndex = int.Parse(rowLabel);
 			}
 			catch (Exception ex)
 			{
@@ -173,9 +173,9 @@ namespace EVRANO
 						// blocks are written.
 						switch (cmdRow.Type)
 						{
-							case 10002:
-							case 10001:
-							case 10003:
+							case (int)CommandType.Scrolling:
+							case (int)CommandType.Paging:
+							case (int)CommandType.Grouping:
 								if (cmdRow.RecordCount > maxRows)
 								{
 									maxRows = cmdRow.RecordCount;

@@ -15,19 +15,19 @@ namespace EVRANO
     /// <summary>
     /// Holds the bytes exactly as received; the array is stored as given, not copied.
     /// </summary>
-    public byte[] Buffer2
+    public byte[] Buffer
     {
       get
       {
-        return _buffer2;
+        return _buffer;
       }
       set
       {
-        _buffer2 = value;
+        _buffer = value;
       }
     }
     /// <summary>
-    /// Count of bytes in the buffer that are meaningful, which may be less than Buffer2.Length.
+    /// Count of bytes in the buffer that are meaningful, which may be less than Buffer.Length.
     /// </summary>
     public int Size
     {
@@ -42,10 +42,10 @@ namespace EVRANO
     }
     public RawPackage(byte[] data, int size)
     {
-      _buffer2 = data;
+      _buffer = data;
       _size = size;
     }
-    private byte[] _buffer2;
+    private byte[] _buffer;
     private int _size;
   }
 
@@ -175,7 +175,7 @@ namespace EVRANO
             return null;
           }
           RTD.ErtdCommands command = (RTD.ErtdCommands)commandValue;
-          System.Text.StringBuilder LOD = new System.Text.StringBuilder();
+          System.Text.StringBuilder parsedText = new System.Text.StringBuilder();
 
           //Basic command parsing, mostly just gathering the field values for later use
           if(command == RTD.ErtdCommands.SetTextData || command == RTD.ErtdCommands.RequestTextData || command == RTD.ErtdCommands.SetTextDataExtended) //4, 12, 101
@@ -198,14 +198,14 @@ namespace EVRANO
               stream.Read(data,0,fieldRow.Length);
               string text = System.Text.Encoding.ASCII.GetString(data);
               fieldRow.Value = text;
-              LOD.Append(text);
+              parsedText.Append(text);
               totlen += fieldRow.Length;
             }
           }
-          // LOD holds only the text parsed above, so other commands log an empty string but still
+          // parsedText holds only the text parsed above, so other commands log an empty string but still
           // dispatch the package.
           if (DataInput.MonitorStream != null)
-            DataInput.MonitorStream(agent.Transport, System.DateTime.Now, LOD.ToString());
+            DataInput.MonitorStream(agent.Transport, System.DateTime.Now, parsedText.ToString());
           DataInput.DispatchPackage(rows[0].ID);
         }
         else

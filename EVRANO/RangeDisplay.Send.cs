@@ -68,8 +68,8 @@ namespace EVRANO
         {
             try
             {
-                KeySetting configKeyRow = Globals.Configuration.GetKey(keyID);
-                foreach (CommandSetting command in configKeyRow.Script.Commands)
+                KeySetting key = Globals.Configuration.GetKey(keyID);
+                foreach (CommandSetting command in key.Script.Commands)
                 {
                     if (command != null && command.Row != null)
                     {

@@ -74,13 +74,13 @@ namespace EVRANO
         /// </summary>
         private void StartProc(object data)
         {
-            RangeDisplay ass = (RangeDisplay)data;
+            RangeDisplay display = (RangeDisplay)data;
             while (true)
             {
                 try
                 {
                     // The event stays set after being seen, so every loop ends; Start clears it.
-                    if (ass.stopEvent.WaitOne(0, true))
+                    if (display.stopEvent.WaitOne(0, true))
                     {
                         break;
                     }
@@ -104,7 +104,7 @@ namespace EVRANO
 
                             // The one second wait happens while holding the lock, so button
                             // handlers that change the senders wait until it ends.
-                            if (ass.stopEvent.WaitOne(1000, true))
+                            if (display.stopEvent.WaitOne(1000, true))
                             {
                                 break;
                             }
@@ -118,7 +118,7 @@ namespace EVRANO
                     }
                     else
                     {
-                        if (ass.stopEvent.WaitOne(1000, true))
+                        if (display.stopEvent.WaitOne(1000, true))
                         {
                             break;
                         }

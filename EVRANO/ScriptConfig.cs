@@ -279,7 +279,7 @@ namespace EVRANO
                 // A changed Type needs a setting object of the matching class. The row is rebuilt
                 // into one and put in place of the old object in settings, in the item Tag and in
                 // the grid, so the grid shows the new type's properties.
-                if (cmdSetting.OrginalType != cmdSetting.Type)
+                if (cmdSetting.OriginalType != cmdSetting.Type)
                 {
                     int index = listViewCmds.SelectedIndices[0];
 

@@ -71,12 +71,12 @@ namespace EVRANO
             {
                 StringBuilder sb = new StringBuilder();
 
-                if (command.Row.HeaderID1 != -1 && command.Row.Sort1 != 0)
+                if (command.Row.HeaderID1 != -1 && command.Row.Sort1 != (byte)SortOrder.None)
                 {
                     EVRANODataSet.HeaderRow hr1 = Globals.Configuration.GetHeaderRow(command.Row.HeaderID1);
                     string orderKey = hr1.Index.ToString();
                     string order = string.Empty;
-                    if (command.Row.Sort1 == 2)
+                    if (command.Row.Sort1 == (byte)SortOrder.Desc)
                     {
                         order = "DESC";
                     }
@@ -90,7 +90,7 @@ namespace EVRANO
                     sb.Append(order);
                 }
 
-                if (command.Row.HeaderID2 != -1 && command.Row.Sort2 != 0)
+                if (command.Row.HeaderID2 != -1 && command.Row.Sort2 != (byte)SortOrder.None)
                 {
                     EVRANODataSet.HeaderRow hr2 = Globals.Configuration.GetHeaderRow(command.Row.HeaderID2);
                     string orderKey = hr2.Index.ToString();
@@ -101,7 +101,7 @@ namespace EVRANO
                         sb.Append(",");
                     }
                     string order = string.Empty;
-                    if (command.Row.Sort2 == 2)
+                    if (command.Row.Sort2 == (byte)SortOrder.Desc)
                     {
                         order = "DESC";
                     }
@@ -115,7 +115,7 @@ namespace EVRANO
                     sb.Append(order);
                 }
 
-                if (command.Row.HeaderID3 != -1 && command.Row.Sort3 != 0)
+                if (command.Row.HeaderID3 != -1 && command.Row.Sort3 != (byte)SortOrder.None)
                 {
                     EVRANODataSet.HeaderRow hr3 = Globals.Configuration.GetHeaderRow(command.Row.HeaderID3);
                     string orderKey = hr3.Index.ToString();
@@ -124,7 +124,7 @@ namespace EVRANO
                         sb.Append(",");
                     }
                     string order = string.Empty;
-                    if (command.Row.Sort3 == 2)
+                    if (command.Row.Sort3 == (byte)SortOrder.Desc)
                     {
                         order = "DESC";
                     }

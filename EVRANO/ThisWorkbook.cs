@@ -63,8 +63,8 @@ namespace EVRANO
                     UpdateRange range = new UpdateRange(ss.CurrentRange, true);
 
                     //Refresh the cells
-                    range.ColumIndex = 1;
-                    range.ColumCount = Globals.Document.TitleCount;
+                    range.ColumnIndex = 1;
+                    range.ColumnCount = Globals.Document.TitleCount;
                     RefreshTitleRegion(ss.CurrentRange, range);
 
                     //Refresh the cell data
@@ -87,14 +87,14 @@ namespace EVRANO
             {
                 // The button Tag holds the key id as a number string; int.Parse throws on anything
                 // else, and the catch logs it.
-                KeySetting tagValue = Globals.Configuration.GetKey(
+                KeySetting key = Globals.Configuration.GetKey(
                     int.Parse(Ctrl.Tag));
-                if (tagValue == null)
+                if (key == null)
                 {
                     return;
                 }
 
-                Globals.DisplayManager.Button_Click(tagValue);
+                Globals.DisplayManager.Button_Click(key);
             }
             catch (Exception ex)
             {
@@ -461,7 +461,7 @@ namespace EVRANO
                 }
                 // The title region is one row. RetrieveCellTexts fills one entry per column of
                 // range.
-                List<string> subcells = new List<string>(range.ColumCount);
+                List<string> subcells = new List<string>(range.ColumnCount);
                 RetrieveCellTexts(worksheet, setting, range,
                     range.RowIndex, ref subcells);
                 range.Cells = subcells;
@@ -495,7 +495,7 @@ namespace EVRANO
                 // data range moves down one row.
                 if (range.RowIndex == setting.DataRangeLocation.RowIndex)
                 {//Excel Title rows
-                    List<string> subcells = new List<string>(range.ColumCount);
+                    List<string> subcells = new List<string>(range.ColumnCount);
                     RetrieveCellTexts(worksheet, setting, range,
                          range.RowIndex, ref subcells);
 
@@ -503,7 +503,7 @@ namespace EVRANO
                     //moves on to the data rows below
                     System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(
                         Globals.Document.UpdateTitle), new object[] { setting, new UpdateRange(
-                        range.RowIndex, range.ColumIndex, 1, range.ColumCount, subcells) });
+                        range.RowIndex, range.ColumnIndex, 1, range.ColumnCount, subcells) });
 
                     //Move to row of data
                     range.RowIndex++;
@@ -517,7 +517,7 @@ namespace EVRANO
                 // inside this loop.
                 for (int iRow = range.RowIndex, count = 0; ; )
                 {
-                    List<string> rowValues = new List<string>(range.ColumCount);
+                    List<string> rowValues = new List<string>(range.ColumnCount);
                     bool bEmptyRow = RetrieveCellTexts(worksheet, setting, range,
                          iRow, ref rowValues);
                     // An empty row ends an open-ended range (RowCount -1). The title row is never
@@ -555,19 +555,19 @@ namespace EVRANO
                         {
                             continue;
                         }
-                        UpdateRange range2 = new UpdateRange();
-                        range2.RowIndex = iRow;
-                        // range2 takes the unread tail. Example: 10 rows requested from row 5 and
-                        // a split at iRow 8 gives range2 rows 8 to 14 (7 rows), and range keeps
+                        UpdateRange remainingRange = new UpdateRange();
+                        remainingRange.RowIndex = iRow;
+                        // remainingRange takes the unread tail. Example: 10 rows requested from row 5 and
+                        // a split at iRow 8 gives remainingRange rows 8 to 14 (7 rows), and range keeps
                         // rows 5 to 7 (3 rows).
-                        range2.RowCount = range.RowCount - (iRow - range.RowIndex);
-                        range2.ColumCount = range.ColumCount;
-                        range2.ColumIndex = range.ColumIndex;
+                        remainingRange.RowCount = range.RowCount - (iRow - range.RowIndex);
+                        remainingRange.ColumnCount = range.ColumnCount;
+                        remainingRange.ColumnIndex = range.ColumnIndex;
                         range.RowCount = iRow - range.RowIndex;
-                        Globals.MessageDispatcher.DispatchRefreshDataMessage2Excel(setting, range2);
+                        Globals.MessageDispatcher.DispatchRefreshDataMessage2Excel(setting, remainingRange);
                     }
                     // Reached when the requested rows are all read, or after the tail was handed
-                    // to range2.
+                    // to remainingRange.
                     break;
                 }
                 range.Cells = tmpSubcells;
@@ -602,7 +602,7 @@ namespace EVRANO
             try
             {
                 //Current columns
-                for (int i = 0, iCol = range.ColumIndex; i < range.ColumCount; i++)
+                for (int i = 0, iCol = range.ColumnIndex; i < range.ColumnCount; i++)
                 {
                     Range cell = (Range)sheet.Cells[rowIndex, iCol];
                     // Cells with no value still add an empty string, so the list keeps one entry
@@ -629,8 +629,8 @@ namespace EVRANO
 
                 // The requested columns already are the full data range, so there is nothing more
                 // to check.
-                if ((setting.DataRangeLocation.ColumnIndex == range.ColumIndex) &&
-                    (setting.ColumnCount == range.ColumCount))
+                if ((setting.DataRangeLocation.ColumnIndex == range.ColumnIndex) &&
+                    (setting.ColumnCount == range.ColumnCount))
                 {
                     return empty;
                 }
@@ -959,15 +959,15 @@ namespace EVRANO
                     // it counts. A plain value 4 gives "4" and "4", so it does not.
                     if (value != formula)
                     {
-                        range.ColumCount++;
-                        // A ColumIndex of 0 marks that no formula run has started yet; sheet
+                        range.ColumnCount++;
+                        // A ColumnIndex of 0 marks that no formula run has started yet; sheet
                         // columns are 1-based.
-                        if (range.ColumIndex == 0)
+                        if (range.ColumnIndex == 0)
                         {
-                            range.ColumIndex = iCol;
+                            range.ColumnIndex = iCol;
                         }
                     }
-                    else if (range.ColumIndex > 0)
+                    else if (range.ColumnIndex > 0)
                     {
                         // The run ended on a non-formula column. It is sent, and a fresh range is
                         // started for the next run.
@@ -979,7 +979,7 @@ namespace EVRANO
                     iCol++;
                 }
                 // Sends a run that reaches the last column of the data range.
-                if (range.ColumIndex > 0)
+                if (range.ColumnIndex > 0)
                 {
                     Globals.MessageDispatcher.DispatchRefreshDataMessage2Excel(setting, range);
                 }
@@ -1039,16 +1039,16 @@ namespace EVRANO
 
                // Target.Row and Target.Rows.Count describe the edited block; this line sets both
                // the working values and the data range defaults in one go. Example: an edit
-               // covering rows 5 to 7 gives index 5 and nRows 3.
+               // covering rows 5 to 7 gives rowIndex 5 and nRows 3.
                int  nRows = data.RowCount = Target.Rows.Count;
-                int index = data.RowIndex = Target.Row;
+                int rowIndex = data.RowIndex = Target.Row;
 
                 
 
                 //If update occur on the range of titles and data
                 if (Target.Row <= rangeSetting.DataRangeLocation.RowIndex)
                 {
-                    index = rangeSetting.DataRangeLocation.RowIndex;
+                    rowIndex = rangeSetting.DataRangeLocation.RowIndex;
                     // Drops the rows of the edit that lie above the title row. Example: title row
                     // 4 and an edit starting at row 2 with 5 rows gives 5 - (4 - 2) = 3 rows from
                     // the title row down.
@@ -1060,10 +1060,10 @@ namespace EVRANO
                     title = new UpdateRange();
                     title.RowIndex = rangeSetting.DataRangeLocation.RowIndex;
                     title.RowCount = 1;
-                    title.ColumIndex = Target.Column;
-                    title.ColumCount = Target.Columns.Count;
+                    title.ColumnIndex = Target.Column;
+                    title.ColumnCount = Target.Columns.Count;
 
-                    data.RowIndex = index + 1;
+                    data.RowIndex = rowIndex + 1;
                     // The title row is one of the nRows, so the data part starts one row lower and
                     // is one row shorter. Example: nRows 3 gives a data range of 2 rows.
                     data.RowCount = nRows - 1;
@@ -1101,21 +1101,21 @@ namespace EVRANO
                     if ((rangeSetting.RowCount == -1) && (data.RowIndex ==
                         (rangeSetting.DataRangeLocation.RowIndex + dataRowCount + 1)))
                     {
-                        data.ColumIndex = rangeSetting.DataRangeLocation.ColumnIndex;
-                        data.ColumCount = rangeSetting.ColumnCount;
+                        data.ColumnIndex = rangeSetting.DataRangeLocation.ColumnIndex;
+                        data.ColumnCount = rangeSetting.ColumnCount;
                         data.RowCount = 1000;
                     }
                 }
 
                 // These two assignments replace any column values set in the append branch above,
                 // so the column span always starts from Target.
-                int index2 = data.ColumIndex = Target.Column;
-                int nCols = data.ColumCount = Target.Columns.Count;
+                int columnIndex = data.ColumnIndex = Target.Column;
+                int nCols = data.ColumnCount = Target.Columns.Count;
 
                 //Within the range of headers
                 if (Target.Column < rangeSetting.DataRangeLocation.ColumnIndex)
                 {
-                    index2 = rangeSetting.DataRangeLocation.ColumnIndex;
+                    columnIndex = rangeSetting.DataRangeLocation.ColumnIndex;
                     // Drops the columns of the edit that lie left of the data range. Example: data
                     // starting at column 3 and an edit of 4 columns from column 1 gives 4 - (3 -
                     // 1) = 2 columns.
@@ -1129,24 +1129,24 @@ namespace EVRANO
                     }
 
                     //Must readjust it
-                    data.ColumIndex = index2;
-                    data.ColumCount = nCols;
-                    if ((index2 + nCols) > (rangeSetting.DataRangeLocation.ColumnIndex +
+                    data.ColumnIndex = columnIndex;
+                    data.ColumnCount = nCols;
+                    if ((columnIndex + nCols) > (rangeSetting.DataRangeLocation.ColumnIndex +
                         rangeSetting.ColumnCount))
                     {
-                        data.ColumCount = rangeSetting.ColumnCount;
+                        data.ColumnCount = rangeSetting.ColumnCount;
                     }
                 }
                 else if (Target.Column >= (rangeSetting.DataRangeLocation.ColumnIndex + rangeSetting.Columns.Length))
                 {
                     return title != null ? new UpdateRange[] { title, null } : null;
                 }
-                else if ((index2 + nCols) > (rangeSetting.DataRangeLocation.ColumnIndex +
+                else if ((columnIndex + nCols) > (rangeSetting.DataRangeLocation.ColumnIndex +
                         rangeSetting.ColumnCount))
                 {
                     // The edit is cut at the range's right edge.
-                    data.ColumCount = rangeSetting.DataRangeLocation.ColumnIndex +
-                        rangeSetting.ColumnCount - index2;
+                    data.ColumnCount = rangeSetting.DataRangeLocation.ColumnIndex +
+                        rangeSetting.ColumnCount - columnIndex;
                 }
                 // The result always has two slots: title (or null) and data.
                 // ThisWorkbook_SheetChange rejects any array of a different length.
@@ -1211,7 +1211,7 @@ namespace EVRANO
                 // Starts the countdown that ProgressChanges runs down, so the message stays for
                 // 100 timer ticks and is then cleared.
                 this.count = 100;
-                this.Application.StatusBar = (object)message;
+                this.Application.StatusBar = message;
             }
             catch (Exception ex)
             {

@@ -10,7 +10,7 @@ namespace EVRANO
     /// Represents Venus sequence information for data exchanging between Venus and UI components
     /// </summary>
     /// <remarks>This class should be lightweight for ensuring performance</remarks>
-    [TypeConverter(typeof(VenousInfoConverter))]
+    [TypeConverter(typeof(VenusInfoConverter))]
     internal class VenusInfo
     {
         /// <summary>
@@ -133,7 +133,7 @@ namespace EVRANO
     /// Allows users to change expandable object that representing
     /// Venus command data to VenusInfo data type.
     /// </summary>
-    internal class VenousInfoConverter : ExpandableObjectConverter
+    internal class VenusInfoConverter : ExpandableObjectConverter
     {
         /// <summary>
         /// Ignores value and destType, so the collapsed grid entry always shows this fixed label.
