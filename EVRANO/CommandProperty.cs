@@ -623,7 +623,7 @@ namespace EVRANO
 
                 // int.Parse overflows on very long digit runs. The catch below turns that into a
                 // null result.
-                return Globals.Configuration.GetHeaderRow(Globals.CurrentKeyEditingRange.ID, int.Parse(gp.Value.ToString()));
+                return Globals.Configuration.GetHeaderRow(Globals.CurrentKeyEditingRange.ID, int.Parse(gp.Value));
             }
             catch (Exception ex)
             {
@@ -643,14 +643,14 @@ namespace EVRANO
             {
                 if (_row != null)
                 {
-                    EVRANODataSet.HeaderRow evrano = Globals.Configuration.GetHeaderRow(_row.HeaderID1);
+                    EVRANODataSet.HeaderRow headerRow = Globals.Configuration.GetHeaderRow(_row.HeaderID1);
 
-                    if (evrano != null)
+                    if (headerRow != null)
                     {
                         // Written without a space before the parenthesis, while
                         // HeaderSortConverter lists entries with one. The regex accepts both
                         // forms.
-                        return string.Format("{0}({1})", evrano.Name, evrano.Index);
+                        return string.Format("{0}({1})", headerRow.Name, headerRow.Index);
                     }
                 }
 
@@ -660,11 +660,11 @@ namespace EVRANO
             {
                 if (_row != null)
                 {
-                    EVRANODataSet.HeaderRow evrano = GetHeaderRow(value);
+                    EVRANODataSet.HeaderRow headerRow = GetHeaderRow(value);
 
-                    if (evrano != null)
+                    if (headerRow != null)
                     {
-                        _row.HeaderID1 = evrano.ID;
+                        _row.HeaderID1 = headerRow.ID;
                     }
                     else
                     {
@@ -703,11 +703,11 @@ namespace EVRANO
             {
                 if (_row != null)
                 {
-                    EVRANODataSet.HeaderRow evrano = Globals.Configuration.GetHeaderRow(_row.HeaderID2);
+                    EVRANODataSet.HeaderRow headerRow = Globals.Configuration.GetHeaderRow(_row.HeaderID2);
 
-                    if (evrano != null)
+                    if (headerRow != null)
                     {
-                        return string.Format("{0}({1})", evrano.Name, evrano.Index);
+                        return string.Format("{0}({1})", headerRow.Name, headerRow.Index);
                     }
                 }
 
@@ -718,11 +718,11 @@ namespace EVRANO
                 if (_row != null)
                 {
                     // Same resolution rule as FirstSort, so unmatched text clears this slot.
-                    EVRANODataSet.HeaderRow evrano = GetHeaderRow(value);
+                    EVRANODataSet.HeaderRow headerRow = GetHeaderRow(value);
 
-                    if (evrano != null)
+                    if (headerRow != null)
                     {
-                        _row.HeaderID2 = evrano.ID;
+                        _row.HeaderID2 = headerRow.ID;
                     }
                     else
                     {
@@ -758,11 +758,11 @@ namespace EVRANO
             {
                 if (_row != null)
                 {
-                    EVRANODataSet.HeaderRow evrano = Globals.Configuration.GetHeaderRow(_row.HeaderID3);
+                    EVRANODataSet.HeaderRow headerRow = Globals.Configuration.GetHeaderRow(_row.HeaderID3);
 
-                    if (evrano != null)
+                    if (headerRow != null)
                     {
-                        return string.Format("{0}({1})", evrano.Name, evrano.Index);
+                        return string.Format("{0}({1})", headerRow.Name, headerRow.Index);
                     }
                 }
 
@@ -773,11 +773,11 @@ namespace EVRANO
                 if (_row != null)
                 {
                     // Same resolution rule as FirstSort, so unmatched text clears this slot.
-                    EVRANODataSet.HeaderRow evrano = GetHeaderRow(value);
+                    EVRANODataSet.HeaderRow headerRow = GetHeaderRow(value);
 
-                    if (evrano != null)
+                    if (headerRow != null)
                     {
-                        _row.HeaderID3 = evrano.ID;
+                        _row.HeaderID3 = headerRow.ID;
                     }
                     else
                     {
@@ -842,7 +842,7 @@ namespace EVRANO
         {
             try
             {
-                List<string> al = new List<string>();
+                List<string> titles = new List<string>();
 
                 // With no current editing range, this throws. The catch then returns null and no
                 // list is offered.
@@ -850,10 +850,10 @@ namespace EVRANO
                 {
                     // The index shown here is what GetHeaderRow later pulls back out of the chosen
                     // text.
-                    al.Add(string.Format("{0} ({1})", hd.Title, hd.Index));
+                    titles.Add(string.Format("{0} ({1})", hd.Title, hd.Index));
                 }
 
-                return new StandardValuesCollection(al.ToArray());
+                return new StandardValuesCollection(titles.ToArray());
             }
             catch (Exception ex)
             {

@@ -433,18 +433,18 @@ namespace EVRANO
             // No range is chosen yet, so there is nowhere to import keys to.
             if (Globals.CurrentKeyEditingRange == null) return;
 
-            List<string> strArray = new List<string>();
+            List<string> rangeNames = new List<string>();
             foreach (EVRANO.General.SheetSetting sheetSetting in Globals.Configuration.SheetSettings.Values)
             {
                 foreach (RangeSetting rangeSetting in sheetSetting.Ranges)
                 {
                     // The range being edited is left out of the import choices.
                     if (Globals.CurrentKeyEditingRange.ID!=rangeSetting.ID)
-                        strArray.Add(sheetSetting.Name + " - " + rangeSetting.Name);
+                        rangeNames.Add(sheetSetting.Name + " - " + rangeSetting.Name);
                 }
             }
 
-            using (ValuePicker pkr = new ValuePicker(strArray.ToArray()))
+            using (ValuePicker pkr = new ValuePicker(rangeNames.ToArray()))
                 if (pkr.ShowDialog() == DialogResult.OK)
                 {
                     // Same "Sheet - Range" parsing as the range list; a picked name containing '-'

@@ -224,17 +224,17 @@ namespace EVRANO
                 
                 using (StreamReader sr = info.OpenText())
                 {
-                    bool header_started = false;
+                    bool fieldsStarted = false;
                     string line = "";
                     while ((line = sr.ReadLine()) != null)
                     {
-                        if (!header_started)
+                        if (!fieldsStarted)
                         {
                             // This test is case-sensitive, unlike the regexes, so a line starting
                             // with "[field" stays in the header.
                             if (line.StartsWith("[FIELD"))
                             {
-                                header_started = true;
+                                fieldsStarted = true;
                                 data.Append(line);
                                 data.Append("|");
                             }
@@ -257,8 +257,7 @@ namespace EVRANO
                 // From here fields stays null until the header matches. Without a
                 // DESCRIPTION/NUMFIELDS match, the first field throws NullReferenceException,
                 // which the catch traces.
-                if (fields != null)
-                    fields = null;
+                fields = null;
                 // Populate the new rows
                 Match match = packageRegex.Match(header.ToString());
                 if (match.Success)
@@ -412,8 +411,7 @@ namespace EVRANO
             collection.Add(new FileInfoDescriptor());
             // Convert the list of PropertyDescriptors to a collection that the
             // ICustomTypeDescriptor can use, and return it.
-            PropertyDescriptor[] pdArray = collection.ToArray();
-            return new PropertyDescriptorCollection(pdArray);
+            return new PropertyDescriptorCollection(collection.ToArray());
         }
         /// <summary>
         /// Returns the properties for this instance of a component.

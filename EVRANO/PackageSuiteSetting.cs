@@ -115,7 +115,7 @@ namespace EVRANO
         /// Gets/sets the collection of the package instances.
         /// </summary>
         [Category("General"),
-         DefaultValue("Package Collection..."),
+         DefaultValue(CollectionLabels.PackageCollectionLabel),
          Description("An input data source may deliver multiple types of packages. This is the list of the package types in the suite."),
          TypeConverter(typeof(PackageArrayConverter))]
         public PackageSetting[] Packages

@@ -62,8 +62,7 @@ namespace EVRANO
         public override TypeConverter.StandardValuesCollection GetStandardValues( ITypeDescriptorContext context )
         {
             try {
-                TypeConverter.StandardValuesCollection valuesCollection = new TypeConverter.StandardValuesCollection( values );
-                return valuesCollection;
+                return new TypeConverter.StandardValuesCollection( values );
             } catch ( Exception e ) {
                 System.Diagnostics.Trace.WriteLine("PortDataFormatConverter/GetStandardValues: " +  e.Message);
             }
@@ -91,25 +90,25 @@ namespace EVRANO
                 if (value.GetType() == typeof(string)) 
                 {
 
-                    PortDataFormat port = PortDataFormat.ERTD;
+                    PortDataFormat format = PortDataFormat.ERTD;
 
                     // Any string other than the exact CUSTOM name, including an empty or
                     // misspelled one, falls through to ERTD rather than failing. The match is
                     // case-sensitive against the enum name.
                     if (PortDataFormat.CUSTOM.ToString() == (string)value)
                     {
-                        port = PortDataFormat.CUSTOM;
+                        format = PortDataFormat.CUSTOM;
                     } 
 
                     // The converter instance keeps its own list, so a value accepted here is added
                     // to the drop-down it offers later. Sorting keeps the list in enum order.
-                    if (!values.Contains(port))
+                    if (!values.Contains(format))
                     {
-                        values.Add(port);
+                        values.Add(format);
                         values.Sort();
                     }
                     
-                    return port;
+                    return format;
                 }
 
                 return base.ConvertFrom(context, culture, value);
@@ -395,8 +394,7 @@ namespace EVRANO
         public override TypeConverter.StandardValuesCollection GetStandardValues( ITypeDescriptorContext context )
         {
             try {
-                TypeConverter.StandardValuesCollection valuesCollection = new TypeConverter.StandardValuesCollection( values );
-                return valuesCollection;
+                return new TypeConverter.StandardValuesCollection( values );
             } catch ( Exception e ) {
                 System.Diagnostics.Trace.WriteLine("PortConverter/GetStandardValues: " +  e.Message);
             }
@@ -464,8 +462,7 @@ namespace EVRANO
         public override TypeConverter.StandardValuesCollection GetStandardValues( ITypeDescriptorContext context )
         {
             try {
-                TypeConverter.StandardValuesCollection valuesCollection = new TypeConverter.StandardValuesCollection( values );
-                return valuesCollection;
+                return new TypeConverter.StandardValuesCollection( values );
             } catch ( Exception e ) {
                 System.Diagnostics.Trace.WriteLine("BaudRateConverter/GetStandardValues: " +  e.Message);
             }
@@ -564,14 +561,12 @@ namespace EVRANO
             {
                 // A new array is built each time the list is requested. Values are plain strings,
                 // so they are compared as text by whatever reads Parity.
-                TypeConverter.StandardValuesCollection valuesCollection = 
-                    new TypeConverter.StandardValuesCollection( new string[]
+                return new TypeConverter.StandardValuesCollection( new string[]
                     {
                         "None",
                         "Even",
                         "Odd",
                     } );
-                return valuesCollection;
             }
             catch ( Exception e )
             {
@@ -606,13 +601,11 @@ namespace EVRANO
         {
             try
             {
-                TypeConverter.StandardValuesCollection valuesCollection = 
-                    new TypeConverter.StandardValuesCollection(new string[]
+                return new TypeConverter.StandardValuesCollection(new string[]
                     {
                         "8 Bits",
                         "7 Bits",
                     });
-                return valuesCollection;
             }
             catch (Exception e)
             {

@@ -164,8 +164,7 @@ namespace EVRANO
         {
             try
             {
-                TypeConverter.StandardValuesCollection values = new System.ComponentModel.TypeConverter.StandardValuesCollection(this.values);
-                return values;
+                return new TypeConverter.StandardValuesCollection(values);
             }
             catch (System.Exception ex)
             {
@@ -253,8 +252,7 @@ namespace EVRANO
         {
             try
             {
-                TypeConverter.StandardValuesCollection values = new System.ComponentModel.TypeConverter.StandardValuesCollection(this.values);
-                return values;
+                return new TypeConverter.StandardValuesCollection(values);
             }
             catch (System.Exception ex)
             {

@@ -109,7 +109,7 @@ namespace EVRANO.General
                 }
                 // Without a stored row this reports -1, the value meaning the first empty row ends
                 // the data part.
-                return (short)-1;
+                return -1;
             }
             set
             {
@@ -188,9 +188,9 @@ namespace EVRANO.General
                 // Columns are renumbered from 1 in array order, e.g. three columns get indexes 1,
                 // 2, 3.
                 short i = 0;
-                foreach (Header e in headers)
+                foreach (Header header in headers)
                 {
-                    e.Index = ++i;
+                    header.Index = ++i;
                 }
                 // The input mapping is updated after renumbering so it sees the final column
                 // indexes.

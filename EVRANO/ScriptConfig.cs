@@ -81,12 +81,12 @@ namespace EVRANO
                 // ScriptConfig_Load reads it rather than taking a parameter.
                 ScriptConfig.Script = script;
 
-                ScriptConfig findConfig = new ScriptConfig();
+                ScriptConfig config = new ScriptConfig();
                 // True only when OK sets DialogResult. Cancel's plain Close on a modal form gives
                 // Cancel, and any exception gives false.
-                result = findConfig.ShowDialog() == DialogResult.OK;
+                result = config.ShowDialog() == DialogResult.OK;
                 // A closed modal form stays until disposed.
-                findConfig.Dispose();
+                config.Dispose();
 
                 script = ScriptConfig.Script;
             }

@@ -126,14 +126,14 @@ namespace EVRANO
         {
             try
             {
-                formAbout About = new formAbout();
-                About.Title = Resources.ApplicationName;
-                About.Version = Resources.ApplicationVersion;
+                formAbout about = new formAbout();
+                about.Title = Resources.ApplicationName;
+                about.Version = Resources.ApplicationVersion;
                 // The about box reads its text from a file in the workbook's folder.
-                About.FilePath = Globals.ThisWorkbook.Path + "\\IxvaVan.rtf";
+                about.FilePath = Globals.ThisWorkbook.Path + "\\IxvaVan.rtf";
                 // The about box is modal, while the other windows open modeless, with a new
                 // instance on each click.
-                About.ShowDialog();
+                about.ShowDialog();
 
             }
             catch (Exception ex)
@@ -146,8 +146,8 @@ namespace EVRANO
         {
             try
             {
-                RtdPackage port = new RtdPackage();
-                port.Show();
+                RtdPackage package = new RtdPackage();
+                package.Show();
             }
             catch (Exception ex)
             {
