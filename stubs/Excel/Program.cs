@@ -296,6 +296,13 @@ namespace Microsoft.Office.Interop.Excel
             refresh.Interval = 200;
             refresh.Tick += delegate
             {
+                // The timer runs on after the window has closed: under Mono the quit that the
+                // closing window posts can be lost while its handle is destroyed, and a tick
+                // wakes the message loop, which then ends itself.
+                if (IsDisposed)
+                {
+                    return;
+                }
                 if (closing)
                 {
                     Close();
@@ -328,7 +335,6 @@ namespace Microsoft.Office.Interop.Excel
 
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
-            refresh.Stop();
             if (customization != null)
             {
                 customization.OnShutdown();
