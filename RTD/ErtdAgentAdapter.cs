@@ -23,17 +23,17 @@ namespace RTD
     public class ErtdAgentAdapter : IAgentProtocolAdapter
     {
         #region Private Members
-        private const byte SYN = (byte)0x16;
-        private const byte SOH = (byte)0x01;
-        private const byte ETB = (byte)0x17;
-        private const byte EOT = (byte)0x04;
+        private const byte SYN = 0x16;
+        private const byte SOH = 0x01;
+        private const byte ETB = 0x17;
+        private const byte EOT = 0x04;
 
-        private const byte STX = (byte)0x02;
-        private const byte srtdStart = (byte)0x0D;
-        private const byte srtdEnd = (byte)0x04;
+        private const byte STX = 0x02;
+        private const byte srtdStart = 0x0D;
+        private const byte srtdEnd = 0x04;
 
-        private const byte ertdStart = (byte)0x16;
-        private const byte ertdEnd = (byte)0x17;
+        private const byte ertdStart = 0x16;
+        private const byte ertdEnd = 0x17;
         #endregion
 
         #region Public Members
@@ -73,13 +73,13 @@ namespace RTD
                     case ErtdCommands.Data:
                         // All three data commands share one layout; only the command code differs.
                         // UnicodeData also changes the length field in the header.
-                        return GenerateErtdDataSteam(ErtdCommands.Data, request);
+                        return GenerateErtdDataStream(ErtdCommands.Data, request);
 
                     case ErtdCommands.UnicodeData:
-                        return GenerateErtdDataSteam(ErtdCommands.UnicodeData, request);
+                        return GenerateErtdDataStream(ErtdCommands.UnicodeData, request);
 
                     case ErtdCommands.TabSeparatedData:
-                        return GenerateErtdDataSteam(ErtdCommands.TabSeparatedData, request);
+                        return GenerateErtdDataStream(ErtdCommands.TabSeparatedData, request);
 
                     case ErtdCommands.CaptureRtd:
                         return GenerateCaptureRtdStream(request, false);
@@ -103,7 +103,7 @@ namespace RTD
             }
             catch (Exception ex) 
             {
-                Trace.WriteLine("XrtdAgentAdaptor/ConvertRequestToStream: " + ex.Message);
+                Trace.WriteLine("ErtdAgentAdapter/ConvertRequestToStream: " + ex.Message);
             }
             return null;
         }
@@ -132,7 +132,7 @@ namespace RTD
             }
             catch (Exception ex) 
             {
-                Trace.WriteLine("XrtdAgentAdaptor/GenerateBlankSignStream: " + ex.Message);
+                Trace.WriteLine("ErtdAgentAdapter/GenerateBlankSignStream: " + ex.Message);
             }
             return null;
         }
@@ -161,7 +161,7 @@ namespace RTD
             }
             catch (Exception ex)
             {
-                Trace.WriteLine("XrtdAgentAdaptor/GenerateSignDimmingStream: " + ex.Message);
+                Trace.WriteLine("ErtdAgentAdapter/GenerateSignDimmingStream: " + ex.Message);
             }
             return null;
         }
@@ -232,7 +232,7 @@ namespace RTD
             }
             catch (Exception ex) 
             {
-                Trace.WriteLine("XrtdAgentAdaptor/GenerateStartSequenceStream: " + ex.Message);
+                Trace.WriteLine("ErtdAgentAdapter/GenerateStartSequenceStream: " + ex.Message);
             }
             return null;
         }
@@ -261,7 +261,7 @@ namespace RTD
                 return stream;
             }
             catch (Exception ex) {
-                Trace.WriteLine("XrtdAgentAdaptor/GenerateSelectFrameStream: " + ex.Message);
+                Trace.WriteLine("ErtdAgentAdapter/GenerateSelectFrameStream: " + ex.Message);
             }
             return null;
         }
@@ -270,7 +270,7 @@ namespace RTD
         /// Layout is buffer (1) + update mode (1) + offset (5) = 7 parameter bytes, then STX and
         /// the raw body. Body.Length goes into the header, so the body must support Length.
         /// </summary>
-        private Stream GenerateErtdDataSteam(ErtdCommands cmd, XrtdRequest request)
+        private Stream GenerateErtdDataStream(ErtdCommands cmd, XrtdRequest request)
         {
             Stream stream = null;
             try
@@ -320,7 +320,7 @@ namespace RTD
             }
             catch (Exception ex) 
             {
-                Trace.WriteLine("XrtdAgentAdaptor/GenerateErtdDataSteam: " + ex.Message);
+                Trace.WriteLine("ErtdAgentAdapter/GenerateErtdDataStream: " + ex.Message);
             }
             return null;
         }
@@ -425,7 +425,7 @@ namespace RTD
 
             }
             catch (Exception ex) {
-                Trace.WriteLine("XrtdAgentAdaptor/GenerateCaptureRtdStream: " + ex.Message);
+                Trace.WriteLine("ErtdAgentAdapter/GenerateCaptureRtdStream: " + ex.Message);
             }
             return null;
         }
@@ -475,7 +475,7 @@ namespace RTD
             }
             catch (Exception ex) 
             {
-                Trace.WriteLine("XrtdAgentAdaptor/GenerateStartScheduleStream: " + ex.Message);
+                Trace.WriteLine("ErtdAgentAdapter/GenerateStartScheduleStream: " + ex.Message);
             }
             return null;
         }
@@ -497,7 +497,7 @@ namespace RTD
             }
             catch (Exception ex) 
             {
-                Trace.WriteLine("XrtdAgentAdaptor/GenerateEndScheduleStream: " + ex.Message);
+                Trace.WriteLine("ErtdAgentAdapter/GenerateEndScheduleStream: " + ex.Message);
             }
             return null;
         }
@@ -532,9 +532,9 @@ namespace RTD
 
                 // Lists are split on comma-plus-space exactly, e.g. "10, 20". Each entry must
                 // parse as an integer, or the exception makes the result null.
-                Regex spliter = new Regex(", ");
-                string[] offsets = spliter.Split(request.Headers["Offsets"]);
-                string[] lengths = spliter.Split(request.Headers["Lengths"]);
+                Regex splitter = new Regex(", ");
+                string[] offsets = splitter.Split(request.Headers["Offsets"]);
+                string[] lengths = splitter.Split(request.Headers["Lengths"]);
                 // Offsets and lengths are paired by index, so unequal counts produce no packet.
                 if (offsets.Length != lengths.Length) { return null; }
 
@@ -559,7 +559,7 @@ namespace RTD
             }
             catch (Exception ex) 
             {
-                Trace.WriteLine("XrtdAgentAdaptor/GenerateBlankRtdStream: " + ex.Message);
+                Trace.WriteLine("ErtdAgentAdapter/GenerateBlankRtdStream: " + ex.Message);
             }
             return null;
         }
@@ -611,7 +611,7 @@ namespace RTD
             }
             catch (Exception ex)
             {
-                Trace.WriteLine("XrtdAgentAdaptor/GenerateOpenWindowStream: " + ex.Message);
+                Trace.WriteLine("ErtdAgentAdapter/GenerateOpenWindowStream: " + ex.Message);
             }
             return null;
         }
@@ -690,7 +690,7 @@ namespace RTD
                 return stream;
             }
             catch (Exception ex) {
-                Trace.WriteLine("XrtdAgentAdaptor/InitializeErtdPacket: " + ex.Message);
+                Trace.WriteLine("ErtdAgentAdapter/InitializeErtdPacket: " + ex.Message);
             }
             return null;
         }
@@ -724,7 +724,7 @@ namespace RTD
             // The checksum is sent as two uppercase hex digits, high nibble first, e.g. 0xA3 ->
             // "A3". The read loop left the position at the end, so these bytes append.
             Int32 value1 = crc >> 4;
-            Int32 value2 = (Int32)(crc & 0x0F);
+            Int32 value2 = crc & 0x0F;
             stream.Write(System.Text.Encoding.ASCII.GetBytes(String.Format("{0:X}{1:X}", value1, value2)), 0, 2);
             // ETB
             stream.WriteByte(ETB);

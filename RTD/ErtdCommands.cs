@@ -1,7 +1,7 @@
 #region File Information
 
 //*********************************************************************
-// File:            ErtdCommand.cs
+// File:            ErtdCommands.cs
 //
 // Date Created:    10/28/09
 //

@@ -142,7 +142,7 @@ namespace RTD
             }
             catch (Exception ex)
             {
-                Trace.WriteLine("XrtdSource - Default to XrtdStandard - " +
+                Trace.WriteLine("XrtdFactory/CreateAgentAdapter - Default to ErtdAgentAdapter - " +
                     ex.ToString());
                 return new ErtdAgentAdapter();
             }
