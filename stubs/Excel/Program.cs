@@ -46,7 +46,15 @@ namespace Microsoft.Office.Interop.Excel
             {
                 IStartup customization = Start(application, workbook);
                 window.Show(customization);
-                System.Windows.Forms.Application.Run(window);
+                // Under Mono the quit that a closing main form posts is lost when the form's
+                // handle is destroyed first (as it is after a modal dialog), and Application.Run
+                // would go on: the window's messages are handled here until it is gone.
+                window.Show();
+                while (!window.IsDisposed)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    Thread.Sleep(10);
+                }
             }
         }
 
@@ -296,13 +304,6 @@ namespace Microsoft.Office.Interop.Excel
             refresh.Interval = 200;
             refresh.Tick += delegate
             {
-                // The timer runs on after the window has closed: under Mono the quit that the
-                // closing window posts can be lost while its handle is destroyed, and a tick
-                // wakes the message loop, which then ends itself.
-                if (IsDisposed)
-                {
-                    return;
-                }
                 if (closing)
                 {
                     Close();
@@ -335,6 +336,7 @@ namespace Microsoft.Office.Interop.Excel
 
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
+            refresh.Stop();
             if (customization != null)
             {
                 customization.OnShutdown();
