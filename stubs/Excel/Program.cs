@@ -46,15 +46,7 @@ namespace Microsoft.Office.Interop.Excel
             {
                 IStartup customization = Start(application, workbook);
                 window.Show(customization);
-                // Under Mono the quit that a closing main form posts is lost when the form's
-                // handle is destroyed first (as it is after a modal dialog), and Application.Run
-                // would go on: the window's messages are handled here until it is gone.
-                window.Show();
-                while (!window.IsDisposed)
-                {
-                    System.Windows.Forms.Application.DoEvents();
-                    Thread.Sleep(10);
-                }
+                System.Windows.Forms.Application.Run(window);
             }
         }
 
@@ -220,10 +212,12 @@ namespace Microsoft.Office.Interop.Excel
         private readonly System.Windows.Forms.Timer refresh = new System.Windows.Forms.Timer();
 
         /// <summary>
-        /// Set by the close command. A window whose dialog is just closing ignores Close, so
-        /// the refresh timer closes it again until it has closed.
+        /// Set by the close command, which closes the open dialogs first. The refresh timer then
+        /// closes the window, again until it has closed, once their loops have ended: under Mono
+        /// a window closed inside a dialog's loop does not end Application.Run.
         /// </summary>
         private bool closing;
+        private Form[] dialogs = new Form[0];
         private IStartup customization;
         private string shownBars = "";
         private string shownTabs = "";
@@ -304,7 +298,7 @@ namespace Microsoft.Office.Interop.Excel
             refresh.Interval = 200;
             refresh.Tick += delegate
             {
-                if (closing)
+                if (closing && !dialogs.Any(dialog => dialog.Modal))
                 {
                     Close();
                 }
@@ -575,7 +569,8 @@ namespace Microsoft.Office.Interop.Excel
                         break;
                     case "close":
                         // Dialogs still open close first, as Excel closes them with the workbook.
-                        foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Reverse().ToArray())
+                        dialogs = System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(form => form != this).Reverse().ToArray();
+                        foreach (Form form in dialogs)
                         {
                             form.Close();
                         }
